@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives a plain class an Awake step.
+/// </summary>
+public interface IAwakeable
+{
+    void Awake();
+}

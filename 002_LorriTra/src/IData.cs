@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Gives raw data as name-to-value pairs.
+/// </summary>
+public interface IData
+{
+	IDictionary<string, object> BaseData { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives a plain class a per-frame Update step.
+/// </summary>
+public interface IUpdateable
+{
+    void Update();
+}
