@@ -663,7 +663,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		sender.LastTickedAction = sender.LastTicked = 14;
 		// init0 becomes true again on any finished result, so the next activation re-runs the
 		// action's init step. While Running it stays false to continue the same run.
-		switch (init0 = result != Behave.Runtime.BehaveResult.Running, result)
+		init0 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset0(sender);
@@ -694,7 +695,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(1 );
 		var result = sender.TickAgent(21, init1, sender, "action", 0f);
 		sender.LastTickedAction = sender.LastTicked = 21;
-		switch (init1 = result != Behave.Runtime.BehaveResult.Running, result)
+		init1 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset1(sender);
@@ -722,7 +724,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(2 );
 		var result = sender.TickAgent(15, init2, sender, string.Empty, 0f);
 		sender.LastTickedAction = sender.LastTicked = 15;
-		switch (init2 = result != Behave.Runtime.BehaveResult.Running, result)
+		init2 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset2(sender);
@@ -754,7 +757,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(3 );
 		var result = sender.TickAgent(18, init3, sender, "top", 0f);
 		sender.LastTickedAction = sender.LastTicked = 18;
-		switch (init3 = result != Behave.Runtime.BehaveResult.Running, result)
+		init3 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset3(sender);
@@ -782,7 +786,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(4 );
 		var result = sender.TickAgent(26, init4, sender, "top", 0f);
 		sender.LastTickedAction = sender.LastTicked = 26;
-		switch (init4 = result != Behave.Runtime.BehaveResult.Running, result)
+		init4 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset4(sender);
@@ -866,7 +871,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(6 );
 		var result = sender.TickAgent(18, init6, sender, "mid", 0f);
 		sender.LastTickedAction = sender.LastTicked = 18;
-		switch (init6 = result != Behave.Runtime.BehaveResult.Running, result)
+		init6 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset6(sender);
@@ -894,7 +900,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(7 );
 		var result = sender.TickAgent(26, init7, sender, "mid", 0f);
 		sender.LastTickedAction = sender.LastTicked = 26;
-		switch (init7 = result != Behave.Runtime.BehaveResult.Running, result)
+		init7 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset7(sender);
@@ -973,7 +980,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(9 );
 		var result = sender.TickAgent(18, init9, sender, "low", 0f);
 		sender.LastTickedAction = sender.LastTicked = 18;
-		switch (init9 = result != Behave.Runtime.BehaveResult.Running, result)
+		init9 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset9(sender);
@@ -1001,7 +1009,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(10 );
 		var result = sender.TickAgent(26, init10, sender, "low", 0f);
 		sender.LastTickedAction = sender.LastTicked = 26;
-		switch (init10 = result != Behave.Runtime.BehaveResult.Running, result)
+		init10 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset10(sender);
@@ -1222,7 +1231,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		SetActiveComponent(14 );
 		var result = sender.TickAgent(22, init14, sender, string.Empty, 0f);
 		sender.LastTickedAction = sender.LastTicked = 22;
-		switch (init14 = result != Behave.Runtime.BehaveResult.Running, result)
+		init14 = result != Behave.Runtime.BehaveResult.Running;
+		switch (result)
 		{
 		case Behave.Runtime.BehaveResult.Success:
 			Reset14(sender);

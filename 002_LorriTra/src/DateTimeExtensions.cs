@@ -32,14 +32,14 @@ namespace LorriTra
             return value != null ? ToTimestamp(value.Value) : new long?();
         }
 
-        public static long ToTimestamp(DateTime value)
+        public static long ToTimestamp(this DateTime value)
         {
             // Local-kind values are subtracted without conversion, so they should be UTC to give a
             // true timestamp.
             return (long)(value - Epoch).TotalMilliseconds;
         }
 
-        public static long ToTimestamp(DateTimeOffset value)
+        public static long ToTimestamp(this DateTimeOffset value)
         {
             return (long)(value - Epoch).TotalMilliseconds;
         }
@@ -47,7 +47,7 @@ namespace LorriTra
         /// <summary>
         /// Out-of-range timestamps fall back to the epoch rather than throwing.
         /// </summary>
-        public static DateTime FromTimestamp(long milliseconds)
+        public static DateTime FromTimestamp(this long milliseconds)
         {
             try
             {

@@ -17,6 +17,17 @@ namespace LorriTra
 			this.order = order;
 		}
 
+		public DescriptionAttribute(string message, MessageType messageType, int order = 0) : this(message, order)
+		{
+			this.messageType = messageType;
+		}
+
 		public string message { get { return m_Message; } set { m_Message = value; } }
+		public MessageType messageType { get; set; }
 	}
+
+	/// <summary>
+	/// How a description is boxed in the inspector.
+	/// </summary>
+	public enum MessageType { None, Info, Warning, Error }
 }

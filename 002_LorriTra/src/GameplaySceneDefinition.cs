@@ -1,6 +1,4 @@
 using UnityEngine;
-using Communication;
-using IngameDebugConsole;
 
 namespace LorriTra
 {

@@ -1,6 +1,5 @@
 namespace LorriTra
 {
-	using LorriTra.Core;
 	using UnityEngine;
 
 	/// <summary>

@@ -37,7 +37,7 @@ namespace LorriTra
         {
             if (s_Instance != null && !string.IsNullOrEmpty(s_Instance.m_ScoreLeaderboardId))
             {
-                Social.ReportScore(score, s_Instance.m_ScoreLeaderboardId, success =>
+                UnityEngine.Social.ReportScore(score, s_Instance.m_ScoreLeaderboardId, success =>
                 {
                     if (!success)
                     {
@@ -54,7 +54,7 @@ namespace LorriTra
         {
             if (s_Instance != null && !string.IsNullOrEmpty(s_Instance.m_CumulatedScoreLeaderboardId))
             {
-                Social.ReportScore(score, s_Instance.m_CumulatedScoreLeaderboardId, success =>
+                UnityEngine.Social.ReportScore(score, s_Instance.m_CumulatedScoreLeaderboardId, success =>
                 {
                     if (!success)
                     {

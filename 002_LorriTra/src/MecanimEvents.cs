@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 
 namespace LorriTra
 {

@@ -34,23 +34,23 @@ namespace LorriTra
 
 		private void OnClick()
 		{
-			if (!Social.localUser.authenticated)
+			if (!UnityEngine.Social.localUser.authenticated)
 			{
 				// A successful sign-in also lets GameState post pending scores before the board is
 				// shown.
-				Social.localUser.Authenticate(success => 
+				UnityEngine.Social.localUser.Authenticate(success => 
                 {
                     GameState.OnSocialUserAuthenticated(success);
 
 					if (success)
 					{
-						Social.ShowLeaderboardUI();
+						UnityEngine.Social.ShowLeaderboardUI();
 					}
 				});
 			}
 			else
 			{
-				Social.ShowLeaderboardUI();
+				UnityEngine.Social.ShowLeaderboardUI();
 			}
 		}
 	}

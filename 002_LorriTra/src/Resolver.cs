@@ -148,7 +148,7 @@ namespace LorriTra
             return result;
         }
 
-        public static TComponent GetOrResolveFirstByTag<TComponent>(TComponent value, string resolveTag)
+        public static TComponent GetOrResolveFirstByTag<TComponent>(TComponent value, string resolveTag = "")
             where TComponent : Component
         {
             if (value == null || value.Equals(null))

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 using UnityEngine;
 
 namespace LorriTra

@@ -76,7 +76,7 @@ namespace LorriTra
 		private static IPromise<TType> DeserializeJSON<TType>(string serialized, ISchedulerService scheduler)
 		{
 			Promise<TType> promise = new Promise<TType>();
-			TType rootType = SerializationService.JSONSerializer.Deserialize<TType>(serialized);
+			TType rootType = SerializationService.JSONSerializer.Deserialize<TType>(serialized, false);
 
 			// Did it work?
 			if (rootType != null)

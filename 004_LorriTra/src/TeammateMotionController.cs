@@ -2,7 +2,6 @@ using RSG;
 using UnityEngine;
 using LorriTra.Diagnostics;
 using LorriTra.Context;
-using LorriTra.Diagnostics.Preconditions;
 
 namespace LorriTra
 {

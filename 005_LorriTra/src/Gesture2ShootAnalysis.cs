@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using ProtoTurtle.BitmapDrawing;
-using Paraphernalia.Extensions;
 using Behave.Runtime;
 
 using Random = UnityEngine.Random;

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using ProtoTurtle.BitmapDrawing;
-using Paraphernalia.Extensions;
 using Behave.Runtime;
 
 using Random = UnityEngine.Random;

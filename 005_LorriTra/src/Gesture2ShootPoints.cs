@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using ProtoTurtle.BitmapDrawing;
-using Paraphernalia.Extensions;
 using Behave.Runtime;
 
 using Random = UnityEngine.Random;

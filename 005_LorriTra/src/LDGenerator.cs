@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using SerializationService;
+using static LorriTra.SerializationService;
 
 namespace LorriTra
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System;
 using LorriTra;
 using LorriTra.Context;
-using Base.TypeExt;
 
 namespace LorriTra
 {

@@ -1,5 +1,4 @@
 using System;
-using Base.TypeExt;
 using UnityEngine;
 using UnityEngine.Events;
 using LorriTra;

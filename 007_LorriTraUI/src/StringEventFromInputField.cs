@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 
 namespace LorriTra.UI
 {

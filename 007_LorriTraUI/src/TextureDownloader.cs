@@ -10,11 +10,6 @@ namespace LorriTra.UI
 {
     using Context;
 
-    public interface ITextureDownloader
-    {
-        IPromise<Texture2D> DownloadTexture(string url);
-    }
-
     /// <summary>
     /// Downloads with WWW and rejects data that fails to decode or that matches Unity's error image
     /// hash.

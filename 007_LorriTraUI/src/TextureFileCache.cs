@@ -14,18 +14,6 @@ namespace LorriTra.UI
 {
     using Context;
 
-    public interface ITextureFileCache
-    {
-        bool ContainsKey(string url);
-        void Clear();
-        Texture2D GetTexture(string url);
-        void Remove(string url);
-        bool RemoveExpiredFiles();
-        void SaveToDisk();
-        void SetTexture(string url, Texture2D texture, DateTime expirationDate);
-        int MaxCacheSize { get; set; }
-    }
-
     /// <summary>
     /// Keeps textures in memory with an expiry date, writes them as PNG files under
     /// temporaryCachePath, and stores the index as JSON in PlayerPrefs. Writes are throttled, and

@@ -96,7 +96,7 @@ namespace LorriTra.Diagnostics
 		}
 
 		[Conditional("DEBUG")]
-		public static void DrawLine(object context, string tag, Vector3 from, Vector3 to, Color color, int duration)
+		public static void DrawLine(object context, string tag, Vector3 from, Vector3 to, Color color, int duration = 0)
 		{
 			if (s_Instance != null)
 			{

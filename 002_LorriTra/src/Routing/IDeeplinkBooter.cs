@@ -7,7 +7,7 @@ namespace LorriTra.Routing
         /// <summary>
         /// The route and parameters used at boot when no deep link applies.
         /// </summary>
-        string DefaultURL { get; }
+        string DefaultURL { get; set; }
         Dictionary<string, object> DefaultParameters { get; }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 using UnityEngine;
 using LorriTra.SceneLoading.Internal;
 

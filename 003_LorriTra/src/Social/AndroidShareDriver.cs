@@ -8,8 +8,8 @@ namespace LorriTra.Social
 	{
 
 		private static readonly AndroidJavaClass NativeAPIClass = new AndroidJavaClass("com.dorrobex.NativeAPI");
-		private const ShareCapabilities AndroidCapabilities = ShareCapabilities.Email | ShareCapabilities.SMS | ShareCapabilities.Twitter |
-			ShareCapabilities.MMS | ShareCapabilities.Facebook ;
+		private const ShareCapabilities AndroidCapabilities = ShareCapabilities.ComposeEmail | ShareCapabilities.ComposeSMS | ShareCapabilities.ComposeTwitterShare |
+			ShareCapabilities.ComposeMMS | ShareCapabilities.ComposeFacebookShare ;
 		
 		#region IShareDriver implementation
 		

@@ -226,7 +226,7 @@ namespace LorriTra.AI
 			m_IsInitialized = true;
 			AI.AddAIRig(this);
 			// The tree has to exist before the action class is reflected into it.
-			m_Tree = BLFootDuelAI.InstantiateTree(BLFootDuelAI.TreeType.DefenderAgent, this);
+			m_Tree = BLFootDuelAI.InstantiateTree(BLFootDuelAI.TreeType.DefenderTree, this);
 			// Binds the tree's action handlers to this patrol action instance.
 			m_Tree.ReflectForwards(m_PatrolAction); // Initialize the patrol action for the tree.
 		}

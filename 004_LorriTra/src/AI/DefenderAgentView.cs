@@ -24,7 +24,7 @@ namespace LorriTra.AI
 		
 		#region Idle Properties
 		
-		[SerializeField, Header("Patrol")] PatrolLoopMode m_CurrentPatrolLoopMode = PatrolLoopMode.PingPong;
+		[SerializeField, Header("Patrol")] PatrolLoopMode m_CurrentPatrolLoopMode = PatrolLoopMode.Boomerang;
 		[SerializeField] float m_PatrolDefaultVelocity = 1;
 		[SerializeField, Range(0f, 1f)] float m_ChangeDirectionDefaultProbability = 0;
 		[SerializeField] string m_IdleDefaultStance = "Idle";

@@ -106,7 +106,7 @@ namespace LorriTra.AI
 
 			m_IsInitialized = true;
 			
-			m_Tree = BLFootDuelAI.InstantiateTree(BLFootDuelAI.TreeType.GoalKeeperAgent, this);
+			m_Tree = BLFootDuelAI.InstantiateTree(BLFootDuelAI.TreeType.GoalKeeperTree, this);
 			// Lets the tree call the stop-ball and patrol actions' handlers as well as this
 			// class's.
 			m_Tree.ReflectForwards(m_StopBallAction);

@@ -53,7 +53,7 @@ namespace LorriTra.AI
         private float m_DistanceToReachWaypoint = 0.0f;
 
         [SerializeField]
-        private PatrolLoopMode m_CurrentPatrolLoopMode = PatrolLoopMode.ONTHEWAY;
+        private PatrolLoopMode m_CurrentPatrolLoopMode = PatrolLoopMode.Boomerang;
 
         [SerializeField]
         private float m_PatrolDefaultVelocity = 1.0f;

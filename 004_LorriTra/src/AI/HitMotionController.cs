@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using LorriTra.Diagnostics;
 using LorriTra.Context;
-using LorriTra.Diagnostics.Preconditions;
-using LorriTra.Extensions;
 using Object = UnityEngine.Object;
 
 namespace LorriTra.AI

@@ -5,8 +5,6 @@ using UnityEngine.AI;
 using System.Collections.Generic;
 using LorriTra.Diagnostics;
 using LorriTra.Context;
-using LorriTra.Diagnostics.Preconditions;
-using LorriTra.Extensions;
 using Object = UnityEngine.Object;
 
 namespace LorriTra.AI

@@ -3,7 +3,6 @@ using UnityEngine;
 using LorriTra.Context;
 using LorriTra.Diagnostics;
 using Behave.Runtime;
-using LorriTra.Extensions;
 using Random = UnityEngine.Random;
 
 namespace LorriTra.AI
@@ -315,7 +314,7 @@ namespace LorriTra.AI
 			{
 				switch (waypointLoopMode)
 				{
-					case PatrolLoopMode.Pong:
+					case PatrolLoopMode.Boomerang:
 					{
 						// Pong bounces back to the second-to-last waypoint so the last one is not
 						// visited twice; e.g. with 5 waypoints, stepping past index 4 gives index
@@ -325,14 +324,14 @@ namespace LorriTra.AI
 						m_TargetWaypointIncrement = -1;
 						break;
 					}
-					case PatrolLoopMode.Ping:
+					case PatrolLoopMode.Endless:
 					{
 						// Ping wraps forwards to the first waypoint, so the path is walked as a
 						// closed loop.
 						m_TargetWaypointIndex = 0;
 						break;
 					}
-					case PatrolLoopMode.Off:
+					case PatrolLoopMode.Once:
 					{
 						return BehaveResult.Failure;
 					}
@@ -342,7 +341,7 @@ namespace LorriTra.AI
 			{
 				switch (waypointLoopMode)
 				{
-					case PatrolLoopMode.Pong:
+					case PatrolLoopMode.Boomerang:
 					{
 						// Pong from the start bounces to index 1 and walks forward again; with a
 						// single waypoint, index 1 is out of range and the step fails below.
@@ -350,14 +349,14 @@ namespace LorriTra.AI
 						m_TargetWaypointIncrement = 1;
 						break;
 					}
-					case PatrolLoopMode.Ping:
+					case PatrolLoopMode.Endless:
 					{
 						// Ping wraps backwards to the last waypoint, so walking in reverse loops
 						// endlessly.
 						m_TargetWaypointIndex = m_PatrolPath.Waypoints.Length - 1;
 						break;
 					}
-					case PatrolLoopMode.Off:
+					case PatrolLoopMode.Once:
 					{
 						return BehaveResult.Failure;
 					}

@@ -60,7 +60,7 @@ namespace LorriTra.AI
 			
 			AI.AddAIRig(this);
 			
-			m_Tree = BLFootDuelAI.InstantiateTree(BLFootDuelAI.TreeType.TeammateAgent_BATree, this);
+			m_Tree = BLFootDuelAI.InstantiateTree(BLFootDuelAI.TreeType.TeammateTree, this);
 			
 			Action onComplete = null;
 			foreach(string sensorName in TagSensors.SensorNames)

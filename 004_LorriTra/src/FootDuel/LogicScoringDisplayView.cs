@@ -1,7 +1,6 @@
 using UnityEngine;
 using LorriTra.Metrics;
 using LorriTra.Context;
-using LorriTra.Extension;
 
 namespace LorriTra.FootDuel
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using LorriTra.Extension;
 using LorriTra.Context;
 
 namespace LorriTra.FootDuel

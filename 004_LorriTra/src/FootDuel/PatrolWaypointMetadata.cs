@@ -27,7 +27,7 @@ namespace LorriTra.FootDuel
         [SerializeField]
         bool m_OverrideCurrentPatrolLoopMode = false;
         [SerializeField]
-        PatrolLoopMode m_CurrentPatrolLoopMode = PatrolLoopMode.Forwards;
+        PatrolLoopMode m_CurrentPatrolLoopMode = PatrolLoopMode.Endless;
 
         [SerializeField]
         [Header("Idle")]

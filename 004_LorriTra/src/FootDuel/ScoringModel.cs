@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LorriTra.Extension;
 
 namespace LorriTra.FootDuel
 {

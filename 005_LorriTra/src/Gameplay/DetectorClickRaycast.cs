@@ -1,5 +1,5 @@
 using UnityEngine;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 
 namespace LorriTra.Gameplay {
     public class DetectorClickRaycast : MonoBehaviour {
@@ -50,7 +50,7 @@ namespace LorriTra.Gameplay {
                 RaycastHit hit;
                 // Only colliders on m_LayerMask count; a miss invokes nothing. m_Camera must be
                 // assigned or this throws on the first click.
-                if (Physics.Raycast(m_Camera.ScreenPointToRay(cursorPos), out hit, float.MaxValue, m_LayerMask.value)) {
+                if (UnityEngine.Physics.Raycast(m_Camera.ScreenPointToRay(cursorPos), out hit, float.MaxValue, m_LayerMask.value)) {
                     onWorldClick.Invoke(hit.point);
                 }
             }

@@ -3,7 +3,6 @@ using LorriTra.Context;
 using System.Collections;
 using System.Collections.Generic;
 using LorriTra.Gameplay;
-using LorriTra.Extensions;
 using LorriTra.Physics.Internal;
 using LorriTra;
 

@@ -125,7 +125,7 @@ namespace LorriTra.Social
         /// <summary>
         /// Facebook is reported as supported although its method only writes the image file.
         /// </summary>
-        const ShareCapabilities IOSCapabilities = ShareCapabilities.Email | ShareCapabilities.Facebook | ShareCapabilities.MMS | ShareCapabilities.SMS | ShareCapabilities.Twitter;
+        const ShareCapabilities IOSCapabilities = ShareCapabilities.ComposeEmail | ShareCapabilities.ComposeFacebookShare | ShareCapabilities.ComposeMMS | ShareCapabilities.ComposeSMS | ShareCapabilities.ComposeTwitterShare;
 
 		[DllImport("__Internal")]
 		private static extern void _ComposeEmail([In][Out]string[] to, int toSize, [In][Out]string[] cc, int ccSize, [In][Out]string[] bcc, int bccSize, string subject, string body, string htmlBody, string attachmentPath);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DeltaDNA;
-using LorriTra._AppSession;
 using LorriTra._GameState;
 using LorriTra.FootDuel;
 using UnityEngine;

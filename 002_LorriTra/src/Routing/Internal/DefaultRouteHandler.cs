@@ -1,7 +1,7 @@
 using LorriTra.Context;
 using System;
 using System.Collections.Generic;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 using UnityEngine;
 
 namespace LorriTra.Routing.Internal
@@ -32,7 +32,7 @@ namespace LorriTra.Routing.Internal
         {
             public System.Text.RegularExpressions.Regex regex;
             public string[] regexParameters;
-            public Routing.IFactory<Routing.IRouteHandlerView> viewFactory;
+            public LorriTra.IFactory<Routing.IRouteHandlerView> viewFactory;
             /// <summary>
             /// In milliseconds; converted to seconds when the destroy is scheduled.
             /// </summary>

@@ -8,7 +8,7 @@ namespace LorriTra.Routing.Internal
 	/// Instantiates a route view prefab, parents it, stretches a RectTransform to fill its parent,
 	/// and injects context into it.
 	/// </summary>
-	public class UnityRouteHandlerViewFactory : Routing.IFactory<Routing.IRouteHandlerView>
+	public class UnityRouteHandlerViewFactory : LorriTra.IFactory<Routing.IRouteHandlerView>
     {
         public Component Prefab { get; set; }
         public string ParentPath { get; set; }

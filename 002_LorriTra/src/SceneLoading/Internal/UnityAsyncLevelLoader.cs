@@ -47,11 +47,11 @@ namespace LorriTra.SceneLoading.Internal
                     // this reports 0.25.
                     float progress = async.progress / levelNamesArray.Length;
                     // Example: with a minimum of 4 s and 1 s left, this gives 1 - 1 * 0.25 = 0.75.
-                    float clockProgress = 1 - (Math.Max((minimumEndTime - Clock.time), 0) * _1_minimumDelay);
+                    float clockProgress = 1 - (System.Math.Max((minimumEndTime - Clock.time), 0) * _1_minimumDelay);
 
                     // The lower of the two values is reported, so the bar cannot run ahead of the
                     // minimum loading time.
-                    float minProgress = Math.Min(progress, clockProgress);
+                    float minProgress = System.Math.Min(progress, clockProgress);
                     progressHandler.Invoke(minProgress);
 
                     yield return new UnityEngine.WaitForEndOfFrame();
@@ -69,7 +69,7 @@ namespace LorriTra.SceneLoading.Internal
             // clock-based progress meanwhile.
             while (minimumEndTime > Clock.time)
             {
-			    float clockProgress = 1 - (Math.Max((minimumEndTime - Clock.time), 0) * _1_minimumDelay);
+			    float clockProgress = 1 - (System.Math.Max((minimumEndTime - Clock.time), 0) * _1_minimumDelay);
                 progressHandler.Invoke(clockProgress);
                 yield return new UnityEngine.WaitForEndOfFrame();
                 

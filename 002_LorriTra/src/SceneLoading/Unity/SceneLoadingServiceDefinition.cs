@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace LorriTra.SceneLoading.Unity
 {
-    public class SceneLoadingServiceDefinition : ContextDefinitionBase<SceneLoadingService, ISceneLoadingService>, ISerializationCallbackReceiver
+    public class SceneLoadingServiceDefinition : ContextDefinitionBase<Internal.SceneLoadingService, ISceneLoadingService>, ISerializationCallbackReceiver
     {
         #region Inner class
 

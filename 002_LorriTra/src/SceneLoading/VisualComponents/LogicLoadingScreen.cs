@@ -1,10 +1,9 @@
-using LorriTra.Tools;
 using LorriTra.UI;
 using UnityEngine;
 
 namespace LorriTra.SceneLoading.VisualComponents
 {
-    public class LogicLoadingScreen : ILoadingScreen
+    public class LogicLoadingScreen : ILoadingScreen, ILogic
     {
         #region Public properties
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 using UnityObject = UnityEngine.Object;
 
 namespace LorriTra.SceneLoading.VisualComponents

@@ -1,5 +1,5 @@
 using UnityEngine;
-using TypedUnityEvents;
+using static LorriTra.TypedUnityEvents;
 using System;
 using System.Collections;
 using LorriTra;
