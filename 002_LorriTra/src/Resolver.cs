@@ -17,7 +17,7 @@ namespace LorriTra
         /// </summary>
         static Dictionary<int, Component> s_Cache = new Dictionary<int, Component>();
 
-        public static TComponent GetOrResolveAt<TComponent>(TComponent value, string[] paths)
+        public static TComponent GetOrResolveAt<TComponent>(TComponent value, params string[] paths)
             where TComponent : Component
         {
             if (value != null) //if already set

@@ -114,7 +114,7 @@ namespace LorriTra.Diagnostics
 		}
 
 		[Conditional("DEBUG")]
-		public static void DrawSphere(object context, string tag, Vector3 position, float radius, Color color, int duration)
+		public static void DrawSphere(object context, string tag, Vector3 position, float radius, Color color, int duration = 0)
 		{
 			if (s_Instance != null)
 			{
@@ -123,7 +123,7 @@ namespace LorriTra.Diagnostics
 		}
 
 		[Conditional("DEBUG")]
-		public static void DrawCube(object context, string tag, Vector3 position, Quaternion rotation, Vector3 localScale, Vector3 size, Color color, int duration)
+		public static void DrawCube(object context, string tag, Vector3 position, Quaternion rotation, Vector3 localScale, Vector3 size, Color color, int duration = 0)
 		{
 			if (s_Instance != null)
 			{

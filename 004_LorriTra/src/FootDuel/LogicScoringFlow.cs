@@ -6,7 +6,7 @@ namespace LorriTra.FootDuel
   using LorriTra.MessageBus;
   using LorriTra.CameraControl;
   using LorriTra.CameraControl.Internal;
-  using TypedUnityEvents;
+  using static LorriTra.TypedUnityEvents;
 
   using UnityEngine;
   using UnityEngine.Events;
