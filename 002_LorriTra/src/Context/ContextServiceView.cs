@@ -188,12 +188,6 @@ namespace LorriTra.Context
 					// keeps the earlier instance.
 					currentContext.Register(current.RegisteringType, current.ObjectName, current.Instance);
 				}
-
-				//
-				if (current.Instance is IContextHandler)
-				{
-					currentHandlers.Add(current.Instance as IContextHandler);
-				}
 			}
 
 			//
@@ -225,7 +219,7 @@ namespace LorriTra.Context
 				}
 
 				// Inject it
-				currentContext.InjectInstance(current);
+				currentContext.InjectInstance(current, false);
 			}
 
 			// 

@@ -93,6 +93,7 @@ namespace LorriTra.FootDuel
     private float m_BallBarycentricZ = 0f;
     private string m_HitZone = string.Empty;
     private int m_ScoreEarned = 0;
+    private ScoringSessionModel m_LastSession;
 
     private enum State
     {
@@ -294,6 +295,7 @@ namespace LorriTra.FootDuel
       Audio.PlayMusic(BackgroundMusicID, BackgroundMusicCrossFadeDuration);
 
       LorriTra._GameState.GameState.scoringSession.StartSession();
+      m_LastSession.rounds = new List<ScoringSessionModel._Round>();
 
       CurrentDifficulty = StartDifficulty;
 
@@ -499,6 +501,8 @@ namespace LorriTra.FootDuel
         m_IsLastScoreTheHighScore = CurrentScore > m_LastSessionHighScore;
         newScoreIndex = LorriTra._GameState.GameState.scores.RegisterNewScore(CurrentScore);
         onNewScoreIndex.Invoke(newScoreIndex);
+        // The score screen reads this session's rounds back under LastSessionDBKey.
+        DocumentDB.SaveAsync<ScoringSessionModel>(LastSessionDBKey, m_LastSession);
         var highScoreAmongAllSessions = LorriTra._GameState.GameState.scores.cumulatedHighScore;
         // HighScore is the larger of this game's score and the previous best, so the stored best
         // is reported even after a low-scoring game.
@@ -1022,6 +1026,7 @@ namespace LorriTra.FootDuel
       // Shot data is recorded once per round. The ball's barycentric values stay at zero and empty
       // when the resolver is missing or fails.
       LorriTra._GameState.GameState.scoringSession.RegisterShoot(m_BallBarycentricZone, m_BallBarycentricX, m_BallBarycentricY, m_BallBarycentricZ, m_HitZone, m_ScoreEarned);
+      m_LastSession.rounds.Add(new ScoringSessionModel._Round { hitZone = m_HitZone, score = m_ScoreEarned, ballBarycentricRegionName = m_BallBarycentricZone, ballBarycentricX = m_BallBarycentricX, ballBarycentricY = m_BallBarycentricY, ballBarycentricZ = m_BallBarycentricZ });
 
       Logger.Log(this, "LogicScoringFlow::OnEndCondition");
 

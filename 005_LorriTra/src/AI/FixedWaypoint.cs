@@ -33,7 +33,7 @@ namespace LorriTra.AI {
         }
 
         public TType        GetMetadata<TType>(string name, TType defaultValue = null) where TType : class {
-            return GetMetadata(name, defaultValue) as TType;
+            return GetMetadata(name, (object)defaultValue) as TType;
         }
     }
 }

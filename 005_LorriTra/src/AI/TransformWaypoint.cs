@@ -45,7 +45,7 @@ namespace LorriTra.AI {
         /// Returns null rather than throwing when the stored value is not a TType.
         /// </summary>
         public TType        GetMetadata<TType>(string name, TType defaultValue = null) where TType : class {
-            return GetMetadata(name, defaultValue) as TType;
+            return GetMetadata(name, (object)defaultValue) as TType;
         }
     }
 }

@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Adtrial
 {
-	public class AdTrial : MonoBehaviour
+	public class AdTrial : LorriTra.IncentivizedVideo
 	{
 		private const string RESULT_CODE_NO_AD = "9";
 		private const string RESULT_CODE_AD_NO_REWARD = "11";
@@ -35,6 +36,30 @@ namespace Adtrial
 		private bool _isEnabled;
 		public Settings settings;
 		private bool missingKeyError = false;
+
+		public override UnityEvent onResultComplete { get; } = new UnityEvent();
+		public override UnityEvent onResultIncomplete { get; } = new UnityEvent();
+		public override UnityEvent onShowFailed { get; } = new UnityEvent();
+		public override UnityEvent onDiscarded { get; } = new UnityEvent();
+
+		public override bool IsAvailable()
+		{
+			return Available && CheckAd();
+		}
+
+		// With no ad to request now the failure is reported at once; otherwise OnAdClosed reports the result.
+		public override void Show()
+		{
+			if (!IsAvailable() || !AdRequest())
+			{
+				onShowFailed.Invoke();
+			}
+		}
+
+		public override void Discard()
+		{
+			onDiscarded.Invoke();
+		}
 
 		private void Awake()
 		{
@@ -79,7 +104,8 @@ namespace Adtrial
 			using (var ustl = new AndroidJavaObject("com.adtrial.sdk.AdTrialUnityListener"))
 			{
 				var sdk = jc.CallStatic<AndroidJavaObject>("getInstance");
-				var result = sdk.Call<bool>("init", activity, ustl, settings.APP_ID);
+				// Without the SDK (another platform) there is no instance, and the init fails.
+				var result = sdk != null && sdk.Call<bool>("init", activity, ustl, settings.APP_ID);
 				// Available reports this init result to later callers.
 				_isEnabled = result;
 				return result;
@@ -130,6 +156,7 @@ namespace Adtrial
 					{
 						OnNoAdAvailable();
 					}
+					onShowFailed.Invoke();
 
 					break;
 
@@ -138,6 +165,7 @@ namespace Adtrial
 					{
 						OnAdNoReward();
 					}
+					onResultIncomplete.Invoke();
 
 					break;
 
@@ -146,6 +174,7 @@ namespace Adtrial
 					{
 						OnAdRewarded();
 					}
+					onResultComplete.Invoke();
 
 					break;
 

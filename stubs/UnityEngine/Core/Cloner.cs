@@ -196,6 +196,43 @@ namespace UnityEngine
             }
         }
 
+        // What Unity's serializer gives a new component of the game's: a null serialized string
+        // reads "", a null array or List<T> empty, a null serializable class a new instance.
+        internal static void FillSerializedDefaults(object target, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                if (f.DeclaringType.Assembly == s_StubAssembly)
+                {
+                    continue;
+                }
+                Type t = f.FieldType;
+                object value = f.GetValue(target);
+                if (value == null)
+                {
+                    if (t == typeof(string))
+                    {
+                        value = string.Empty;
+                    }
+                    else if (t.IsArray)
+                    {
+                        value = Array.CreateInstance(t.GetElementType(), 0);
+                    }
+                    else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null && depth < k_MaxDepth)
+                    {
+                        value = Activator.CreateInstance(t);
+                        FillSerializedDefaults(value, depth + 1);
+                    }
+                    f.SetValue(target, value);
+                }
+                else if (t.IsValueType && !t.IsPrimitive && !t.IsEnum && !IsSystemType(t) && depth < k_MaxDepth)
+                {
+                    FillSerializedDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         private static FieldInfo[] SerializedFields(Type type)
         {
             FieldInfo[] fields;

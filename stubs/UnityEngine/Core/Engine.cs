@@ -148,6 +148,7 @@ namespace UnityEngine
                 }
             }
             Component c = CreateComponent(type);
+            Cloner.FillSerializedDefaults(c, 0);
             Attach(go, c);
             OnComponentAdded(c);
             return c;

@@ -1,0 +1,362 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using LorriTra;
+using LorriTra._DocumentDB.Internal;
+using LorriTra._GameState;
+using LorriTra.Context;
+using LorriTra.MessageBus;
+using LorriTra.Routing;
+using LorriTra.Routing.Internal;
+using LorriTra.Routing.Unity;
+using LorriTra.Routing.VisualComponents;
+using LorriTra.SceneLoading.Unity;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The framework jobs (shared/JOBS.md F1-F8, F14, F15), each through the components a scene holds.
+    /// </summary>
+    public class FrameworkTests : TestWorld
+    {
+        public FrameworkTests()
+        {
+            // Contexts are static: each test starts on an empty default context.
+            ContextService.ReleaseContext(ContextService.Default);
+        }
+
+        // ---- the jobs ----
+
+        [Fact]
+        public void F1_BooterBootsAPrefabOnceAcrossBootersAndSceneLoads()
+        {
+            GameObject prefab = Host.CreatePrefab("Music");
+            object bootable = Entry(typeof(Booter), "Bootable", ("prefab", prefab), ("uniqueId", Guid.NewGuid().ToString()), ("name", "Music"));
+            Host.RegisterScene("Boot", () =>
+            {
+                Host.Configure(new GameObject("BooterA").AddComponent<Booter>(), ("m_Bootables", new[] { bootable }));
+                Host.Configure(new GameObject("BooterB").AddComponent<Booter>(), ("m_Bootables", new[] { bootable }));
+            });
+
+            SceneManager.LoadScene("Boot");
+            SceneManager.LoadScene("Boot");
+
+            Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Music");
+        }
+
+        [Fact]
+        public void F2_ContextServiceViewRegistersServicesAndInjectsALogicView()
+        {
+            GameObject services = Services(typeof(UnitySchedulerServiceView), typeof(MessageBusServiceDefinition), typeof(RouterDefinition));
+            LoadScene("Menu", () =>
+            {
+                GameObject button = new GameObject("PlayButton");
+                MappingIconLabelButton mapping = Host.Configure(button.AddComponent<MappingIconLabelButton>(), ("m_Button", button.AddComponent<Button>()));
+                Host.Configure(button.AddComponent<LogicNavigateButtonView>(), ("m_DestinationURL", "/play"), ("m_MappingButton", mapping));
+                ContextView(services, null, button);
+            });
+            Host.Step();
+
+            // The click reaches the injected router, which navigates only once its context is complete.
+            Object.FindObjectOfType<Button>().onClick.Invoke();
+
+            Assert.Equal(new[] { "/play" }, ContextService.Default.ResolveFirst<IRouter>().History.Select(r => r.url));
+        }
+
+        [Fact]
+        public void F3_SchedulerRunsADelayedTaskOnTheMainThreadAfterItsDelay()
+        {
+            LoadScene("Main", () => new GameObject("Scheduler").AddComponent<UnitySchedulerServiceView>());
+            float start = Time.realtimeSinceStartup;
+            float ranAt = -1f;
+            int thread = -1;
+
+            UnitySchedulerServiceView.Service.ScheduleInSecondsOnMainThread(() =>
+            {
+                ranAt = Time.realtimeSinceStartup;
+                thread = Environment.CurrentManagedThreadId;
+            }, 0.5f);
+
+            Assert.True(Host.RunUntil(() => ranAt >= 0f, 120));
+            Assert.InRange(ranAt - start, 0.5f, 0.6f);
+            Assert.Equal(Environment.CurrentManagedThreadId, thread);
+        }
+
+        [Fact]
+        public void F4_MessageBusDeliversAPublishedValueToItsSubscriber()
+        {
+            LoadScene("Main", () =>
+            {
+                Host.Configure(new GameObject("Sender").AddComponent<IntMessageBusChannelView>(), ("m_ChannelName", "score"));
+                Host.Configure(new GameObject("Receiver").AddComponent<IntMessageBusChannelView>(), ("m_ChannelName", "score"));
+            });
+            var received = new System.Collections.Generic.List<int>();
+            GameObject.Find("Receiver").GetComponent<IntMessageBusChannelView>().onValue.AddListener(received.Add);
+
+            GameObject.Find("Sender").GetComponent<IntMessageBusChannelView>().PublishValue(7);
+            Host.Step(2);
+
+            Assert.Equal(new[] { 7 }, received);
+        }
+
+        [Fact]
+        public void F5_RouterHandsAURLToTheHandlerWhosePatternMatches()
+        {
+            IRouter router = BootRouting();
+
+            router.GoTo("/play/3");
+            Host.Step();
+
+            Assert.Equal(new[] { "PlayView(Clone)" }, RouteViews());
+        }
+
+        [Fact]
+        public void F6_LoadLevelHandlerLoadsTheSceneTheURLMapsTo()
+        {
+            int gameLoads = 0;
+            Host.RegisterScene("Game", () => ++gameLoads);
+            GameObject services = Services(typeof(UnitySchedulerServiceView), typeof(MessageBusServiceDefinition), typeof(RouterDefinition),
+                typeof(UnityAsyncLevelLoaderDefinition), typeof(SceneLoadingServiceDefinition), typeof(LoadLevelHandlerView));
+            Host.Configure(services.GetComponent<LoadLevelHandlerView>(), ("m_LoadingRules", new[]
+            {
+                Entry(typeof(LoadLevelHandlerView), "_LoadingRules", ("fromRegex", ""), ("toRegex", "^/game$"), ("levelNames", new[] { "Game" }))
+            }));
+            LoadScene("Menu", () => ContextView(services, Guid.NewGuid().ToString()));
+
+            ContextService.Default.ResolveFirst<IRouter>().GoTo("/game");
+
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game", 60));
+            Host.Step(5);
+            Assert.Equal(1, gameLoads);
+        }
+
+        [Fact]
+        public void F7_DocumentDBSavesAndLoadsADocument()
+        {
+            GameObject services = Services(typeof(UnityPlayerPrefsDocumentDBView));
+            LoadScene("Main", () => ContextView(services));
+            Profile loaded = null;
+
+            DocumentDB.SaveAsync("profile", new Profile { Name = "Ana", Goals = 3 });
+            DocumentDB.LoadAsync<Profile>("profile").Then(p => loaded = p);
+
+            Assert.Equal(("Ana", 3), (loaded.Name, loaded.Goals));
+        }
+
+        [Fact]
+        public void F8_GameStateSavesScoresAndASessionToGameStateDbAndLoadsThemBack()
+        {
+            LoadGameState(3);
+            GameState.scores.RegisterNewScore(40);
+            GameState.scores.RegisterNewScore(90);
+            GameState.scoringSession.RegisterShoot("left", 0.1f, 0.2f, 0.7f, "goal", 90);
+            Host.Step(2);
+
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "GameState.db")));
+            LoadGameState(3);
+
+            Assert.Equal((90, 130, 1), (GameState.scores.highScore, GameState.scores.cumulatedHighScore, GameState.scoringSession.totalNumberOfSessions));
+        }
+
+        [Fact]
+        public void F14_JsonRoundTripsATimestampOnAWorkerThread()
+        {
+            LoadScene("Main", () => new GameObject("Scheduler").AddComponent<UnitySchedulerServiceView>());
+            ISchedulerService scheduler = UnitySchedulerServiceView.Service;
+            var kickOff = new DateTime(2024, 5, 1, 18, 30, 0, DateTimeKind.Utc);
+            string json = null;
+            Fixture back = null;
+
+            scheduler.JSONSerialize(new Fixture { KickOff = kickOff, Score = 2 })
+                .Then(s => { json = s; return scheduler.JSONDeserialize<Fixture>(s); })
+                .Then(f => back = f);
+
+            Assert.True(StepUntil(() => back != null));
+            Assert.Contains("\"KickOff\":1714588200000", json);
+            Assert.Equal((kickOff, 2), (back.KickOff, back.Score));
+        }
+
+        [Fact]
+        public void F15_CronTimeFormatGivesTheNextMatchingTime()
+        {
+            var now = new DateTime(2024, 3, 10, 8, 30, 0, DateTimeKind.Utc);
+
+            // A fixed hour already past rolls to the next day; a fixed day ahead resets the finer fields.
+            Assert.Equal(new DateTime(2024, 3, 11, 5, 0, 0), CronTimeFormat.NextDateTime(now, "* * * 05 00 00"));
+            Assert.Equal(new DateTime(2024, 3, 15, 0, 0, 0), CronTimeFormat.NextDateTime(now, "* * 15 * * *"));
+        }
+
+        // ---- rules and error paths the jobs rest on ----
+
+        [Fact]
+        public void Routing_LeavingARouteDestroysItsViewAfterTheDelay()
+        {
+            IRouter router = BootRouting();
+            router.GoTo("/play/3");
+            Host.Step();
+
+            router.GoTo("/shop");
+            Host.Step();
+            Assert.Equal(new[] { "PlayView(Clone)", "ShopView(Clone)" }, RouteViews());
+
+            Host.Step(10);
+            Assert.Equal(new[] { "ShopView(Clone)" }, RouteViews());
+        }
+
+        [Fact]
+        public void Routing_AURLPublishedOnTheRouteChannelNavigatesOnce()
+        {
+            IRouter router = BootRouting();
+
+            ContextService.Default.ResolveFirst<IMessageBusService>().GetTypedChannel<string>(Router.MessageBusChannel_NavigationRoute).Publish("/shop");
+            Host.Step();
+
+            Assert.Equal(new[] { "/shop" }, router.History.Select(r => r.url));
+        }
+
+        [Fact]
+        public void Routing_LockDropsNavigationUntilUnlockAndBackStepsThroughHistory()
+        {
+            IRouter router = BootRouting();
+
+            router.GoTo("#lockAt(/shop)");
+            router.GoTo("/play/1");
+            router.GoTo("#unlockTo(/play/2)");
+            router.GoTo("/play/3");
+            router.GoTo("#back(1)");
+
+            Assert.Equal(new[] { "/shop", "/play/2" }, router.History.Select(r => r.url));
+        }
+
+        [Fact]
+        public void DocumentDB_AMissingKeyLoadsTheDefault()
+        {
+            GameObject services = Services(typeof(UnityPlayerPrefsDocumentDBView));
+            LoadScene("Main", () => ContextView(services));
+            Profile loaded = new Profile();
+
+            DocumentDB.LoadAsync<Profile>("nobody").Then(p => loaded = p);
+
+            Assert.False(DocumentDB.HasKey("nobody"));
+            Assert.Null(loaded);
+        }
+
+        [Fact]
+        public void GameState_AFullScoreListKeepsTheBestAndRanksTheNewScore()
+        {
+            LoadGameState(3);
+            foreach (int score in new[] { 50, 30, 20 })
+            {
+                GameState.scores.RegisterNewScore(score);
+            }
+
+            Assert.Equal(1, GameState.scores.RegisterNewScore(40));
+            Assert.Equal(-1, GameState.scores.RegisterNewScore(10));
+            Assert.Equal(120, GameState.scores.cumulatedHighScore);
+        }
+
+        // ---- helpers ----
+
+        public class Profile
+        {
+            public string Name;
+            public int Goals;
+        }
+
+        public class Fixture
+        {
+            [JsonConverter(typeof(TimestampConverter))]
+            public DateTime KickOff;
+            public int Score;
+        }
+
+        private static void LoadScene(string name, Action build)
+        {
+            Host.RegisterScene(name, build);
+            SceneManager.LoadScene(name);
+        }
+
+        private static void LoadGameState(int storedScores)
+        {
+            LoadScene("Main", () => Host.Configure(new GameObject("GameState").AddComponent<GameState>(), ("m_NumberOfStoredScores", storedScores)));
+        }
+
+        // A value of a serialized nested type, as the inspector fills it.
+        private static object Entry(Type owner, string nested, params (string name, object value)[] fields)
+        {
+            object entry = Activator.CreateInstance(owner.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic));
+            foreach ((string name, object value) in fields)
+            {
+                Host.SetField(entry, name, value);
+            }
+            return entry;
+        }
+
+        // A context definition prefab holding the given service components, in order.
+        private static GameObject Services(params Type[] components)
+        {
+            GameObject prefab = Host.CreatePrefab("Services");
+            foreach (Type type in components)
+            {
+                prefab.AddComponent(type);
+            }
+            return prefab;
+        }
+
+        private static ContextServiceView ContextView(GameObject services, string uniqueId = null, params GameObject[] instances)
+        {
+            object definition = Entry(typeof(ContextServiceView), "_ContextBuildDefinition", ("contextName", ContextService.DefaultName),
+                ("definitionPrefab", services), ("instances", instances), ("uniqueID", uniqueId));
+            return Host.Configure(new GameObject("Context").AddComponent<ContextServiceView>(), ("m_Definitions", new[] { definition }));
+        }
+
+        // Router plus a route handler with a "/shop" view and a "/play/<level>" view (100 ms teardown).
+        private static IRouter BootRouting()
+        {
+            GameObject services = Services(typeof(UnitySchedulerServiceView), typeof(MessageBusServiceDefinition), typeof(RouterDefinition), typeof(DefaultRouteHandlerView));
+            Host.Configure(services.GetComponent<DefaultRouteHandlerView>(), ("m_RouteRules", new[]
+            {
+                Rule("^/shop$", "ShopView"),
+                Rule("^/play/(?<level>\\d+)$", "PlayView", "level"),
+            }));
+            LoadScene("Menu", () => ContextView(services));
+            return ContextService.Default.ResolveFirst<IRouter>();
+        }
+
+        private static DefaultRouteHandlerView._RouteRule Rule(string regex, string view, params string[] parameters)
+        {
+            return new DefaultRouteHandlerView._RouteRule
+            {
+                regex = regex,
+                regexParameters = parameters,
+                timeBeforeEffectiveDestroy = 100,
+                viewFactoryPrefab = Host.CreatePrefab(view).AddComponent<LogicDefaultRouteHandlerViewView>(),
+            };
+        }
+
+        private static string[] RouteViews()
+        {
+            return Object.FindObjectsOfType<LogicDefaultRouteHandlerViewView>().Select(v => v.name).OrderBy(n => n).ToArray();
+        }
+
+        // Steps frames while worker threads run, for up to two seconds.
+        private static bool StepUntil(Func<bool> condition)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(2);
+            while (!condition() && DateTime.UtcNow < end)
+            {
+                Host.Step();
+                Thread.Sleep(1);
+            }
+            return condition();
+        }
+    }
+}

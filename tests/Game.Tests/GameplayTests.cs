@@ -1,0 +1,439 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using LorriTra;
+using LorriTra._Clock.Unity;
+using LorriTra._DocumentDB.Internal;
+using LorriTra._GameState;
+using LorriTra.CameraControl.Internal;
+using LorriTra.Context;
+using LorriTra.FootDuel;
+using LorriTra.Gameplay;
+using LorriTra.MessageBus;
+using LorriTra.Physics;
+using LorriTra.Physics.Internal;
+using LorriTra.Routing;
+using LorriTra.Routing.Unity;
+using ProtoTurtle.BitmapDrawing;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GameplayTests : TestWorld
+    {
+        private static readonly Vector3 k_BallStart = new Vector3(0f, 0.11f, 0f);
+
+        // G3
+        [Fact]
+        public void SwipeAcrossTheBallShoots()
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            Context(root);
+            int shots = 0;
+            rig.Shooter.onShoot.AddListener(() => ++shots);
+            rig.Shooter.SetupSituation();
+            rig.Shooter.UpdateInputRect();
+
+            Swipe(rig, new Vector2(300f, 0f));
+            Assert.Equal(0, shots);
+            Swipe(rig, Vector2.zero);
+
+            Assert.Equal(1, shots);
+            Assert.False(rig.Ball.isKinematic);
+            Assert.True(rig.Ball.velocity.z > 10f);
+        }
+
+        // G4
+        [Fact]
+        public void SpinBendsTheBallAndThePredictionReachesTheGround()
+        {
+            GameObject ground = new GameObject("Ground");
+            ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            GameObject ball = new GameObject("Ball");
+            ball.SetActive(false);
+            ball.transform.position = new Vector3(0f, 1f, 0f);
+            ball.AddComponent<SphereCollider>().radius = 0.11f;
+            Host.Configure(ball.AddComponent<MagnusEffectRigidbody>(),
+                ("m_AngularVelocityMagnitudeFactor", Curve(1f)), ("m_LinearVelocityMagnitudeFactor", Curve(1f)), ("m_Factor", 1f));
+            ball.SetActive(true);
+            Rigidbody body = ball.GetComponent<Rigidbody>();
+            body.useGravity = false;
+            body.velocity = new Vector3(0f, 0f, 20f);
+            body.angularVelocity = new Vector3(0f, 30f, 0f);
+
+            Host.Step(30);
+            Assert.True(body.position.x > 0.1f);
+
+            RigidbodySimulationConfiguration config = new UnityRigidbodySimulatorConfigurationFactory().Build(body).SetStepCount(40);
+            RigidbodySimulationStep[] steps = new RigidbodySimulator().Simulate(config);
+            Assert.Contains(steps, s => s.velocity.y > 0f && s.position.y < 1f);
+            Assert.All(steps, s => Assert.True(s.position.y > -0.01f));
+        }
+
+        // G2 (and the last session written for the score screen)
+        [Fact]
+        public void ScoringFlowScoresLosesALifeAndEndsTheGame()
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            Text scoreText;
+            MappingScoringFlow mapping = Host.Configure(Child(root, "HUD").AddComponent<MappingScoringFlow>(),
+                ("m_ScoreDisplays", new LogicViewBaseObject[] { IntDisplay(root, "Score", out scoreText) }));
+            object rule = Make(typeof(LogicScoringFlowView), "_ScoreRules", ("triggerName", "TopCorner"),
+                ("rule", new LogicScoringFlow._ScoreTriggerRules { ScorePoint = 3 }));
+            LogicScoringFlowView flowView = Host.Configure(Child(root, "Flow").AddComponent<LogicScoringFlowView>(),
+                ("m_StartLives", 1), ("m_MaxLives", 3), ("m_ScorePerGoal", 1), ("m_UpdateRectDelay", 50),
+                ("m_AfterShootTimeout", 5000), ("m_DelayAfterEndConditions", 100), ("m_GameOverURL", "gameover"),
+                ("m_ShootFXID", ""), ("m_ShootMissedFXID", ""), ("m_ShootScoredFXID", ""),
+                ("m_MissTriggerTags", new[] { "MissZone" }), ("m_ScoreTriggerTags", new[] { "ScoreZone" }),
+                ("m_Mapping", mapping), ("m_ScoreRules", new[] { rule }));
+            Host.Configure(Child(root, "Booter").AddComponent<LogicScoringFlowBooterView>(), ("m_HandledRestartURL", "^restart$"));
+            GameObject topCorner = Zone("TopCorner", "ScoreZone", new Vector3(0f, 2f, 20f));
+            GameObject miss = Zone("Out", "MissZone", new Vector3(8f, 1f, 20f));
+            Context(root);
+            LogicScoringFlow flow = flowView.Logic;
+
+            Host.Step(10);
+            Swipe(rig, Vector2.zero);
+            Fly(rig, topCorner);
+            Assert.Equal(3, flow.CurrentScore);
+            Assert.Equal("3", scoreText.text);
+
+            rig.Ball.isKinematic = true;
+            rig.Ball.transform.position = k_BallStart;
+            Host.Step(20);
+            Swipe(rig, Vector2.zero);
+            Fly(rig, miss);
+            Assert.Equal(0, flow.CurrentLives);
+
+            IRouter router = ContextService.Default.ResolveFirst<IRouter>();
+            Assert.True(Host.RunUntil(() => router.History.Count > 0, 60));
+            Assert.Equal("gameover", router.History.Last().url);
+            Assert.Equal(3, GameState.scores.lastScore);
+            Assert.Equal(3, GameState.scores.highScore);
+            ScoringSessionModel session = default;
+            DocumentDB.LoadAsync<ScoringSessionModel>(LogicScoringFlow.LastSessionDBKey).Then(m => session = m);
+            Assert.Equal(new[] { "TopCorner", "" }, session.rounds.Select(r => r.hitZone ?? "").ToArray());
+        }
+
+        // G10
+        [Fact]
+        public void SituationTemplatePlacesItsPrefabs()
+        {
+            UnityEngine.Random.InitState(7);
+            GameObject root = NewRoot();
+            LevelGenerator generator = Child(root, "Levels").AddComponent<LevelGenerator>();
+            GameObject situation = Child(Child(generator.gameObject, "Template"), "FreeKick");
+            situation.transform.parent.gameObject.AddComponent<SituationTemplate>();
+            object weight = Make(typeof(TagValueGeneratorBase), "TagWeightPair", ("m_Tag", "Defender"), ("m_Weight", 1f));
+            object weights = Make(typeof(TagValueGeneratorBase), "TagGenerationWeights", ("m_TagWeights", new[] { weight }));
+            Host.Configure(situation.AddComponent<BoundVector3Generator>(),
+                ("m_Area", new Bounds(new Vector3(0f, 0f, 9f), new Vector3(4f, 0f, 2f))), ("m_TagGenerationWeightsList", new[] { weights }));
+            GameObject prefab = Host.CreatePrefab("Defender");
+            SetupController setup = Host.Configure(Child(root, "Setup").AddComponent<SetupController>(),
+                ("m_TagOperationMapping", new[] { Operation("Defender", prefab) }));
+            root.SetActive(true);
+
+            generator.SetDifficulty(0);
+            SituationData data = generator.GenerateLevel();
+            setup.ProcessSetup(data);
+
+            Assert.Equal("FreeKick", generator.currentSituationName);
+            Vector3 spot = (Vector3)Assert.Single(data.GetValues("Defender"));
+            Assert.InRange(spot.z, 8f, 10f);
+            Transform spawned = Assert.Single(GameObject.Find("/SetupControllerSpawns").transform.Cast<Transform>());
+            Assert.Equal(spot, spawned.position);
+            setup.ProcessCleanup();
+            Host.Step(1);
+            Assert.True(spawned == null);
+        }
+
+        // G9
+        [Fact]
+        public void CameraCrossFadesFromBeforeToAfterShot()
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            Context(root);
+            CameraController controller = (CameraController)ContextService.Default.ResolveFirst<LorriTra.CameraControl.ICameraController>();
+            UnityAfterShootCameraBehaviour after = controller.GetCameraBehaviour<UnityAfterShootCameraBehaviour>("AfterShoot");
+            after.ComputeBaseDistance();
+            after.InitializeState();
+            Host.Step(2);
+            Vector3 before = rig.Camera.transform.position;
+            Assert.Equal(new Vector3(0f, 1.61f, -4f), before);
+
+            after.Play();
+            controller.CrossFade("BeforeShoot", "AfterShoot", 500);
+            Host.Step(15);
+            Vector3 midway = rig.Camera.transform.position;
+            Host.Step(30);
+
+            Assert.InRange(midway.y, 1.7f, 3f);
+            Assert.Equal(new Vector3(0f, 3.11f, -8f), rig.Camera.transform.position);
+            Assert.False(controller.GetCameraBehaviour<UnityBeforeShootCameraBehaviour>("BeforeShoot").Enabled);
+        }
+
+        // G11
+        [Fact]
+        public void ScoreScreenShowsLastAndBestScores()
+        {
+            GameObject root = NewRoot();
+            Child(root, "GameState").AddComponent<GameState>();
+            Child(root, "Scheduler").AddComponent<UnitySchedulerServiceView>();
+            Child(root, "DocumentDB").AddComponent<UnityPlayerPrefsDocumentDBView>();
+            Text last;
+            Text best;
+            MappingScoringDisplay mapping = Host.Configure(Child(root, "Screen").AddComponent<MappingScoringDisplay>(),
+                ("m_ScoreDisplays", new LogicViewBaseObject[] { IntDisplay(root, "Last", out last) }),
+                ("m_HighScoreDisplays", new LogicViewBaseObject[] { IntDisplay(root, "Best", out best) }));
+            Host.Configure(Child(root, "Display").AddComponent<LogicScoringDisplayView>(), ("m_Mapping", mapping));
+            root.SetActive(true);
+            GameState.scores.RegisterNewScore(5);
+            GameState.scores.RegisterNewScore(2);
+            Context(root);
+
+            Host.Step(3);
+
+            Assert.Equal("2", last.text);
+            Assert.Equal("5", best.text);
+        }
+
+        // G15
+        [Fact]
+        public void BitmapDrawingDrawsALine()
+        {
+            Texture2D texture = new Texture2D(16, 16);
+            texture.DrawLine(new Vector2(2f, 4f), new Vector2(12f, 4f), Color.red);
+
+            // y is given from the top: row 4 from the top is row 12 of the texture.
+            Assert.Equal(Color.red, texture.GetPixel(5, 12));
+            Assert.NotEqual(Color.red, texture.GetPixel(5, 4));
+        }
+
+        // G12
+        [Fact]
+        public void SimpleShootLoopRunsARoundFromShotToEndCondition()
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            SimpleShootLoopFlowLogic.Properties properties = new SimpleShootLoopFlowLogic.Properties();
+            Host.SetField(properties, "m_ScoreTriggerTags", new[] { "ScoreZone" });
+            Host.SetField(properties, "m_UpdateRectDelay", 0.05f);
+            Host.SetField(properties, "m_ShootFXID", "");
+            SimpleShootLoopFlowLogicView loop = Host.Configure(Child(root, "Loop").AddComponent<SimpleShootLoopFlowLogicView>(),
+                ("m_Properties", properties));
+            GameObject goal = Zone("Goal", "ScoreZone", new Vector3(0f, 1f, 20f));
+            List<string> events = new List<string>();
+            loop.onSetup.AddListener(() => events.Add("setup"));
+            loop.onShoot.AddListener(() => events.Add("shoot"));
+            loop.onEndCondition.AddListener(() => events.Add("end"));
+            Context(root);
+
+            Host.Step(10);
+            Swipe(rig, Vector2.zero);
+            Fly(rig, goal);
+            Host.Step(2);
+
+            Assert.Equal(new[] { "setup", "shoot", "end" }, events.Distinct().ToArray());
+            Assert.Equal(1, events.Count(e => e == "shoot"));
+            Assert.Equal(1, events.Count(e => e == "end"));
+        }
+
+        // ---- the scene, as the game's scenes hold it ----
+
+        private sealed class Rig
+        {
+            public Rigidbody Ball;
+            public ShootBallController Shooter;
+            public Camera Camera;
+        }
+
+        // Services, ball, goal, swipe input, shooter and camera rig, under an inactive root.
+        private static Rig BuildRig(GameObject root)
+        {
+            Rig rig = new Rig();
+            GameObject services = Child(root, "Services");
+            services.AddComponent<UnitySchedulerServiceView>();
+            services.AddComponent<UnityClockDefinition>();
+            services.AddComponent<UnityPlayerPrefsDocumentDBView>();
+            services.AddComponent<MessageBusServiceDefinition>();
+            Host.Configure(services.AddComponent<SimpleFXServiceView>());
+            Host.Configure(services.AddComponent<RouterDefinition>());
+            services.AddComponent<GameState>();
+            Child(root, "Levels").AddComponent<LevelGenerator>();
+            Child(root, "Setup").AddComponent<SetupController>();
+
+            GameObject ball = Child(root, "Ball", "Ball");
+            ball.transform.position = k_BallStart;
+            rig.Ball = ball.AddComponent<Rigidbody>();
+            rig.Ball.isKinematic = true;
+            ball.AddComponent<SphereCollider>().radius = 0.11f;
+            Mesh mesh = new Mesh();
+            mesh.vertices = new[] { new Vector3(-0.11f, -0.11f, -0.11f), new Vector3(0.11f, 0.11f, 0.11f) };
+            ball.AddComponent<MeshFilter>().sharedMesh = mesh;
+            ball.AddComponent<MeshRenderer>();
+            Host.Configure(ball.AddComponent<TriggerDetector>(),
+                ("onTriggerEnter", new TypedUnityEvents.ColliderEvent()), ("onTriggerExit", new TypedUnityEvents.ColliderEvent()));
+            GameObject goal = Child(root, "GoalCenter");
+            goal.transform.position = new Vector3(0f, 1f, 20f);
+
+            DragDetector drag = Child(root, "Input").AddComponent<DragDetector>();
+            GameObject gestureObject = Child(root, "GestureArea");
+            gestureObject.AddComponent<RectTransform>();
+            Gesture2Shoot gesture = Host.Configure(gestureObject.AddComponent<Gesture2Shoot>(),
+                ("m_DragDetector", drag), ("onShoot", new UnityEvent()),
+                ("onContinuousPointProcessed", new DragDetector.DragDataEvent()), ("onImpulsePointProcessed", new DragDetector.DragDataEvent()),
+                ("m_Distance2Velocity", Curve(25f)), ("m_Distance2Inclination", Curve(10f)));
+            rig.Shooter = Host.Configure(Child(root, "Shooter").AddComponent<ShootBallController>(),
+                ("m_GoalCenter", goal.transform), ("m_Ball", rig.Ball), ("m_Gesture2Shoot", gesture));
+
+            GameObject behaviours = Child(root, "CameraBehaviours");
+            UnityBeforeShootCameraBehaviourView beforeView = Host.Configure(behaviours.AddComponent<UnityBeforeShootCameraBehaviourView>(),
+                ("m_BehaviourEnabled", true), ("m_Weight", 1f), ("m_DistanceTransformFrom", ball.transform),
+                ("m_DistanceTransformTo", goal.transform), ("m_ReferenceTransform", ball.transform),
+                ("m_Distance2LocalXOffset", Curve(0f)), ("m_Distance2LocalYOffset", Curve(1.5f)),
+                ("m_Distance2LocalZOffset", Curve(-4f)), ("m_Distance2FOV", Curve(60f)));
+            UnityAfterShootCameraBehaviour._PositionAnimation flight = new UnityAfterShootCameraBehaviour._PositionAnimation
+            {
+                Distance = 0f,
+                Time2LocalXOffset = AnimationCurve.Linear(0f, 0f, 1f, 0f),
+                Time2LocalYOffset = AnimationCurve.Linear(0f, 3f, 1f, 3f),
+                Time2LocalZOffset = AnimationCurve.Linear(0f, -8f, 1f, -8f)
+            };
+            UnityAfterShootCameraBehaviourView afterView = Host.Configure(behaviours.AddComponent<UnityAfterShootCameraBehaviourView>(),
+                ("m_DistanceTransformFrom", ball.transform), ("m_DistanceTransformTo", goal.transform),
+                ("m_ReferenceTransform", ball.transform), ("m_PositionAnimations", new[] { flight }),
+                ("m_PositionDamping", AnimationCurve.Linear(0f, 1f, 1f, 1f)));
+            GameObject cameraObject = Child(root, "Main Camera", "MainCamera");
+            Host.Configure(cameraObject.AddComponent<UnityCameraControllerView>(), ("m_CameraBehaviours", new[]
+            {
+                Make(typeof(UnityCameraControllerView), "_Behaviour", ("name", "BeforeShoot"), ("behaviour", beforeView)),
+                Make(typeof(UnityCameraControllerView), "_Behaviour", ("name", "AfterShoot"), ("behaviour", afterView))
+            }));
+            rig.Camera = cameraObject.GetComponent<Camera>();
+            return rig;
+        }
+
+        private static GameObject NewRoot()
+        {
+            ClearScheduler();
+            GameObject root = new GameObject("Scene");
+            root.SetActive(false);
+            return root;
+        }
+
+        // The ContextServiceView that builds the "Default" context from the root, as a scene's does.
+        private static void Context(GameObject root)
+        {
+            root.SetActive(true);
+            GameObject contextObject = new GameObject("Context");
+            contextObject.SetActive(false);
+            object definition = Make(typeof(ContextServiceView), "_ContextBuildDefinition", ("contextName", "Default"), ("instances", new[] { root }));
+            Host.Configure(contextObject.AddComponent<ContextServiceView>(), ("m_Definitions", new[] { definition }));
+            contextObject.SetActive(true);
+        }
+
+        // The scheduler's service is static in the game: calls queued by an earlier test's world go.
+        private static void ClearScheduler()
+        {
+            object service = typeof(UnitySchedulerServiceView).GetField("s_Service", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            foreach (string name in new[] { "m_NextUpdateOnMainThreadQueue", "m_DelayedCallbacks" })
+            {
+                ((System.Collections.IList)service.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service)).Clear();
+            }
+        }
+
+        // A mouse swipe upward through the ball's screen point, shifted by offset.
+        private static void Swipe(Rig rig, Vector2 offset)
+        {
+            Vector2 ball = (Vector2)rig.Camera.WorldToScreenPoint(rig.Ball.position) + offset;
+            Host.SetMousePosition(ball - new Vector2(0f, 150f));
+            Host.SetMouseButton(0, true);
+            Host.Step(1);
+            Host.SetMousePosition(ball + new Vector2(0f, 150f));
+            Host.Step(1);
+            Host.SetMouseButton(0, false);
+            Host.Step(1);
+        }
+
+        // The shot ball arrives in a zone.
+        private static void Fly(Rig rig, GameObject zone)
+        {
+            rig.Ball.transform.position = zone.transform.position;
+            Host.Step(3);
+        }
+
+        private static GameObject Zone(string name, string tag, Vector3 position)
+        {
+            GameObject zone = new GameObject(name);
+            zone.tag = tag;
+            zone.transform.position = position;
+            BoxCollider box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(2f, 2f, 1f);
+            return zone;
+        }
+
+        private static LogicViewBaseObject IntDisplay(GameObject root, string name, out Text text)
+        {
+            GameObject display = Child(root, name);
+            text = display.AddComponent<Text>();
+            MappingText mapping = Host.Configure(display.AddComponent<MappingText>(), ("m_Text", text));
+            LogicIntTextDisplayView_Properties properties = new LogicIntTextDisplayView_Properties { format = "{0}" };
+            return Host.Configure(display.AddComponent<LogicIntTextDisplayView>(), ("m_Properties", properties), ("m_Mapping", mapping));
+        }
+
+        private static TagOperationDescription Operation(string tag, GameObject prefab)
+        {
+            TagOperationDescription.GetObjectOperationDescription get = new TagOperationDescription.GetObjectOperationDescription();
+            Host.SetField(get, "m_OperationMethod", TagOperationDescription.GetObjectOperationDescription.GetObjectOperationMethod.Spawn);
+            Host.SetField(get, "m_ObjectPrefab", prefab);
+            TagOperationDescription.PositionGetterDescription getter = new TagOperationDescription.PositionGetterDescription();
+            Host.SetField(getter, "m_GetterMethod", TagOperationDescription.PositionGetterDescription.PositionGetterMethod.Vector3Dynamic);
+            TagOperationDescription.SetUpObjectOperationDescription place = new TagOperationDescription.SetUpObjectOperationDescription();
+            Host.SetField(place, "m_PositionGetter", getter);
+            TagOperationDescription.CleanUpObjectOperationDescription cleanup = new TagOperationDescription.CleanUpObjectOperationDescription();
+            Host.SetField(cleanup, "m_OperationMethod", TagOperationDescription.CleanUpObjectOperationDescription.CleanUpObjectOperationMethod.Destroy);
+            TagOperationDescription operation = new TagOperationDescription();
+            Host.SetField(operation, "m_Tag", tag);
+            Host.SetField(operation, "m_GetObjectOperation", get);
+            Host.SetField(operation, "m_SetUpObjectOperations", new[] { place });
+            Host.SetField(operation, "m_CleanUpObjectOperation", cleanup);
+            return operation;
+        }
+
+        private static GameObject Child(GameObject parent, string name, string tag = null)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            if (tag != null)
+            {
+                go.tag = tag;
+            }
+            return go;
+        }
+
+        private static CurveData Curve(float value)
+        {
+            return new CurveData { points = new[] { new Vector2(0f, value) } };
+        }
+
+        // An inspector row of a private serializable type.
+        private static object Make(Type owner, string type, params (string name, object value)[] fields)
+        {
+            object row = Activator.CreateInstance(owner.GetNestedType(type, BindingFlags.Public | BindingFlags.NonPublic), true);
+            foreach ((string name, object value) in fields)
+            {
+                Host.SetField(row, name, value);
+            }
+            return row;
+        }
+    }
+}
