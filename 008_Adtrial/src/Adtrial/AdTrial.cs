@@ -104,8 +104,7 @@ namespace Adtrial
 			using (var ustl = new AndroidJavaObject("com.adtrial.sdk.AdTrialUnityListener"))
 			{
 				var sdk = jc.CallStatic<AndroidJavaObject>("getInstance");
-				// Without the SDK (another platform) there is no instance, and the init fails.
-				var result = sdk != null && sdk.Call<bool>("init", activity, ustl, settings.APP_ID);
+				var result = sdk.Call<bool>("init", activity, ustl, settings.APP_ID);
 				// Available reports this init result to later callers.
 				_isEnabled = result;
 				return result;

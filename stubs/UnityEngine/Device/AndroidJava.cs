@@ -1,5 +1,6 @@
 // Stand-in for Unity's AndroidJavaObject / AndroidJavaClass: there is no Java VM here, so each
-// constructor and call writes one line to the console and each call answers default(T).
+// constructor and call writes one line to the console and each call answers default(T); a call
+// typed AndroidJavaObject answers a handle to nothing, whose own calls answer the same way.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,6 +49,11 @@ namespace UnityEngine
 
         private ReturnType Answer<ReturnType>(string kind, string call)
         {
+            if (typeof(ReturnType) == typeof(AndroidJavaObject))
+            {
+                Log(m_ClassName + "." + kind + " " + call + " answers a handle to nothing");
+                return (ReturnType)(object)new AndroidJavaObject(m_ClassName + "." + call);
+            }
             Log(m_ClassName + "." + kind + "<" + typeof(ReturnType).Name + "> " + call + " answers " + (default(ReturnType) == null ? "null" : default(ReturnType).ToString()));
             return default(ReturnType);
         }
