@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace LorriTra.AI {
@@ -8,32 +7,23 @@ namespace LorriTra.AI {
         public Vector3      position            { get; private set; }
         public Quaternion   rotation            { get; private set; }
 
-        private Dictionary<string, object>          m_Metadatas;
+        /// <summary>
+        /// The metadata is kept as a TransformWaypoint keeps it; its transform is not used.
+        /// </summary>
+        private TransformWaypoint   m_Metadatas;
 
         /* CONSTRUCTORS */
 
         public FixedWaypoint(Vector3 position, Quaternion rotation) : this() {
             this.position       = position;
             this.rotation       = rotation;
-            m_Metadatas         = new Dictionary<string, object>();
+            m_Metadatas         = new TransformWaypoint(null);
         }
 
         /* METHODS */
 
-        public void         SetMetadata(string name, object value) {
-            m_Metadatas[name] = value;
-        }
-
-        public object       GetMetadata(string name, object defaultValue = null) {
-            if (!m_Metadatas.ContainsKey(name)) {
-                return defaultValue;
-            }
-
-            return m_Metadatas[name];
-        }
-
-        public TType        GetMetadata<TType>(string name, TType defaultValue = null) where TType : class {
-            return GetMetadata(name, (object)defaultValue) as TType;
-        }
+        public void         SetMetadata(string name, object value) { m_Metadatas.SetMetadata(name, value); }
+        public object       GetMetadata(string name, object defaultValue = null) { return m_Metadatas.GetMetadata(name, defaultValue); }
+        public TType        GetMetadata<TType>(string name, TType defaultValue = null) where TType : class { return m_Metadatas.GetMetadata(name, defaultValue); }
     }
 }
