@@ -45,38 +45,24 @@ namespace RSG
         void Done(Action onResolved);
     }
 
-    public class Promise : IPromise, IPendingPromise
+    // What both promises share: the outcome is set once under a lock, then the callbacks that waited
+    // run; one added later runs at once. The non-generic Promise carries an unused object value.
+    public abstract class PromiseCore<TValue>
     {
         private readonly object m_Lock = new object();
         private PromiseState m_State = PromiseState.Pending;
+        private TValue m_Value;
         private Exception m_Error;
         private bool m_ErrorHandled;
-        private List<Action> m_ResolveCallbacks = new List<Action>();
-        private List<Action<Exception, bool>> m_RejectCallbacks = new List<Action<Exception, bool>>();
+        private List<(Action<TValue>, Action<Exception, bool>)> m_Callbacks = new List<(Action<TValue>, Action<Exception, bool>)>();
 
-        // Raised by Done for a rejection that no Catch handled; with no listener Done rethrows it.
-        public static event EventHandler<ExceptionEventArgs> UnhandledException;
+        internal PromiseCore()
+        {
+        }
 
         public PromiseState CurState
         {
             get { return m_State; }
-        }
-
-        public void Resolve()
-        {
-            List<Action> callbacks;
-            lock (m_Lock)
-            {
-                ThrowIfSettled(m_State);
-                m_State = PromiseState.Resolved;
-                callbacks = m_ResolveCallbacks;
-                m_ResolveCallbacks = null;
-                m_RejectCallbacks = null;
-            }
-            foreach (Action callback in callbacks)
-            {
-                callback();
-            }
         }
 
         public void Reject(Exception ex)
@@ -84,46 +70,89 @@ namespace RSG
             RejectWith(ex, false);
         }
 
-        public IPromise Then(Action onResolved)
+        public void Done()
         {
-            Promise result = new Promise();
-            Subscribe(() =>
+            Subscribe(value => { }, (error, handled) =>
+            {
+                if (!handled)
+                {
+                    Promise.ReportUnhandled(error);
+                }
+            });
+        }
+
+        internal void ResolveWith(TValue value)
+        {
+            Settle(PromiseState.Resolved, value, null, false);
+        }
+
+        internal void RejectWith(Exception ex, bool handled)
+        {
+            Settle(PromiseState.Rejected, default(TValue), ex, handled);
+        }
+
+        internal void Subscribe(Action<TValue> onResolved, Action<Exception, bool> onRejected)
+        {
+            lock (m_Lock)
+            {
+                if (m_State == PromiseState.Pending)
+                {
+                    m_Callbacks.Add((onResolved, onRejected));
+                    return;
+                }
+            }
+            Run(onResolved, onRejected);
+        }
+
+        // Runs onResolved with the value, then resolves result with the same value.
+        internal void ThenInto(PromiseCore<TValue> result, Action<TValue> onResolved)
+        {
+            Subscribe(value =>
             {
                 try
                 {
-                    onResolved();
+                    onResolved(value);
                 }
                 catch (Exception e)
                 {
                     result.Reject(e);
                     return;
                 }
-                result.Resolve();
+                result.ResolveWith(value);
             }, result.RejectWith);
-            return result;
         }
 
-        public IPromise Then(Func<IPromise> onResolved)
+        // Runs onResolved with the value and settles result as the promise it returns settles, keeping
+        // whether its rejection was handled; a promise of another make is handed to follow.
+        internal void ChainInto<TNext, TNextPromise>(PromiseCore<TNext> result, Func<TValue, TNextPromise> onResolved, Action<TNextPromise> follow)
+            where TNextPromise : class
         {
-            Promise result = new Promise();
-            Subscribe(() =>
+            Subscribe(value =>
             {
                 try
                 {
-                    Forward(onResolved(), result);
+                    TNextPromise next = onResolved(value);
+                    PromiseCore<TNext> promise = next as PromiseCore<TNext>;
+                    if (promise != null)
+                    {
+                        promise.Subscribe(result.ResolveWith, result.RejectWith);
+                    }
+                    else
+                    {
+                        follow(next);
+                    }
                 }
                 catch (Exception e)
                 {
                     result.Reject(e);
                 }
             }, result.RejectWith);
-            return result;
         }
 
-        public IPromise Catch(Action<Exception> onRejected)
+        // Runs onRejected on a rejection and passes it on to result marked handled; a value passes straight on.
+        internal void CatchInto(PromiseCore<TValue> result, Action<Exception> onRejected)
         {
-            Promise result = new Promise();
-            Subscribe(result.Resolve, (error, handled) =>
+            Subscribe(result.ResolveWith, (error, handled) =>
             {
                 try
                 {
@@ -136,18 +165,72 @@ namespace RSG
                 }
                 result.RejectWith(error, true);
             });
+        }
+
+        private void Settle(PromiseState state, TValue value, Exception error, bool handled)
+        {
+            List<(Action<TValue>, Action<Exception, bool>)> callbacks;
+            lock (m_Lock)
+            {
+                if (m_State != PromiseState.Pending)
+                {
+                    throw new InvalidOperationException("The promise is already " + m_State.ToString().ToLowerInvariant() + ".");
+                }
+                m_State = state;
+                m_Value = value;
+                m_Error = error;
+                m_ErrorHandled = handled;
+                callbacks = m_Callbacks;
+                m_Callbacks = null;
+            }
+            foreach ((Action<TValue> onResolved, Action<Exception, bool> onRejected) in callbacks)
+            {
+                Run(onResolved, onRejected);
+            }
+        }
+
+        private void Run(Action<TValue> onResolved, Action<Exception, bool> onRejected)
+        {
+            if (m_State == PromiseState.Resolved)
+            {
+                onResolved(m_Value);
+            }
+            else
+            {
+                onRejected(m_Error, m_ErrorHandled);
+            }
+        }
+    }
+
+    public class Promise : PromiseCore<object>, IPromise, IPendingPromise
+    {
+        // Raised by Done for a rejection that no Catch handled; with no listener Done rethrows it.
+        public static event EventHandler<ExceptionEventArgs> UnhandledException;
+
+        public void Resolve()
+        {
+            ResolveWith(null);
+        }
+
+        public IPromise Then(Action onResolved)
+        {
+            Promise result = new Promise();
+            ThenInto(result, value => onResolved());
             return result;
         }
 
-        public void Done()
+        public IPromise Then(Func<IPromise> onResolved)
         {
-            Subscribe(() => { }, (error, handled) =>
-            {
-                if (!handled)
-                {
-                    ReportUnhandled(error);
-                }
-            });
+            Promise result = new Promise();
+            ChainInto(result, value => onResolved(), result.Follow);
+            return result;
+        }
+
+        public IPromise Catch(Action<Exception> onRejected)
+        {
+            Promise result = new Promise();
+            CatchInto(result, onRejected);
+            return result;
         }
 
         public void Done(Action onResolved)
@@ -155,66 +238,9 @@ namespace RSG
             Then(onResolved).Done();
         }
 
-        internal void RejectWith(Exception ex, bool handled)
+        internal void Follow(IPromise next)
         {
-            List<Action<Exception, bool>> callbacks;
-            lock (m_Lock)
-            {
-                ThrowIfSettled(m_State);
-                m_State = PromiseState.Rejected;
-                m_Error = ex;
-                m_ErrorHandled = handled;
-                callbacks = m_RejectCallbacks;
-                m_ResolveCallbacks = null;
-                m_RejectCallbacks = null;
-            }
-            foreach (Action<Exception, bool> callback in callbacks)
-            {
-                callback(ex, handled);
-            }
-        }
-
-        internal void Subscribe(Action onResolved, Action<Exception, bool> onRejected)
-        {
-            lock (m_Lock)
-            {
-                if (m_State == PromiseState.Pending)
-                {
-                    m_ResolveCallbacks.Add(onResolved);
-                    m_RejectCallbacks.Add(onRejected);
-                    return;
-                }
-            }
-            if (m_State == PromiseState.Resolved)
-            {
-                onResolved();
-            }
-            else
-            {
-                onRejected(m_Error, m_ErrorHandled);
-            }
-        }
-
-        // Settles the result as the next promise settles, keeping whether its rejection was handled.
-        internal static void Forward(IPromise next, Promise result)
-        {
-            Promise promise = next as Promise;
-            if (promise != null)
-            {
-                promise.Subscribe(result.Resolve, result.RejectWith);
-            }
-            else
-            {
-                next.Then(result.Resolve).Catch(result.Reject);
-            }
-        }
-
-        internal static void ThrowIfSettled(PromiseState state)
-        {
-            if (state != PromiseState.Pending)
-            {
-                throw new InvalidOperationException("The promise is already " + state.ToString().ToLowerInvariant() + ".");
-            }
+            next.Then(Resolve).Catch(Reject);
         }
 
         internal static void ReportUnhandled(Exception error)
