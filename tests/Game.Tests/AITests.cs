@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using LorriTra;
 using LorriTra._Clock.Unity;
 using LorriTra.AI;
@@ -28,8 +27,6 @@ namespace Game.Tests
 
         public AITests()
         {
-            // Contexts are static: each test starts on an empty default context.
-            ContextService.ReleaseContext(ContextService.Default);
             // A mobile frame rate: every frame holds a physics step, so trigger sensors see the ball each frame.
             Host.FrameDeltaTime = 1f / 30f;
         }
@@ -176,8 +173,7 @@ namespace Game.Tests
 
                 List<GameObject> instances = new List<GameObject> { services };
                 instances.AddRange(build());
-                object definition = Entry(typeof(ContextServiceView), "_ContextBuildDefinition", ("contextName", ContextService.DefaultName), ("instances", instances.ToArray()));
-                Host.Configure(new GameObject("Context").AddComponent<ContextServiceView>(), ("m_Definitions", new[] { definition }));
+                ContextOver(instances.ToArray());
             });
             SceneManager.LoadScene("AI");
         }
@@ -307,17 +303,6 @@ namespace Game.Tests
                 Host.Configure(point.AddComponent<RegisterGameObject>(), ("m_Identifier", id), ("m_Component", point.transform));
             }
             return point.transform;
-        }
-
-        // A value of a serialized nested type, as the inspector fills it.
-        private static object Entry(Type owner, string nested, params (string name, object value)[] fields)
-        {
-            object entry = Activator.CreateInstance(owner.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic));
-            foreach ((string name, object value) in fields)
-            {
-                Host.SetField(entry, name, value);
-            }
-            return entry;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using LorriTra;
 using LorriTra._DocumentDB.Internal;
@@ -27,12 +26,6 @@ namespace Game.Tests
     /// </summary>
     public class FrameworkTests : TestWorld
     {
-        public FrameworkTests()
-        {
-            // Contexts are static: each test starts on an empty default context.
-            ContextService.ReleaseContext(ContextService.Default);
-        }
-
         // ---- the jobs ----
 
         [Fact]
@@ -287,17 +280,6 @@ namespace Game.Tests
         private static void LoadGameState(int storedScores)
         {
             LoadScene("Main", () => Host.Configure(new GameObject("GameState").AddComponent<GameState>(), ("m_NumberOfStoredScores", storedScores)));
-        }
-
-        // A value of a serialized nested type, as the inspector fills it.
-        private static object Entry(Type owner, string nested, params (string name, object value)[] fields)
-        {
-            object entry = Activator.CreateInstance(owner.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic));
-            foreach ((string name, object value) in fields)
-            {
-                Host.SetField(entry, name, value);
-            }
-            return entry;
         }
 
         // A context definition prefab holding the given service components, in order.

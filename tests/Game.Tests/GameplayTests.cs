@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using LorriTra;
 using LorriTra._Clock.Unity;
 using LorriTra._DocumentDB.Internal;
@@ -33,7 +32,8 @@ namespace Game.Tests
         {
             GameObject root = NewRoot();
             Rig rig = BuildRig(root);
-            Context(root);
+            root.SetActive(true);
+            ContextOver(root);
             int shots = 0;
             rig.Shooter.onShoot.AddListener(() => ++shots);
             rig.Shooter.SetupSituation();
@@ -85,7 +85,7 @@ namespace Game.Tests
             Text scoreText;
             MappingScoringFlow mapping = Host.Configure(Child(root, "HUD").AddComponent<MappingScoringFlow>(),
                 ("m_ScoreDisplays", new LogicViewBaseObject[] { IntDisplay(root, "Score", out scoreText) }));
-            object rule = Make(typeof(LogicScoringFlowView), "_ScoreRules", ("triggerName", "TopCorner"),
+            object rule = Entry(typeof(LogicScoringFlowView), "_ScoreRules", ("triggerName", "TopCorner"),
                 ("rule", new LogicScoringFlow._ScoreTriggerRules { ScorePoint = 3 }));
             LogicScoringFlowView flowView = Host.Configure(Child(root, "Flow").AddComponent<LogicScoringFlowView>(),
                 ("m_StartLives", 1), ("m_MaxLives", 3), ("m_ScorePerGoal", 1), ("m_UpdateRectDelay", 50),
@@ -96,7 +96,8 @@ namespace Game.Tests
             Host.Configure(Child(root, "Booter").AddComponent<LogicScoringFlowBooterView>(), ("m_HandledRestartURL", "^restart$"));
             GameObject topCorner = Zone("TopCorner", "ScoreZone", new Vector3(0f, 2f, 20f));
             GameObject miss = Zone("Out", "MissZone", new Vector3(8f, 1f, 20f));
-            Context(root);
+            root.SetActive(true);
+            ContextOver(root);
             LogicScoringFlow flow = flowView.Logic;
 
             Host.Step(10);
@@ -131,8 +132,8 @@ namespace Game.Tests
             LevelGenerator generator = Child(root, "Levels").AddComponent<LevelGenerator>();
             GameObject situation = Child(Child(generator.gameObject, "Template"), "FreeKick");
             situation.transform.parent.gameObject.AddComponent<SituationTemplate>();
-            object weight = Make(typeof(TagValueGeneratorBase), "TagWeightPair", ("m_Tag", "Defender"), ("m_Weight", 1f));
-            object weights = Make(typeof(TagValueGeneratorBase), "TagGenerationWeights", ("m_TagWeights", new[] { weight }));
+            object weight = Entry(typeof(TagValueGeneratorBase), "TagWeightPair", ("m_Tag", "Defender"), ("m_Weight", 1f));
+            object weights = Entry(typeof(TagValueGeneratorBase), "TagGenerationWeights", ("m_TagWeights", new[] { weight }));
             Host.Configure(situation.AddComponent<BoundVector3Generator>(),
                 ("m_Area", new Bounds(new Vector3(0f, 0f, 9f), new Vector3(4f, 0f, 2f))), ("m_TagGenerationWeightsList", new[] { weights }));
             GameObject prefab = Host.CreatePrefab("Defender");
@@ -160,7 +161,8 @@ namespace Game.Tests
         {
             GameObject root = NewRoot();
             Rig rig = BuildRig(root);
-            Context(root);
+            root.SetActive(true);
+            ContextOver(root);
             CameraController controller = (CameraController)ContextService.Default.ResolveFirst<LorriTra.CameraControl.ICameraController>();
             UnityAfterShootCameraBehaviour after = controller.GetCameraBehaviour<UnityAfterShootCameraBehaviour>("AfterShoot");
             after.ComputeBaseDistance();
@@ -197,7 +199,7 @@ namespace Game.Tests
             root.SetActive(true);
             GameState.scores.RegisterNewScore(5);
             GameState.scores.RegisterNewScore(2);
-            Context(root);
+            ContextOver(root);
 
             Host.Step(3);
 
@@ -234,7 +236,8 @@ namespace Game.Tests
             loop.onSetup.AddListener(() => events.Add("setup"));
             loop.onShoot.AddListener(() => events.Add("shoot"));
             loop.onEndCondition.AddListener(() => events.Add("end"));
-            Context(root);
+            root.SetActive(true);
+            ContextOver(root);
 
             Host.Step(10);
             Swipe(rig, Vector2.zero);
@@ -314,8 +317,8 @@ namespace Game.Tests
             GameObject cameraObject = Child(root, "Main Camera", "MainCamera");
             Host.Configure(cameraObject.AddComponent<UnityCameraControllerView>(), ("m_CameraBehaviours", new[]
             {
-                Make(typeof(UnityCameraControllerView), "_Behaviour", ("name", "BeforeShoot"), ("behaviour", beforeView)),
-                Make(typeof(UnityCameraControllerView), "_Behaviour", ("name", "AfterShoot"), ("behaviour", afterView))
+                Entry(typeof(UnityCameraControllerView), "_Behaviour", ("name", "BeforeShoot"), ("behaviour", beforeView)),
+                Entry(typeof(UnityCameraControllerView), "_Behaviour", ("name", "AfterShoot"), ("behaviour", afterView))
             }));
             rig.Camera = cameraObject.GetComponent<Camera>();
             return rig;
@@ -323,31 +326,9 @@ namespace Game.Tests
 
         private static GameObject NewRoot()
         {
-            ClearScheduler();
             GameObject root = new GameObject("Scene");
             root.SetActive(false);
             return root;
-        }
-
-        // The ContextServiceView that builds the "Default" context from the root, as a scene's does.
-        private static void Context(GameObject root)
-        {
-            root.SetActive(true);
-            GameObject contextObject = new GameObject("Context");
-            contextObject.SetActive(false);
-            object definition = Make(typeof(ContextServiceView), "_ContextBuildDefinition", ("contextName", "Default"), ("instances", new[] { root }));
-            Host.Configure(contextObject.AddComponent<ContextServiceView>(), ("m_Definitions", new[] { definition }));
-            contextObject.SetActive(true);
-        }
-
-        // The scheduler's service is static in the game: calls queued by an earlier test's world go.
-        private static void ClearScheduler()
-        {
-            object service = typeof(UnitySchedulerServiceView).GetField("s_Service", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            foreach (string name in new[] { "m_NextUpdateOnMainThreadQueue", "m_DelayedCallbacks" })
-            {
-                ((System.Collections.IList)service.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service)).Clear();
-            }
         }
 
         // A mouse swipe upward through the ball's screen point, shifted by offset.
@@ -423,17 +404,6 @@ namespace Game.Tests
         private static CurveData Curve(float value)
         {
             return new CurveData { points = new[] { new Vector2(0f, value) } };
-        }
-
-        // An inspector row of a private serializable type.
-        private static object Make(Type owner, string type, params (string name, object value)[] fields)
-        {
-            object row = Activator.CreateInstance(owner.GetNestedType(type, BindingFlags.Public | BindingFlags.NonPublic), true);
-            foreach ((string name, object value) in fields)
-            {
-                Host.SetField(row, name, value);
-            }
-            return row;
         }
     }
 }

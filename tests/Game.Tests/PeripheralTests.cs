@@ -19,30 +19,16 @@ namespace Game.Tests
     public class PeripheralTests : TestWorld
     {
         // A scene: objects are built (inactive) and configured, then woken together, and a
-        // ContextServiceView builds the Default context from them, as a scene load does. The
-        // scheduler service is static: what earlier tests left queued in it is dropped.
+        // ContextServiceView builds the Default context from them, as a scene load does.
         private static void LoadScene(Action<GameObject> build)
         {
-            ContextService.ReleaseContext(ContextService.Default);
-            object scheduler = typeof(UnitySchedulerServiceView).GetField("s_Service", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            foreach (string queue in new[] { "m_NextUpdateOnMainThreadQueue", "m_DelayedCallbacks" })
-            {
-                ((System.Collections.IList)typeof(SchedulerService).GetField(queue, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scheduler)).Clear();
-            }
             GameObject services = new GameObject("Services");
             services.SetActive(false);
             services.AddComponent<UnitySchedulerServiceView>();
             services.AddComponent<MessageBusServiceDefinition>();
             build(services);
             services.SetActive(true);
-            GameObject context = new GameObject("Context");
-            context.SetActive(false);
-            Type definitionType = typeof(ContextServiceView).GetNestedType("_ContextBuildDefinition", BindingFlags.NonPublic);
-            object definition = Activator.CreateInstance(definitionType);
-            definitionType.GetField("contextName").SetValue(definition, ContextService.DefaultName);
-            definitionType.GetField("instances").SetValue(definition, new[] { services });
-            Host.Configure(context.AddComponent<ContextServiceView>(), ("m_Definitions", new[] { definition }));
-            context.SetActive(true);
+            ContextOver(services);
         }
 
         private static T Add<T>(GameObject go, params (string name, object value)[] fields) where T : Component

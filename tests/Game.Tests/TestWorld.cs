@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
+using LorriTra;
+using LorriTra.Context;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +12,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Each test starts on a fresh world whose data folder is its own.
+    /// Each test starts on a fresh world whose data folder is its own. The game's contexts and its
+    /// scheduler service are static and outlive a world: the default context is emptied, and what an
+    /// earlier test left queued in the scheduler is dropped.
     /// </summary>
     public abstract class TestWorld
     {
@@ -18,6 +23,34 @@ namespace Game.Tests
             Host.Reset();
             Host.EchoLogsToConsole = false;
             Host.DataFolder = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+            ContextService.ReleaseContext(ContextService.Default);
+            object scheduler = typeof(UnitySchedulerServiceView).GetField("s_Service", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            foreach (string queue in new[] { "m_NextUpdateOnMainThreadQueue", "m_DelayedCallbacks" })
+            {
+                ((System.Collections.IList)typeof(SchedulerService).GetField(queue, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scheduler)).Clear();
+            }
+        }
+
+        // A value of a serialized nested type, as the inspector fills it.
+        protected static object Entry(Type owner, string nested, params (string name, object value)[] fields)
+        {
+            object entry = Activator.CreateInstance(owner.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic), true);
+            foreach ((string name, object value) in fields)
+            {
+                Host.SetField(entry, name, value);
+            }
+            return entry;
+        }
+
+        // The ContextServiceView that builds the "Default" context from the given scene objects, as a scene's does.
+        protected static ContextServiceView ContextOver(params GameObject[] instances)
+        {
+            GameObject contextObject = new GameObject("Context");
+            contextObject.SetActive(false);
+            object definition = Entry(typeof(ContextServiceView), "_ContextBuildDefinition", ("contextName", ContextService.DefaultName), ("instances", instances));
+            ContextServiceView view = Host.Configure(contextObject.AddComponent<ContextServiceView>(), ("m_Definitions", new[] { definition }));
+            contextObject.SetActive(true);
+            return view;
         }
     }
 }
