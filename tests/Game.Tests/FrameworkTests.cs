@@ -1,10 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using LorriTra;
+using LorriTra._Audio.Internal;
+using LorriTra._Clock.Unity;
 using LorriTra._DocumentDB.Internal;
 using LorriTra._GameState;
+using LorriTra._OS.Internal;
+using LorriTra._Social;
 using LorriTra.Context;
 using LorriTra.MessageBus;
 using LorriTra.Routing;
@@ -14,6 +19,8 @@ using LorriTra.Routing.VisualComponents;
 using LorriTra.SceneLoading.Unity;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -22,10 +29,24 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// The framework jobs (shared/JOBS.md F1-F8, F14, F15), each through the components a scene holds.
+    /// The framework jobs (shared/JOBS.md F1-F11, F14, F15, F19, F21), each through the components a scene holds.
     /// </summary>
-    public class FrameworkTests : TestWorld
+    public class FrameworkTests : TestWorld, IDisposable
     {
+        private Action<LogType, string> m_RecordLog;
+
+        // Audio and Clock keep the first service they resolve: each test starts and ends without one.
+        public FrameworkTests()
+        {
+            ForgetResolvedServices();
+        }
+
+        public void Dispose()
+        {
+            ForgetResolvedServices();
+            Host.LogReceived -= m_RecordLog;
+        }
+
         // ---- the jobs ----
 
         [Fact]
@@ -187,6 +208,175 @@ namespace Game.Tests
             Assert.Equal(new DateTime(2024, 3, 15, 0, 0, 0), CronTimeFormat.NextDateTime(now, "* * 15 * * *"));
         }
 
+        [Fact]
+        public void F9_LeaderboardKeepsAScoreUnsentWhileSignInFailsAndRetriesOnTheNextLaunch()
+        {
+            Host.Platform = RuntimePlatform.Android;
+            var logs = new System.Collections.Generic.List<string>();
+            m_RecordLog = (type, text) => logs.Add(text);
+            Host.LogReceived += m_RecordLog;
+            Action build = () =>
+            {
+                new GameObject("GameState").AddComponent<GameState>();
+                Host.Configure(new GameObject("Leaderboard").AddComponent<Leaderboard>(), ("m_AndroidScoreLeaderboardId", "board.best"), ("m_AndroidCumulatedScoreLeaderboardId", "board.total"));
+                new GameObject("Social").AddComponent<UnitySocialService>();
+                GameObject button = new GameObject("LeaderboardButton");
+                button.AddComponent<Button>();
+                button.AddComponent<OpenSocialLeaderboardButton>();
+            };
+            LoadScene("Menu", build);
+            Host.Step();
+            GameState.scores.RegisterNewScore(90);
+            Leaderboard.ReportScore(90);
+            Object.FindObjectOfType<Button>().onClick.Invoke();
+            Host.Step(2);
+
+            // The post fails, sign-in fails at startup and on the button, and no board is shown.
+            Assert.Contains("Failed to post score to Score Leaderboard", logs);
+            Assert.Equal(3, logs.Count(l => l.StartsWith("Social.localUser.Authenticate")));
+            Assert.DoesNotContain(logs, l => l.StartsWith("Social.ShowLeaderboardUI"));
+            Assert.False(GameState.scores.scoreWasSentToSocialPlatform);
+            Assert.Equal(1, PlayerPrefs.GetInt("UnitySocialService.OnAuthenticated.Failed", 0));
+
+            // Next launch: the stored score is still unsent, so GameState signs in again to post it;
+            // the Android startup sign-in is not tried again.
+            logs.Clear();
+            LoadScene("Menu", build);
+            Host.Step();
+            Assert.Equal((90, false), (GameState.scores.highScore, GameState.scores.scoreWasSentToSocialPlatform));
+            Assert.Equal(1, logs.Count(l => l.StartsWith("Social.localUser.Authenticate")));
+        }
+
+        [Fact]
+        public void F10_AudioPlaysASoundCrossFadesMusicAndMutesFromTheToggle()
+        {
+            AudioMixer mixer = new AudioMixer();
+            AudioSource[] music = null;
+            AudioSource[] sounds = null;
+            LoadScene("Menu", () =>
+            {
+                new GameObject("GameState").AddComponent<GameState>();
+                GameObject audio = new GameObject("Audio");
+                audio.AddComponent<UnitySchedulerServiceView>();
+                music = new[] { audio.AddComponent<AudioSource>(), audio.AddComponent<AudioSource>() };
+                sounds = new[] { audio.AddComponent<AudioSource>() };
+                Host.Configure(audio.AddComponent<UnityAudioServiceDefinition>(), ("m_MainAudioMixer", mixer), ("m_Sources", sounds), ("m_MusicAudioSource", music));
+                audio.AddComponent<UnityClockDefinition>();
+                Host.Configure(audio.AddComponent<UnityAudioClipRegistrationsView>(), ("m_Clips", new[] { Clip("theme"), Clip("crowd"), Clip("kick") }));
+                GameObject toggle = new GameObject("SoundToggle");
+                toggle.AddComponent<Toggle>();
+                toggle.AddComponent<AudioToggleButton>();
+                ContextOver(audio);
+            });
+            Host.Step();
+
+            Audio.PlaySound("kick");
+            Audio.PlayMusic("theme");
+            Host.Step();
+            Audio.PlayMusic("crowd", 500);
+            Host.Step(15);
+
+            Assert.Equal(("kick", true), (sounds[0].clip.name, sounds[0].isPlaying));
+            Assert.Equal(("theme", "crowd"), (music[1].clip.name, music[0].clip.name));
+            Assert.InRange(music[0].volume, 0.4f, 0.6f);
+            Assert.Equal(1f, music[0].volume + music[1].volume, 3);
+
+            Host.Step(20);
+            Assert.Equal((true, false), (music[0].isPlaying, music[1].isPlaying));
+            Assert.InRange(music[0].volume, 0.9f, 1f);
+
+            Object.FindObjectOfType<Toggle>().isOn = false;
+            mixer.GetFloat("MasterVolume", out float master);
+            Assert.Equal((true, -80f), (GameState.audio.muteEnabled, master));
+        }
+
+        [Fact]
+        public void F11_ClockFollowsFrameTimeAndTheDisplayTakesItsFrameRate()
+        {
+            LoadScene("Main", () =>
+            {
+                GameObject os = new GameObject("OS");
+                os.AddComponent<UnityClockDefinition>();
+                Host.Configure(os.AddComponent<UnityDisplayDefinition>(), ("m_TargetFrameRate", 60));
+                ContextOver(os);
+            });
+            float start = Clock.time;
+
+            Host.Step(30);
+
+            Assert.Equal(0.5f, Clock.time - start, 3);
+            Assert.Equal(Host.FrameDeltaTime, Clock.deltaTime, 5);
+            Assert.Equal((60, 60), (Application.targetFrameRate, ContextService.Default.ResolveFirst<LorriTra._OS.IDisplay>().TargetFrameRate));
+        }
+
+        [Fact]
+        public void F19_RenderURLDeliversAJpgOfTheRoutedScreenAndCachesIt()
+        {
+            Assembly game = typeof(URLHandler).Assembly;
+            GameObject card = new GameObject("Card");
+            card.AddComponent<RectTransform>();
+            card.AddComponent<URL2View>();
+            GameObject eye = new GameObject("Eye");
+            eye.transform.SetParent(card.transform);
+            Host.Configure((MonoBehaviour)card.AddComponent(game.GetType("LorriTra.CameraSnapshot")), ("m_Camera", eye.AddComponent<Camera>()), ("m_Target", card));
+            Host.MakePrefab(card);
+            MonoBehaviour operation = null;
+            LoadScene("Menu", () =>
+            {
+                GameObject scheduler = new GameObject("Scheduler");
+                scheduler.AddComponent<UnitySchedulerServiceView>();
+                GameObject screen = new GameObject("Screen");
+                Host.Configure(screen.AddComponent<RectTransform>(), ("m_SizeDelta", new Vector2(64f, 32f)));
+                URLHandler handler = Host.Configure(screen.AddComponent<URLHandler>(), ("m_HandledRegexps", new[] { "^/card$" }), ("m_ViewPrefab", card.GetComponent<URL2View>()));
+                GameObject renderer = new GameObject("ImageRenderer");
+                Component view = Host.Configure((MonoBehaviour)renderer.AddComponent(game.GetType("LorriTra.ImageRendererServiceView")), ("m_URLHandlers", new[] { handler }));
+                operation = Host.Configure((MonoBehaviour)new GameObject("Render").AddComponent(game.GetType("LorriTra.RenderURLAsyncOperation")),
+                    ("m_ImageRendererServiceView", view), ("m_Url", "/card"), ("m_Width", 64), ("m_Height", 32), ("m_FileName", "card.jpg"));
+                ContextOver(scheduler, renderer);
+            });
+            byte[] image = null;
+            string path = null;
+            ((UnityEvent<byte[]>)operation.GetType().GetField("onImage").GetValue(operation)).AddListener(b => image = b);
+            ((UnityEvent<string>)operation.GetType().GetField("onPath").GetValue(operation)).AddListener(p => path = p);
+
+            operation.GetType().GetMethod("Trigger").Invoke(operation, null);
+
+            Assert.True(Host.RunUntil(() => image != null, 60));
+            var decoded = new Texture2D(1, 1);
+            Assert.True(decoded.LoadImage(image));
+            Assert.Equal((0xFF, 0xD8, 64, 32), (image[0], image[1], decoded.width, decoded.height));
+            Assert.Equal("file://" + Path.Combine(Application.temporaryCachePath, "card.jpg"), path);
+            Assert.Equal(image, File.ReadAllBytes(path.Substring("file://".Length)));
+        }
+
+        [Fact]
+        public void F21_OpenURLFeedbackMailAndQuitGoThroughApplication()
+        {
+            LoadScene("Menu", () =>
+            {
+                GameObject app = new GameObject("Application");
+                app.AddComponent<UnityApplicationDefinition>();
+                Host.Configure(app.AddComponent<OpenURLView>(), ("m_URL", "https://example.com/rules"));
+                Host.Configure(app.AddComponent<FeedbackController>(), ("m_FeedbackRecipient", "help@example.com"), ("m_FeedbackSubject", "Score {0}"), ("m_FeedbackBody", "Level {1} & more"));
+                GameObject button = new GameObject("QuitButton");
+                MappingIconLabelButton mapping = Host.Configure(button.AddComponent<MappingIconLabelButton>(), ("m_Button", button.AddComponent<Button>()));
+                Host.Configure(button.AddComponent<LogicQuitButtonView>(), ("m_MappingButton", mapping));
+                ContextOver(app, button);
+            });
+            Host.Step();
+            FeedbackController feedback = Object.FindObjectOfType<FeedbackController>();
+            feedback.arg1 = 42;
+            feedback.arg2 = 3;
+
+            Object.FindObjectOfType<OpenURLView>().Trigger();
+            feedback.OpenMailForFeedback();
+            Assert.False(Host.QuitRequested);
+            Object.FindObjectOfType<Button>().onClick.Invoke();
+
+            Assert.Equal(new[] { "https://example.com/rules", "mailto:help%40example.com?subject=Score%2042&body=Level%203%20%26%20more" }, Host.OpenedURLs);
+            Assert.True(Host.QuitRequested);
+        }
+
         // ---- rules and error paths the jobs rest on ----
 
         [Fact]
@@ -327,6 +517,19 @@ namespace Game.Tests
         private static string[] RouteViews()
         {
             return Object.FindObjectsOfType<LogicDefaultRouteHandlerViewView>().Select(v => v.name).OrderBy(n => n).ToArray();
+        }
+
+        private static object Clip(string id)
+        {
+            return Entry(typeof(UnityAudioClipRegistrationsView), "_Clips", ("id", id), ("clip", AudioClip.Create(id, 44100 * 60, 1, 44100, false)));
+        }
+
+        private static void ForgetResolvedServices()
+        {
+            foreach (Type holder in new[] { typeof(Audio), typeof(Clock) })
+            {
+                holder.GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
         }
 
         // Steps frames while worker threads run, for up to two seconds.

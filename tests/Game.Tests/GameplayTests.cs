@@ -249,6 +249,146 @@ namespace Game.Tests
             Assert.Equal(1, events.Count(e => e == "end"));
         }
 
+        // G13
+        [Fact]
+        public void KickRoundStateMachineRunsFromGestureToScoreAndLeavesTheEndState()
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            Host.Configure(rig.Ball.gameObject.AddComponent<CollisionDetector>(),
+                ("onCollisionEnter", new TypedUnityEvents.CollisionEvent()), ("onCollisionTagEnter", new TypedUnityEvents.StringEvent()));
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
+            RuntimeAnimatorController.State prepare = controller.AddState("Gameplay.Prepare Kick Round");
+            RuntimeAnimatorController.State waitGesture = controller.AddState("Gameplay.Wait For Player Gesture");
+            RuntimeAnimatorController.State waitEnd = controller.AddState("Gameplay.Wait For End Condition");
+            controller.AddTransition(prepare, waitGesture).AddCondition(RuntimeAnimatorController.ConditionMode.If, 0f, "SetupComplete");
+            controller.AddTransition(waitGesture, waitEnd).AddCondition(RuntimeAnimatorController.ConditionMode.If, 0f, "Shoot");
+            controller.AddTransition(waitEnd, prepare).AddCondition(RuntimeAnimatorController.ConditionMode.If, 0f, "GameOver");
+            prepare.behaviours.Add(ScriptableObject.CreateInstance<PrepareKickRound>());
+            WaitingForPlayerGesture gesture = ScriptableObject.CreateInstance<WaitingForPlayerGesture>();
+            WaitingForEndCondition end = ScriptableObject.CreateInstance<WaitingForEndCondition>();
+            waitGesture.behaviours.Add(gesture);
+            waitEnd.behaviours.Add(end);
+            gesture.shootBallController = rig.Shooter;
+            end.shootBallController = rig.Shooter;
+            Child(root, "Flow").AddComponent<Animator>().runtimeAnimatorController = controller;
+            List<string> events = new List<string>();
+            gesture.onShoot.AddListener(() => events.Add("shoot"));
+            end.onScore.AddListener(a => events.Add("score"));
+            end.onMiss.AddListener(a => events.Add("miss"));
+            GameObject goal = Zone("Goal", "Score Trigger", new Vector3(0f, 1f, 20f));
+            root.SetActive(true);
+            ContextOver(root);
+            rig.Shooter.SetupSituation();
+
+            Host.Step(3);
+            Swipe(rig, Vector2.zero);
+            Host.Step(1);
+            Fly(rig, goal);
+            Host.Step(240);
+
+            // Past the end state's timeout: had the state not been left, it would report misses.
+            Assert.Equal(new[] { "shoot", "score" }, events.ToArray());
+        }
+
+        // G14
+        [Fact]
+        public void DistanceTextShowsTheGroundDistanceFromBallToGoal()
+        {
+            GameObject root = NewRoot();
+            GameObject ball = Child(root, "Ball", "Ball");
+            ball.AddComponent<Rigidbody>().isKinematic = true;
+            ball.transform.position = new Vector3(3f, 0.11f, 16f);
+            GameObject goal = Child(root, "GoalCenter");
+            goal.transform.position = new Vector3(0f, 1f, 20f);
+            Text text = Child(root, "Distance").AddComponent<Text>();
+            Host.Configure(text.gameObject.AddComponent<DistanceText>(), ("m_BallTag", "Ball"), ("m_GoalCenter", goal.transform), ("m_DistanceText", text));
+            root.SetActive(true);
+
+            Host.Step(1);
+            Assert.Equal("5.00", text.text);
+            ball.transform.position = new Vector3(0f, 0.11f, 8f);
+            Host.Step(1);
+            Assert.Equal("12.00", text.text);
+        }
+
+        // G16
+        [Fact]
+        public void AvatarProxyDressesThePlayerWithFixedThenRandomTemplates()
+        {
+            Mesh body = new Mesh();
+            Avatar skeleton = new Avatar();
+            Material[] red = { new Material(Shader.Find("Standard")) };
+            Material[] blue = { new Material(Shader.Find("Standard")) };
+            GameObject player = new GameObject("Player");
+            player.tag = "Player";
+            player.SetActive(false);
+            SkinnedMeshRenderer skin = player.AddComponent<SkinnedMeshRenderer>();
+            Animator animator = player.AddComponent<Animator>();
+            Type owner = typeof(UnitySimpleAvatarCombiner);
+            Host.Configure(player.AddComponent<UnitySimpleAvatarCombiner>(), ("m_SkinnedMeshRenderer", skin), ("m_Animator", animator),
+                ("m_AvatarTemplates", new[]
+                {
+                    Entry(owner, "_AvatarTemplate", ("name", "Body"), ("mesh", body), ("avatar", skeleton)),
+                    Entry(owner, "_AvatarTemplate", ("name", "RedKit"), ("materials", red)),
+                    Entry(owner, "_AvatarTemplate", ("name", "BlueKit"), ("materials", blue))
+                }));
+            player.SetActive(true);
+            SourceProxy source = new SourceProxy();
+            Host.SetField(source, "m_SourceType", ProxySourceType.Injection);
+            Host.SetField(source, "m_InjectionTag", "Player");
+            GameObject hud = NewRoot();
+            Host.Configure(hud.AddComponent<SetUnitySimpleAvatarCombinerProxy>(), ("m_ProxiedSource", source), ("m_SetAvatarOnLink", true),
+                ("m_AvatarTemplates", new[] { "Body", "RedKit" }),
+                ("m_RandomTemplates", new[] { new UnitySimpleAvatarCombiner._RandomAvatarTemplates { weight = 1f, templates = new[] { "BlueKit" } } }));
+
+            hud.SetActive(true);
+
+            Assert.Same(body, skin.sharedMesh);
+            Assert.Same(skeleton, animator.avatar);
+            Assert.Equal(blue, skin.sharedMaterials);
+        }
+
+        // G17
+        [Fact]
+        public void ClickRaycastsOntoItsLayerAndShootsAPrefabAtTheHit()
+        {
+            GameObject root = NewRoot();
+            GameObject cameraObject = Child(root, "Camera");
+            cameraObject.transform.position = new Vector3(0f, 1f, -10f);
+            GameObject wall = Child(root, "Wall");
+            wall.layer = 8;
+            wall.transform.position = new Vector3(0f, 1f, 10f);
+            wall.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 1f);
+            GameObject blocker = Child(root, "Blocker");
+            blocker.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+            blocker.transform.position = new Vector3(0f, 1f, 0f);
+            DetectorClickRaycast detector = Host.Configure(Child(root, "Click").AddComponent<DetectorClickRaycast>(),
+                ("m_LayerMask", (LayerMask)(1 << 8)), ("m_Camera", cameraObject.AddComponent<Camera>()));
+            GameObject shooterObject = Child(root, "Shooter");
+            shooterObject.transform.position = new Vector3(0f, 0f, -5f);
+            shooterObject.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            Rigidbody prefab = Host.CreatePrefab("Shot").AddComponent<Rigidbody>();
+            PrefabShooter shooter = Host.Configure(shooterObject.AddComponent<PrefabShooter>(), ("m_Prefab", prefab),
+                ("m_ShootSource", shooterObject.transform), ("m_Velocity", 10f), ("m_AngularVelocity", new Vector3(1f, 0f, 0f)));
+            detector.onWorldClick.AddListener(shooter.ShootAt);
+            root.SetActive(true);
+
+            Host.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+            Host.SetMouseButton(0, true);
+            Host.Step(1);
+
+            // The blocker on the default layer is passed through: the shot heads for the wall.
+            Rigidbody shot = Assert.Single(shooterObject.transform.Cast<Transform>()).GetComponent<Rigidbody>();
+            Assert.Equal(new Vector3(0f, 0f, -5f), shot.position);
+            Vector3 expected = (new Vector3(0f, 1f, 9.5f) - shot.position).normalized * 10f;
+            Assert.True((shot.velocity - expected).magnitude < 1e-3f, shot.velocity.ToString());
+            // The spin is given in the shooter's space.
+            Assert.True((shot.angularVelocity - new Vector3(0f, 0f, -1f)).magnitude < 1e-4f, shot.angularVelocity.ToString());
+            Host.Step(3);
+            Assert.Single(shooterObject.transform.Cast<Transform>());
+        }
+
         // ---- the scene, as the game's scenes hold it ----
 
         private sealed class Rig

@@ -76,7 +76,7 @@ namespace LorriTra.Gameplay {
 
             var localAngularVelocity = m_AngularVelocity;
             var worldAngularVelocity = transform.TransformDirection(localAngularVelocity);
-            currentPrefab.angularVelocity = m_AngularVelocity;
+            currentPrefab.angularVelocity = worldAngularVelocity;
         }
     }
 }
