@@ -8,6 +8,7 @@ using LorriTra._DocumentDB.Internal;
 using LorriTra._GameState;
 using LorriTra._OS.Internal;
 using LorriTra.AI;
+using LorriTra.AI.Internal;
 using LorriTra.CameraControl.Internal;
 using LorriTra.Context;
 using LorriTra.FootDuel;
@@ -30,11 +31,10 @@ public static class Scenes
     public const string TitleURL = "/title", GameURL = "/game", ScoreURL = "/score";
 
     // The objects a run reads from (set when their scene is built).
-    public static Button StartButton, SkipButton;
+    public static Button StartButton, SkipButton, VideoButton;
     public static Rigidbody Ball;
     public static Gesture2Shoot Gesture;
     public static LogicScoringFlowView Flow;
-    public static ContinueCountdown Countdown;
     public static GameObject ScoreScreen;
 
     /// <summary>Registers the scenes and loads the boot scene.</summary>
@@ -128,6 +128,7 @@ public static class Scenes
         Add<BoxCollider>(pitch, ("size", new Vector3(60, 1, 80)), ("center", new Vector3(0, -0.5f, -20)));
         Transform goalCenter = Tagged(new GameObject("GoalCenter"), "Goal Center", new Vector3(0, 1.22f, 0)).transform;
         Register(goalCenter.gameObject, "GoalCenter");
+        Add<GoalZonesSensorView>(goalCenter.gameObject, ("m_GoalKeeperTransformId", "GoalKeeper"));
         Register(Tagged(new GameObject("GoalLeft"), null, new Vector3(-3.66f, 0, 0)), "GoalLeft");
         Register(Tagged(new GameObject("GoalRight"), null, new Vector3(3.66f, 0, 0)), "GoalRight");
         Solid("LeftPost", new Vector3(-3.72f, 1.22f, 0), new Vector3(0.12f, 2.44f, 0.12f));
@@ -146,6 +147,7 @@ public static class Scenes
         GameObject ball = Tagged(new GameObject("Ball"), "Ball", new Vector3(0, 0.11f, -20));
         ball.layer = 8;
         Ball = Add<Rigidbody>(ball, ("mass", 0.43f), ("drag", 0.1f), ("isKinematic", true));
+        Register(ball, "Ball", Ball);
         Add<SphereCollider>(ball, ("radius", 0.11f));
         Add<MeshFilter>(ball).sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one * 0.22f) };
         ball.AddComponent<MeshRenderer>();
@@ -192,7 +194,6 @@ public static class Scenes
         Add<AIServiceView>(Child(gameplay, "AI"), ("m_Properties", new AIService._Properties { TickDelay = 100 }));
         Add<RigidbodySimulatorView>(Child(gameplay, "RigidbodySimulator"));
         Add<LorriTra.Physics.UnityRigidbodySimulatorConfigurationFactoryDefinition>(Child(gameplay, "RigidbodySimulatorConfigurationFactory"));
-        Add<GoalZonesSensorView>(Child(gameplay, "GoalZonesSensor"), ("m_GoalKeeperTransformId", "GoalKeeper"));
 
         // The scoring flow, its displays and ads.
         GameObject hud = new GameObject("HUD");
@@ -203,7 +204,11 @@ public static class Scenes
         GameObject ads = new GameObject("Ads");
         GameObject continueScreen = Child(hud, "Continue");
         continueScreen.AddComponent<Text>();
-        Countdown = continueScreen.AddComponent<ContinueCountdown>();
+        var countdown = continueScreen.AddComponent<ContinueCountdown>();
+        var adTrial = Add<Adtrial.AdTrial>(Child(ads, "AdTrial"), ("settings", ScriptableObject.CreateInstance<Adtrial.Settings>()));
+        // The continue screen's video button, its click wired to the rewarded video as the scene wires it.
+        VideoButton = Child(continueScreen, "Video").AddComponent<Button>();
+        VideoButton.onClick.AddListener(adTrial.Show);
         var scoreRuleType = Nested<LogicScoringFlowView>("_ScoreRules");
         Flow = Add<LogicScoringFlowView>(Child(gameplay, "ScoringFlow"), ("m_AutoInject", false), ("m_StartDifficulty", 0), ("m_DifficultyUpOnScore", 1),
             ("m_DifficultyDownOnMiss", 1), ("m_ScorePerGoal", 1), ("m_MaxLives", 3), ("m_StartLives", 3), ("m_ShootTimeout", 10000), ("m_UseShootTimeout", true),
@@ -213,54 +218,59 @@ public static class Scenes
                 Make(scoreRuleType, ("triggerName", "RightZone"), ("rule", new LogicScoringFlow._ScoreTriggerRules { ScorePoint = 2, DifficultyUp = 1 })) }),
             ("m_AdMobBanner", Child(ads, "Banner").AddComponent<AdMobBanner>()), ("m_Interstitial", Child(ads, "Interstitial").AddComponent<AdMobInterstitial>()),
             ("m_InterstitialDisplayRules", ScriptableObject.CreateInstance<InterstitialTotalPlayedGamesRules>()),
-            ("m_IncentivizedVideo", Child(ads, "AdTrial").AddComponent<Adtrial.AdTrial>()), ("m_IncentivizedVideoBackup", Child(ads, "HeyZap").AddComponent<HeyZapIncentivizedVideo>()),
+            ("m_IncentivizedVideo", adTrial), ("m_IncentivizedVideoBackup", Child(ads, "HeyZap").AddComponent<HeyZapIncentivizedVideo>()),
             ("m_IncentivizedVideoRulesAndParameters", Configure(ScriptableObject.CreateInstance<IncentivizedVideoRulesAndParameters>(),
                 ("m_NumberOfGamesBeforeFirstVideo", 1), ("m_NumberOfGamesBetweenVideos", 1))),
             ("m_ContinueScreenAnimator", continueScreen.AddComponent<Animator>()), ("m_ContinueCountdownAnimator", Child(continueScreen, "Countdown").AddComponent<Animator>()),
-            ("m_ContinueCountdownAnimatorPropertyName", "Start"), ("m_ContinueCountdownTimer", Countdown));
+            ("m_ContinueCountdownAnimatorPropertyName", "Start"), ("m_ContinueCountdownTimer", countdown));
         Add<LogicScoringFlowBooterView>(Child(gameplay, "ScoringFlowBooter"), ("m_HandledRestartURL", "^/game/restart$"));
 
-        GameObject keeper = BuildKeeper();
+        GameObject keeperPath = Child(gameplay, "KeeperPath");
+        Add<UnityWaypointPath>(keeperPath, ("m_ObjectName", "KeeperPath"), ("m_Waypoints", new[] { Tagged(Child(keeperPath, "Left"), null, new Vector3(-1, 0, -0.6f)).transform,
+            Tagged(Child(keeperPath, "Right"), null, new Vector3(1, 0, -0.6f)).transform }));
 
         // The scene's context: its definitions and injections join the "Default" context.
         Add<ContextServiceView>(new GameObject("SceneContext"), ("m_Definitions", new[] { Make(Nested<ContextServiceView>("_ContextBuildDefinition"),
-            ("contextName", "Default"), ("instances", new[] { gameplay, camera, hud, keeper })) }));
+            ("contextName", "Default"), ("instances", new[] { gameplay, camera, hud, goalCenter.gameObject })) }));
         _ = shootController;
     }
 
-    // ---- the goalkeeper: agent, motion, sensors ----
+    // ---- the goalkeeper prefab: agent, motion, sensors ----
 
     static GameObject BuildKeeper()
     {
-        GameObject keeper = Tagged(new GameObject("GoalKeeper"), "Player", new Vector3(0, 0, -0.6f));
+        GameObject keeper = Tagged(Host.CreatePrefab("GoalKeeper"), "Player", Vector3.zero);
+        // Facing the shooter (-z), as it turns to; its sensors are placed in its own frame: "left" is the field's -x.
+        keeper.transform.rotation = Quaternion.Euler(0, 180, 0);
         Register(keeper, "GoalKeeper");
         Add<CapsuleCollider>(keeper, ("radius", 0.45f), ("height", 1.9f), ("center", new Vector3(0, 0.95f, 0)));
         Add<NavMeshAgent>(keeper, ("speed", 2f));
         var motion = Add<GoalKeeperMotionControllerView>(keeper, ("m_Animator", keeper.AddComponent<Animator>()), ("m_Transform", keeper.transform),
             ("m_NavMeshAgent", keeper.GetComponent<NavMeshAgent>()), ("m_DiveCooldown", 1500));
-        var regionType = Nested<ColliderTagMultiSensorView>("_Region");
-        var regions = new List<object> { Make(regionType, ("name", "action"), ("value", Sensor(keeper, "action", new Vector3(0, 1.5f, -6), new Vector3(14, 4, 11)))) };
         string[] zones = { "left", "mid", "right" };
-        for (int i = 0; i < 3; ++i)
-        {
-            regions.Add(Make(regionType, ("name", zones[i]), ("value", Sensor(keeper, zones[i], new Vector3((i - 1) * 1.6f, 1.1f, -0.6f), new Vector3(1.6f, 2.2f, 1.2f)))));
-        }
-        var sensors = Add<ColliderTagMultiSensorView>(keeper, ("m_Regions", regions));
+        var sensors = Sensors(keeper, ("action", new Vector3(0, 1.5f, 5.4f), new Vector3(14, 4, 11)), (zones[0], new Vector3(1.6f, 1.1f, 0), new Vector3(1.6f, 2.2f, 1.2f)),
+            (zones[1], new Vector3(0, 1.1f, 0), new Vector3(1.6f, 2.2f, 1.2f)), (zones[2], new Vector3(-1.6f, 1.1f, 0), new Vector3(1.6f, 2.2f, 1.2f)));
         var dive = typeof(GoalKeeperAgentView).GetNestedType("_DiveAnimations", BindingFlags.NonPublic);
         Add<GoalKeeperAgentView>(keeper, ("m_ActionZoneNames", zones), ("m_TagSensors", sensors), ("m_BallTag", "Ball"), ("m_GoalKeeperMotionController", motion),
             ("m_BallSimulationStepCount", 30), ("m_BallSimulationStepDuration", 0.05f), ("m_LookUpLookAtTransformId", "Camera"),
+            ("m_PatrolPathLookupId", "KeeperPath"), ("m_DistanceToReachWaypoint", 0.1f), ("m_CurrentPatrolLoopMode", PatrolLoopMode.Endless), ("m_IdleDefaultDuration", 0),
             ("m_DiveAnimations", new[] { Make(dive, ("key", "left"), ("value", new StopBallActionClass._DiveAnimation { diveSide = -1 })),
                 Make(dive, ("key", "right"), ("value", new StopBallActionClass._DiveAnimation { diveSide = 1 })) }));
         return keeper;
     }
 
-    static ColliderTagSensorView Sensor(GameObject keeper, string name, Vector3 position, Vector3 size)
+    // Named trigger boxes around the owner (centre relative to it), gathered by a multi-sensor on it.
+    static ColliderTagMultiSensorView Sensors(GameObject owner, params (string name, Vector3 center, Vector3 size)[] boxes)
     {
-        GameObject go = new GameObject("Sensor-" + name);
-        go.transform.position = position;
-        go.transform.SetParent(keeper.transform, true);
-        Add<BoxCollider>(go, ("size", size), ("isTrigger", true));
-        return Add<ColliderTagSensorView>(go);
+        var regions = new List<object>();
+        foreach (var box in boxes)
+        {
+            GameObject go = Child(owner, "Sensor-" + box.name);
+            go.transform.localPosition = box.center;
+            Add<BoxCollider>(go, ("size", box.size), ("isTrigger", true));
+            regions.Add(Make(Nested<ColliderTagMultiSensorView>("_Region"), ("name", box.name), ("value", Add<ColliderTagSensorView>(go))));
+        }
+        return Add<ColliderTagMultiSensorView>(owner, ("m_Regions", regions));
     }
 
     // ---- level generation and setup ----
@@ -275,33 +285,61 @@ public static class Scenes
             template.AddComponent<SituationTemplate>();
             GameObject situation = Child(template, names[t] + "Situation");
             BoundsGenerator(situation, "BallPosition", new Bounds(new Vector3(0, 0.11f, -18 - 2 * t), new Vector3(10, 0, 4)));
+            BoundsGenerator(situation, "GoalKeeper", new Bounds(new Vector3(0, 0, -0.6f), Vector3.zero));
             if (t >= 1)
             {
-                BoundsGenerator(situation, "Defender", new Bounds(new Vector3(0, 0, -9), new Vector3(3, 0, 0)));
+                BoundsGenerator(situation, "Defender", new Bounds(new Vector3(0, 0, -9), new Vector3(3, 0, 0)), 3);
+            }
+            if (t == 2)
+            {
+                BoundsGenerator(situation, "Teammate", new Bounds(new Vector3(0, 0, -6), new Vector3(8, 0, 2)));
             }
         }
     }
 
-    static void BoundsGenerator(GameObject situation, string tag, Bounds area)
+    // A generator of count positions in the area for the tag, at least 0.7 m apart.
+    static void BoundsGenerator(GameObject situation, string tag, Bounds area, int count = 1)
     {
         var weights = Make(typeof(TagValueGeneratorBase).GetNestedType("TagGenerationWeights", BindingFlags.NonPublic),
             ("m_TagWeights", new List<object> { Make(typeof(TagValueGeneratorBase).GetNestedType("TagWeightPair", BindingFlags.NonPublic),
                 ("m_Tag", tag), ("m_Weight", 1f)) }));
-        Add<BoundVector3Generator>(Child(situation, tag), ("m_Area", area), ("m_TagGenerationWeightsList", new List<object> { weights }));
+        Add<BoundVector3Generator>(Child(situation, tag), ("m_Area", area), ("m_MinSpacingBetweenPoints", 0.7f),
+            ("m_TagGenerationWeightsList", new List<object>(new object[count]).ConvertAll(_ => weights)));
     }
 
     static void BuildSetup(GameObject go)
     {
+        // A wall defender: the defender rig idling in its "Wall" stance (it has no patrol path) and the wall behaviour
+        // (hit by the ball, looking at it inside its sphere sensor).
         GameObject defender = Host.CreatePrefab("Defender");
         Add<CapsuleCollider>(defender, ("radius", 0.3f), ("height", 1.8f), ("center", new Vector3(0, 0.9f, 0)));
         defender.tag = "Player";
+        var animator = defender.AddComponent<Animator>();
+        var stance = new[] { new AnimatorPropertyDefinition { propertyName = "Stance", propertyType = AnimatorPropertyType.Int, intValue = 1 } };
+        var motion = Add<DefenderMotionControllerView>(defender, ("m_Transform", defender.transform), ("m_NavMeshAgent", Add<NavMeshAgent>(defender)),
+            ("m_Animator", animator), ("m_IdleStanceMapping", new[] { Make(Nested<DefenderMotionControllerView>("_StringPair"), ("key", "Wall"), ("value", stance)) }));
+        Add<DefenderAgentView>(defender, ("m_ContextLookupId", "Default"), ("m_DefenderMotionControllerView", motion), ("m_IdleDefaultStance", "Wall"));
+        Add<UnitySimpleDefenderWallAgent>(defender, ("m_Animator", animator), ("m_BallLookAtSensor", Add<SphereCollider>(defender, ("radius", 5f), ("isTrigger", true))),
+            ("m_Referential", defender.transform), ("m_Distance2BallFloatPropertyName", "Distance2Ball"));
+
+        // The teammate: kicks a ball reaching its sensors at the goal zone its evaluator picks (scene objects found by id).
+        GameObject mate = Host.CreatePrefab("Teammate");
+        var evaluator = Add<GoalKickTargetEvaluatorView>(mate, ("m_GoalZonesSensor_Name", "Default"), ("m_BallRigidbody_Name", "Ball"),
+            ("m_GoalLeftTransform_Name", "GoalLeft"), ("m_GoalRightTransform_Name", "GoalRight"), ("m_ShooterTransform", mate.transform));
+        Add<TeammateAgentView>(mate, ("m_TagSensors", Sensors(mate, ("action", new Vector3(0, 1, 0), new Vector3(4, 2, 4)), ("low", new Vector3(0, 0.25f, 0), new Vector3(4, 0.5f, 4)),
+            ("mid", new Vector3(0, 0.75f, 0), new Vector3(4, 0.5f, 4)), ("top", new Vector3(0, 1.5f, 0), new Vector3(4, 1, 4)))), ("m_BallTag", "Ball"),
+            ("m_TeammateMotionController", Add<TeammateMotionControllerView>(mate, ("m_Animator", mate.AddComponent<Animator>()), ("m_Transform", mate.transform))),
+            ("m_IPositionTargetEvaluatorViewBase", evaluator));
 
         var setPosition = Make(typeof(TagOperationDescription.SetUpObjectOperationDescription), ("m_OperationMethod", "SetPosition"),
             ("m_PositionGetter", Make(typeof(TagOperationDescription.PositionGetterDescription), ("m_GetterMethod", "Vector3Dynamic"))));
         var mapping = new List<object>
         {
             Operation("BallPosition", "Injection", null, "Ball", setPosition, "None"),
+            // A fresh keeper each round: its dive count (CanStopXBall, 1) is never reset.
+            Operation("GoalKeeper", "Spawn", BuildKeeper(), null, setPosition, "Destroy"),
             Operation("Defender", "Spawn", defender, null, setPosition, "Destroy"),
+            Operation("Teammate", "Spawn", mate, null, setPosition, "Destroy"),
         };
         Add<SetupController>(go, ("m_TagOperationMapping", mapping));
     }
@@ -344,9 +382,9 @@ public static class Scenes
         return go;
     }
 
-    static void Register(GameObject go, string id)
+    static void Register(GameObject go, string id, Component component = null)
     {
-        Add<RegisterGameObject>(go, ("m_Identifier", id), ("m_Component", go.transform));
+        Add<RegisterGameObject>(go, ("m_Identifier", id), ("m_Component", component ?? go.transform));
     }
 
     static void Solid(string name, Vector3 position, Vector3 size)
