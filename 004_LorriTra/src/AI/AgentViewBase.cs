@@ -18,5 +18,13 @@ namespace LorriTra.AI
 				m_Instance.Initialize();
 			}
 		}
+
+		/// <summary>
+		/// The rig leaves the AI service with its view, as a logic view's logic is disposed with it.
+		/// </summary>
+		private void OnDestroy()
+		{
+			m_Instance.Dispose();
+		}
 	}
 }
