@@ -20,7 +20,7 @@ namespace Game.Tests
     /// The AI jobs (shared/JOBS.md G5-G8): the goalkeeper, defender and teammate rigs on their Behave
     /// trees, ticked by the AI service, each built as a scene holds it.
     /// </summary>
-    public class AITests : TestWorld, IDisposable
+    public class AITests : TestWorld
     {
         private static readonly Vector3 s_PostLeft = new Vector3(-3.66f, 0f, 0f);
         private static readonly Vector3 s_PostRight = new Vector3(3.66f, 0f, 0f);
@@ -29,15 +29,6 @@ namespace Game.Tests
         {
             // A mobile frame rate: every frame holds a physics step, so trigger sensors see the ball each frame.
             Host.FrameDeltaTime = 1f / 30f;
-        }
-
-        // The scheduler service is static and outlives the world: the rigs leave the AI service, which keeps ticking.
-        public void Dispose()
-        {
-            foreach (MonoBehaviour view in Object.FindObjectsOfType<MonoBehaviour>())
-            {
-                ((view as IContextObjectInjection)?.Instance as IAIRig)?.Dispose();
-            }
         }
 
         // ---- the jobs ----
