@@ -294,7 +294,7 @@ namespace LorriTra.AI
 			// probability of 0 can still flip on a roll of exactly 0, and 1 always flips.
 			if (roll <= changeDirectionProbability)
 			{
-				// The direction stays flipped for later steps too, until another roll or a Pong
+				// The direction stays flipped for later steps too, until another roll or a Boomerang
 				// bounce changes it.
 				m_TargetWaypointIncrement *= -1;
 			}
@@ -316,7 +316,7 @@ namespace LorriTra.AI
 				{
 					case PatrolLoopMode.Boomerang:
 					{
-						// Pong bounces back to the second-to-last waypoint so the last one is not
+						// Boomerang bounces back to the second-to-last waypoint so the last one is not
 						// visited twice; e.g. with 5 waypoints, stepping past index 4 gives index
 						// 3, going backwards. On a one-waypoint path this yields -1 and the step
 						// fails below.
@@ -326,7 +326,7 @@ namespace LorriTra.AI
 					}
 					case PatrolLoopMode.Endless:
 					{
-						// Ping wraps forwards to the first waypoint, so the path is walked as a
+						// Endless wraps forwards to the first waypoint, so the path is walked as a
 						// closed loop.
 						m_TargetWaypointIndex = 0;
 						break;
@@ -343,7 +343,7 @@ namespace LorriTra.AI
 				{
 					case PatrolLoopMode.Boomerang:
 					{
-						// Pong from the start bounces to index 1 and walks forward again; with a
+						// Boomerang from the start bounces to index 1 and walks forward again; with a
 						// single waypoint, index 1 is out of range and the step fails below.
 						m_TargetWaypointIndex = 1;
 						m_TargetWaypointIncrement = 1;
@@ -351,7 +351,7 @@ namespace LorriTra.AI
 					}
 					case PatrolLoopMode.Endless:
 					{
-						// Ping wraps backwards to the last waypoint, so walking in reverse loops
+						// Endless wraps backwards to the last waypoint, so walking in reverse loops
 						// endlessly.
 						m_TargetWaypointIndex = m_PatrolPath.Waypoints.Length - 1;
 						break;

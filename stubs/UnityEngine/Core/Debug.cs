@@ -17,59 +17,27 @@ namespace UnityEngine
     {
         private static readonly object s_Lock = new object();
 
-        public static void Log(object message)
+        public static void Log(object message, Object context = null)
         {
             Write(LogType.Log, message);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write(LogType.Log, message);
-        }
-
-        public static void LogWarning(object message)
+        public static void LogWarning(object message, Object context = null)
         {
             Write(LogType.Warning, message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write(LogType.Warning, message);
-        }
-
-        public static void LogError(object message)
+        public static void LogError(object message, Object context = null)
         {
             Write(LogType.Error, message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            Write(LogType.Error, message);
-        }
-
-        public static void LogException(Exception exception)
+        public static void LogException(Exception exception, Object context = null)
         {
             Write(LogType.Exception, exception);
         }
 
-        public static void LogException(Exception exception, Object context)
-        {
-            Write(LogType.Exception, exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true)
         {
         }
 
