@@ -73,15 +73,15 @@ public static class Scenes
         }));
 
         GameObject context = Host.CreatePrefab("Context");
-        Add<ContextServiceView>(context, ("m_Definitions", new[] { Make(Nested<ContextServiceView>("_ContextBuildDefinition"),
+        Add<ContextServiceView>(context, ("m_Definitions", new[] { Host.Make(Nested<ContextServiceView>("_ContextBuildDefinition"),
             ("contextName", "Default"), ("definitionPrefab", defs), ("uniqueID", "Services")) }));
-        Add<Booter>(new GameObject("Booter"), ("m_Bootables", new[] { Make(Nested<Booter>("Bootable"),
+        Add<Booter>(new GameObject("Booter"), ("m_Bootables", new[] { Host.Make(Nested<Booter>("Bootable"),
             ("prefab", context), ("uniqueId", "Context"), ("name", "Context")) }));
     }
 
     static object Rule(string url, string level)
     {
-        return Make(Nested<LoadLevelHandlerView>("_LoadingRules"), ("fromRegex", ""), ("toRegex", "^" + url + "$"),
+        return Host.Make(Nested<LoadLevelHandlerView>("_LoadingRules"), ("fromRegex", ""), ("toRegex", "^" + url + "$"),
             ("levelNames", new[] { level }));
     }
 
@@ -105,7 +105,7 @@ public static class Scenes
         ScoreScreen = new GameObject("ScoreScreen");
         SkipButton = Child(ScoreScreen, "Skip").AddComponent<Button>();
         var zoneType = Nested<MappingScoringDisplay>("_HitZoneStatistics");
-        var zones = Array.ConvertAll(new[] { "LeftZone", "MidZone", "RightZone" }, z => Make(zoneType, ("zoneName", z),
+        var zones = Array.ConvertAll(new[] { "LeftZone", "MidZone", "RightZone" }, z => Host.Make(zoneType, ("zoneName", z),
             ("zoneValue", new List<LogicViewBaseObject> { FloatDisplay(ScoreScreen, z, z + " {0:P0}") })));
         var mapping = Add<MappingScoringDisplay>(ScoreScreen, ("m_ScoreDisplays", new[] { TextDisplay(ScoreScreen, "Score", "Score {0}") }),
             ("m_HighScoreDisplays", new[] { TextDisplay(ScoreScreen, "HighScore", "Best {0}") }), ("m_ZoneValues", zones),
@@ -171,8 +171,8 @@ public static class Scenes
         var shake = Add<UnityShakeCameraBehaviourView>(Child(camera, "Shake"), ("m_DistanceTransformFrom", ball.transform),
             ("m_DistanceTransformTo", goalCenter));
         var behaviourType = Nested<UnityCameraControllerView>("_Behaviour");
-        Add<UnityCameraControllerView>(camera, ("m_CameraBehaviours", new[] { Make(behaviourType, ("name", "BeforeShoot"), ("behaviour", before)),
-            Make(behaviourType, ("name", "AfterShoot"), ("behaviour", after)), Make(behaviourType, ("name", "Shake"), ("behaviour", shake)) }));
+        Add<UnityCameraControllerView>(camera, ("m_CameraBehaviours", new[] { Host.Make(behaviourType, ("name", "BeforeShoot"), ("behaviour", before)),
+            Host.Make(behaviourType, ("name", "AfterShoot"), ("behaviour", after)), Host.Make(behaviourType, ("name", "Shake"), ("behaviour", shake)) }));
 
         // Swipe input.
         GameObject input = new GameObject("Input");
@@ -214,12 +214,12 @@ public static class Scenes
             ("m_DifficultyDownOnMiss", 1), ("m_ScorePerGoal", 1), ("m_MaxLives", 3), ("m_StartLives", 3), ("m_ShootTimeout", 10000), ("m_UseShootTimeout", true),
             ("m_UpdateRectDelay", 100), ("m_AfterShootTimeout", 4000), ("m_DelayAfterEndConditions", 1000), ("m_MissTriggerTags", new[] { "Miss" }),
             ("m_ScoreTriggerTags", new[] { "Goal" }), ("m_GameOverURL", ScoreURL), ("m_Mapping", flowMapping), ("m_CameraBehaviourCrossFadeDuration", 300),
-            ("m_ScoreRules", new[] { Make(scoreRuleType, ("triggerName", "LeftZone"), ("rule", new LogicScoringFlow._ScoreTriggerRules { ScorePoint = 2, DifficultyUp = 1 })),
-                Make(scoreRuleType, ("triggerName", "RightZone"), ("rule", new LogicScoringFlow._ScoreTriggerRules { ScorePoint = 2, DifficultyUp = 1 })) }),
+            ("m_ScoreRules", new[] { Host.Make(scoreRuleType, ("triggerName", "LeftZone"), ("rule", new LogicScoringFlow._ScoreTriggerRules { ScorePoint = 2, DifficultyUp = 1 })),
+                Host.Make(scoreRuleType, ("triggerName", "RightZone"), ("rule", new LogicScoringFlow._ScoreTriggerRules { ScorePoint = 2, DifficultyUp = 1 })) }),
             ("m_AdMobBanner", Child(ads, "Banner").AddComponent<AdMobBanner>()), ("m_Interstitial", Child(ads, "Interstitial").AddComponent<AdMobInterstitial>()),
             ("m_InterstitialDisplayRules", ScriptableObject.CreateInstance<InterstitialTotalPlayedGamesRules>()),
             ("m_IncentivizedVideo", adTrial), ("m_IncentivizedVideoBackup", Child(ads, "HeyZap").AddComponent<HeyZapIncentivizedVideo>()),
-            ("m_IncentivizedVideoRulesAndParameters", Configure(ScriptableObject.CreateInstance<IncentivizedVideoRulesAndParameters>(),
+            ("m_IncentivizedVideoRulesAndParameters", Host.Configure(ScriptableObject.CreateInstance<IncentivizedVideoRulesAndParameters>(),
                 ("m_NumberOfGamesBeforeFirstVideo", 1), ("m_NumberOfGamesBetweenVideos", 1))),
             ("m_ContinueScreenAnimator", continueScreen.AddComponent<Animator>()), ("m_ContinueCountdownAnimator", Child(continueScreen, "Countdown").AddComponent<Animator>()),
             ("m_ContinueCountdownAnimatorPropertyName", "Start"), ("m_ContinueCountdownTimer", countdown));
@@ -230,7 +230,7 @@ public static class Scenes
             Tagged(Child(keeperPath, "Right"), null, new Vector3(1, 0, -0.6f)).transform }));
 
         // The scene's context: its definitions and injections join the "Default" context.
-        Add<ContextServiceView>(new GameObject("SceneContext"), ("m_Definitions", new[] { Make(Nested<ContextServiceView>("_ContextBuildDefinition"),
+        Add<ContextServiceView>(new GameObject("SceneContext"), ("m_Definitions", new[] { Host.Make(Nested<ContextServiceView>("_ContextBuildDefinition"),
             ("contextName", "Default"), ("instances", new[] { gameplay, camera, hud, goalCenter.gameObject })) }));
         _ = shootController;
     }
@@ -254,8 +254,8 @@ public static class Scenes
         Add<GoalKeeperAgentView>(keeper, ("m_ActionZoneNames", zones), ("m_TagSensors", sensors), ("m_BallTag", "Ball"), ("m_GoalKeeperMotionController", motion),
             ("m_BallSimulationStepCount", 30), ("m_BallSimulationStepDuration", 0.05f), ("m_LookUpLookAtTransformId", "Camera"),
             ("m_PatrolPathLookupId", "KeeperPath"), ("m_DistanceToReachWaypoint", 0.1f), ("m_CurrentPatrolLoopMode", PatrolLoopMode.Endless), ("m_IdleDefaultDuration", 0),
-            ("m_DiveAnimations", new[] { Make(dive, ("key", "left"), ("value", new StopBallActionClass._DiveAnimation { diveSide = -1 })),
-                Make(dive, ("key", "right"), ("value", new StopBallActionClass._DiveAnimation { diveSide = 1 })) }));
+            ("m_DiveAnimations", new[] { Host.Make(dive, ("key", "left"), ("value", new StopBallActionClass._DiveAnimation { diveSide = -1 })),
+                Host.Make(dive, ("key", "right"), ("value", new StopBallActionClass._DiveAnimation { diveSide = 1 })) }));
         return keeper;
     }
 
@@ -268,7 +268,7 @@ public static class Scenes
             GameObject go = Child(owner, "Sensor-" + box.name);
             go.transform.localPosition = box.center;
             Add<BoxCollider>(go, ("size", box.size), ("isTrigger", true));
-            regions.Add(Make(Nested<ColliderTagMultiSensorView>("_Region"), ("name", box.name), ("value", Add<ColliderTagSensorView>(go))));
+            regions.Add(Host.Make(Nested<ColliderTagMultiSensorView>("_Region"), ("name", box.name), ("value", Add<ColliderTagSensorView>(go))));
         }
         return Add<ColliderTagMultiSensorView>(owner, ("m_Regions", regions));
     }
@@ -300,8 +300,8 @@ public static class Scenes
     // A generator of count positions in the area for the tag, at least 0.7 m apart.
     static void BoundsGenerator(GameObject situation, string tag, Bounds area, int count = 1)
     {
-        var weights = Make(typeof(TagValueGeneratorBase).GetNestedType("TagGenerationWeights", BindingFlags.NonPublic),
-            ("m_TagWeights", new List<object> { Make(typeof(TagValueGeneratorBase).GetNestedType("TagWeightPair", BindingFlags.NonPublic),
+        var weights = Host.Make(typeof(TagValueGeneratorBase).GetNestedType("TagGenerationWeights", BindingFlags.NonPublic),
+            ("m_TagWeights", new List<object> { Host.Make(typeof(TagValueGeneratorBase).GetNestedType("TagWeightPair", BindingFlags.NonPublic),
                 ("m_Tag", tag), ("m_Weight", 1f)) }));
         Add<BoundVector3Generator>(Child(situation, tag), ("m_Area", area), ("m_MinSpacingBetweenPoints", 0.7f),
             ("m_TagGenerationWeightsList", new List<object>(new object[count]).ConvertAll(_ => weights)));
@@ -317,7 +317,7 @@ public static class Scenes
         var animator = defender.AddComponent<Animator>();
         var stance = new[] { new AnimatorPropertyDefinition { propertyName = "Stance", propertyType = AnimatorPropertyType.Int, intValue = 1 } };
         var motion = Add<DefenderMotionControllerView>(defender, ("m_Transform", defender.transform), ("m_NavMeshAgent", Add<NavMeshAgent>(defender)),
-            ("m_Animator", animator), ("m_IdleStanceMapping", new[] { Make(Nested<DefenderMotionControllerView>("_StringPair"), ("key", "Wall"), ("value", stance)) }));
+            ("m_Animator", animator), ("m_IdleStanceMapping", new[] { Host.Make(Nested<DefenderMotionControllerView>("_StringPair"), ("key", "Wall"), ("value", stance)) }));
         Add<DefenderAgentView>(defender, ("m_ContextLookupId", "Default"), ("m_DefenderMotionControllerView", motion), ("m_IdleDefaultStance", "Wall"));
         Add<UnitySimpleDefenderWallAgent>(defender, ("m_Animator", animator), ("m_BallLookAtSensor", Add<SphereCollider>(defender, ("radius", 5f), ("isTrigger", true))),
             ("m_Referential", defender.transform), ("m_Distance2BallFloatPropertyName", "Distance2Ball"));
@@ -331,8 +331,8 @@ public static class Scenes
             ("m_TeammateMotionController", Add<TeammateMotionControllerView>(mate, ("m_Animator", mate.AddComponent<Animator>()), ("m_Transform", mate.transform))),
             ("m_IPositionTargetEvaluatorViewBase", evaluator));
 
-        var setPosition = Make(typeof(TagOperationDescription.SetUpObjectOperationDescription), ("m_OperationMethod", "SetPosition"),
-            ("m_PositionGetter", Make(typeof(TagOperationDescription.PositionGetterDescription), ("m_GetterMethod", "Vector3Dynamic"))));
+        var setPosition = Host.Make(typeof(TagOperationDescription.SetUpObjectOperationDescription), ("m_OperationMethod", "SetPosition"),
+            ("m_PositionGetter", Host.Make(typeof(TagOperationDescription.PositionGetterDescription), ("m_GetterMethod", "Vector3Dynamic"))));
         var mapping = new List<object>
         {
             Operation("BallPosition", "Injection", null, "Ball", setPosition, "None"),
@@ -346,11 +346,11 @@ public static class Scenes
 
     static object Operation(string tag, string method, GameObject prefab, string objectTag, object setUp, string cleanUp)
     {
-        return Make(typeof(TagOperationDescription), ("m_Tag", tag),
-            ("m_GetObjectOperation", Make(typeof(TagOperationDescription.GetObjectOperationDescription), ("m_OperationMethod", method),
+        return Host.Make(typeof(TagOperationDescription), ("m_Tag", tag),
+            ("m_GetObjectOperation", Host.Make(typeof(TagOperationDescription.GetObjectOperationDescription), ("m_OperationMethod", method),
                 ("m_ObjectPrefab", prefab), ("m_ObjectTag", objectTag))),
             ("m_SetUpObjectOperations", new[] { setUp }),
-            ("m_CleanUpObjectOperation", Make(typeof(TagOperationDescription.CleanUpObjectOperationDescription), ("m_OperationMethod", cleanUp))));
+            ("m_CleanUpObjectOperation", Host.Make(typeof(TagOperationDescription.CleanUpObjectOperationDescription), ("m_OperationMethod", cleanUp))));
     }
 
     // ---- helpers: what the editor does when a scene or prefab is saved ----
@@ -358,11 +358,6 @@ public static class Scenes
     static T Add<T>(GameObject go, params (string, object)[] fields) where T : Component
     {
         return Host.Configure(go.AddComponent<T>(), fields);
-    }
-
-    static T Configure<T>(T target, params (string, object)[] fields) where T : UnityEngine.Object
-    {
-        return Host.Configure(target, fields);
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -426,16 +421,5 @@ public static class Scenes
     static Type Nested<T>(string name)
     {
         return typeof(T).GetNestedType(name, BindingFlags.Public | BindingFlags.NonPublic);
-    }
-
-    // A serialized struct or class value with its fields set by name.
-    static object Make(Type type, params (string, object)[] fields)
-    {
-        object value = Activator.CreateInstance(type, true);
-        foreach ((string name, object field) in fields)
-        {
-            Host.SetField(value, name, field);
-        }
-        return value;
     }
 }

@@ -96,8 +96,7 @@ namespace Game.Tests
             List<object> screens = new List<object>();
             foreach (string name in new[] { "Menu", "Menu.Options", "Game" })
             {
-                object screen = Activator.CreateInstance(screenType, true);
-                screenType.GetField("name").SetValue(screen, name);
+                object screen = Entry(typeof(UIScreenController), "ScreenConfiguration", ("name", name));
                 ((UnityEngine.Events.UnityEvent)screenType.GetField("onIn").GetValue(screen)).AddListener(() => moves.Add("in " + name));
                 ((UnityEngine.Events.UnityEvent)screenType.GetField("onOut").GetValue(screen)).AddListener(() => moves.Add("out " + name));
                 screens.Add(screen);

@@ -34,12 +34,7 @@ namespace Game.Tests
         // A value of a serialized nested type, as the inspector fills it.
         protected static object Entry(Type owner, string nested, params (string name, object value)[] fields)
         {
-            object entry = Activator.CreateInstance(owner.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic), true);
-            foreach ((string name, object value) in fields)
-            {
-                Host.SetField(entry, name, value);
-            }
-            return entry;
+            return Host.Make(owner.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic), fields);
         }
 
         // The ContextServiceView that builds the "Default" context from the given scene objects, as a scene's does.

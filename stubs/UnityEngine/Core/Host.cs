@@ -8,6 +8,7 @@
 //                                                 arrays/lists to the field's element type.
 //   Host.Configure(component, ("m_A", 1), ...)    sets the fields, then OnAfterDeserialize: what a
 //                                                 scene load does to a component. Returns it.
+//   Host.Make(type, ("a", 1), ...)                a plain serialized value with its fields set.
 //   Host.RegisterScene("Name", () => {...})       a scene builder; SceneManager.LoadScene("Name")
 //                                                 outside Step loads it at once (Awake/OnEnable
 //                                                 after the builder returns).
@@ -85,6 +86,18 @@ namespace UnityEngine
                 receiver.OnAfterDeserialize();
             }
             return target;
+        }
+
+        // A plain serialized value (a struct or class, private nested types too) with its fields set
+        // by name, as a scene's data holds it.
+        public static object Make(Type type, params (string name, object value)[] fields)
+        {
+            object value = Activator.CreateInstance(type, true);
+            foreach ((string name, object field) in fields)
+            {
+                SetField(value, name, field);
+            }
+            return value;
         }
 
         private static FieldInfo FindField(Type type, string name)
