@@ -103,6 +103,7 @@ namespace LorriTra
 					yield return new WaitForEndOfFrame();
 				}
 				while( asyncLoad.progress < 1.0f );
+				m_AsyncProgress = 1.0f;
 			}
 
 

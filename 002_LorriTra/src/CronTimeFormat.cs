@@ -101,13 +101,19 @@ namespace LorriTra
 			// 13 or day 31 in a 30-day month.
 			DateTime next = new DateTime(dateParts[0], dateParts[1], dateParts[2], dateParts[3], dateParts[4], dateParts[5], DateTimeKind.Utc);
 
+			// The carry goes to the nearest '*' field above the fixed fields equal to now.
+			while (searchStartIndex > 0 && !parts[searchStartIndex - 1].Equals("*"))
+			{
+				--searchStartIndex;
+			}
+
 			// Index 0 (year) is excluded, so a fixed year already in the past is returned
-			// unchanged.
+			// unchanged, as is a pattern with no '*' field above the carry.
 			if(searchStartIndex > 0)
 			{
 				switch((Digits) searchStartIndex)
 				{
-					// Rolls forward one unit of the next larger field, e.g. fixed hour 05 at 08:00
+					// Rolls forward one unit of the '*' field, e.g. fixed hour 05 at 08:00
 					// becomes 05:00 tomorrow.
 					case Digits.Month: next = next.AddYears(1); break;
 					case Digits.Day: next = next.AddMonths(1); break;

@@ -96,9 +96,9 @@ public class FSM<TFSM, TStateType> : IUpdateable, IAwakeable, IStartable
     public void Start()
     {
         MethodInfo action;
-        // Only the start action runs here; the update method stays unset until a state change, so
-        // the initial state's XUpdate never runs until the state first changes.
+        // Enters the initial state: its start action runs and its update method is set.
         if (s_StateStartActions.TryGetValue(m_PendingState, out action)) action.Invoke(this, null);
+        s_StateUpdateActions.TryGetValue(m_PendingState, out m_UpdateMethod);
     }
 
     public void Update()

@@ -112,9 +112,7 @@ namespace LorriTra
                 foreach (var s in m_WindDictionary)
                     if (s.WindCode == wind)
                         return s.WindPrefab;
-                // With no match this creates a new empty GameObject in the open scene on every
-                // call rather than returning null.
-                return new GameObject();
+                return null;
             }
 
             /// <summary>

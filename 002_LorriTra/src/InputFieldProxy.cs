@@ -42,8 +42,6 @@ namespace LorriTra
                 if (m_InputField == null)
                 {
                     m_ValueToSet = value;
-                    // The flag is never cleared, so each relink writes the queued text back and
-                    // overwrites what the user typed.
                     m_HasAValueToSet = true;
                 }
                 else
@@ -66,6 +64,7 @@ namespace LorriTra
                 if (m_HasAValueToSet)
                 {
                     m_InputField.text = m_ValueToSet;
+                    m_HasAValueToSet = false;
                 }
             });
         }

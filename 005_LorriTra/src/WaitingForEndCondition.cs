@@ -59,11 +59,10 @@ namespace LorriTra
 
 			m_TimeLeftBeforeFailed -= Time.deltaTime;
 
-			// On timeout the listeners are not removed and the GameOver trigger is not set, so
-			// onMiss fires again on every update for as long as the state lasts.
 			if (m_TimeLeftBeforeFailed <= 0)
 			{
 				onMiss.Invoke(new OnCompleteArgs() { position = m_ShootBallController.ball.transform.position, rotation = m_ShootBallController.ball.transform.rotation });
+				OnComplete ();
 			}
 		}
 

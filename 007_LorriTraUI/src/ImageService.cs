@@ -140,7 +140,6 @@ namespace LorriTra.UI
             }
 
             // Avoid duplicate cache
-            PlayerPrefs.SetString("ImageService.m_CachePath", string.Empty);
             string old = Path.Combine(Application.persistentDataPath, "ImageServiceCache");
             if (Directory.Exists(old))
             {

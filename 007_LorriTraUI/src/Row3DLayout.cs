@@ -92,9 +92,7 @@ namespace LorriTra.UI
 			else /* m_AllocatedSlots.Count < maxItemCount */
 			{
 				// Picks a random rank among the free slots, then skips past used keys to reach it.
-				// The int Range excludes its upper bound, so the last free rank is never drawn:
-				// with 4 slots and 1 used, rank is 0 or 1, not 2.
-				var index = UnityEngine.Random.Range(0, maxItemCount - m_AllocatedSlots.Count - 1);
+				var index = UnityEngine.Random.Range(0, maxItemCount - m_AllocatedSlots.Count);
 				index += m_AllocatedSlots.Count(pair => pair.Key <= index);
 				while (m_AllocatedSlots.ContainsKey(index)) { ++index; }
 				return index;

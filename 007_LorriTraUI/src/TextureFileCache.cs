@@ -210,11 +210,6 @@ namespace LorriTra.UI
             // The 3-second delay gathers several changes into one write.
             yield return new WaitForSeconds(3);
 
-            string serialized = SerializationService.JSONSerializer.Serialize(m_CachedTexture, false);
-            // The index is written before the PNG files; new entries have no file path yet in this
-            // write and are dropped by Initialize if it is the last one saved.
-            PlayerPrefs.SetString(CacheKey, serialized);
-
             var unsavedCacheEntries =
                 m_CachedTexture
                 .Where(p => p.Value.isDirty && p.Value.texture != null)
@@ -250,6 +245,10 @@ namespace LorriTra.UI
                 // Writes at most one file per frame.
                 yield return new WaitForEndOfFrame();
             }
+
+            // The index is written after the PNG files, so it holds their file paths.
+            string serialized = SerializationService.JSONSerializer.Serialize(m_CachedTexture, false);
+            PlayerPrefs.SetString(CacheKey, serialized);
 
             m_SaveToDiskRunning = false;
         }

@@ -5,15 +5,14 @@ namespace LorriTra.MessageBus
 {
 
 	/// <summary>
-	/// Registers a MessageBusService under a context name, exposed as IMessageBusService.
+	/// Registers the MessageBusServiceView singleton's service under a context name, exposed as
+	/// IMessageBusService, so the context and the singleton share one bus.
 	/// </summary>
 	public class MessageBusServiceDefinition : MonoBehaviour, IContextObjectDefinition, IContextObjectInjection
 	{
 		[Header("Properties")]
 		[SerializeField]
 		private string m_ContextName = "Default";
-		
-		private MessageBusService m_Service = new MessageBusService();
 		
 		public string ObjectName
 		{
@@ -27,7 +26,7 @@ namespace LorriTra.MessageBus
 		{
 			get
 			{
-				return this.m_Service;
+				return MessageBusServiceView.Instance.Service;
 			}
 		}
 		
@@ -43,7 +42,7 @@ namespace LorriTra.MessageBus
 		{
 			get
 			{
-				return this.m_Service;
+				return MessageBusServiceView.Instance.Service;
 			}
 		}
 	}

@@ -136,14 +136,14 @@ namespace LorriTra._GameState
 				return -1;
 			}
 
-			// While the list is not full every score is kept; the returned Count - 1 is its
-			// position before sorting, not its rank.
+			// While the list is not full every score is kept.
 			if (this.Count < numberOfStoredScores)
 			{
+				int rank = GetScoreIndex(score);
 				AddNewScore(score);
 				isDirty = true;
 
-				return this.Count - 1;
+				return rank;
 			}
 
 			m_LastEntry = new ScoreEntry(score);
@@ -180,11 +180,11 @@ namespace LorriTra._GameState
 		}
 		private void AddNewScore(int value)
 		{
+			// Sorted first, so entry 0 is the best kept score when the new one is compared to it.
+			EnsureSort();
 			this.m_LastEntry = new ScoreEntry(value);
 			this.m_Entries.Add(this.m_LastEntry);
 			this.m_RequireSort = true;
-			// Entry 0 here is unsorted, so this compares against the oldest kept score rather than
-			// the best.
 			this.m_IsLastScoreTheHighScore = this.m_LastEntry.score > this.m_Entries[0].score;
 		}
 

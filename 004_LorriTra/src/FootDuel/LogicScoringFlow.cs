@@ -583,7 +583,7 @@ namespace LorriTra.FootDuel
           Mapping.UpdateDistanceDisplays();
         }
 
-        var afterShootShakeBehaviour = CameraController.GetCameraBehaviour<UnityShakeCameraBehaviour>(AfterShootBehaviourName);
+        var afterShootShakeBehaviour = CameraController.GetCameraBehaviour<UnityShakeCameraBehaviour>(ShakeBehaviourName);
         if (afterShootShakeBehaviour != null)
         {
           afterShootShakeBehaviour.ComputeBaseDistance();

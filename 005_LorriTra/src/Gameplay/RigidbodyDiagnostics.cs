@@ -38,11 +38,7 @@ namespace LorriTra.Gameplay {
         private float m_MaxAngularVelocity = 0;
         private float m_AvgAngularVelocity = 0;
 
-        /// <summary>
-        /// Starts at 1 with an empty sum, so every average shown is divided by one more than the
-        /// real sample count; for example two samples of 4 show 8/3 ≈ 2.67.
-        /// </summary>
-        private long m_SampleCount = 1;
+        private long m_SampleCount = 0;
         public void SetRecordMode(bool value) {
             m_Record = value;
         }

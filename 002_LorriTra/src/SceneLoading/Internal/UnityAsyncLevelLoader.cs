@@ -37,15 +37,14 @@ namespace LorriTra.SceneLoading.Internal
 
             string[] levelNamesArray = levelNames.ToArray();
 
-            foreach (var levelName in levelNamesArray)
+            for (int levelIndex = 0; levelIndex < levelNamesArray.Length; ++levelIndex)
             {
-                UnityEngine.AsyncOperation async = SceneManager.LoadSceneAsync(levelName);
+                UnityEngine.AsyncOperation async = SceneManager.LoadSceneAsync(levelNamesArray[levelIndex]);
                 while (!async.isDone)
                 {
-                    // Each level's progress is divided by the level count but not offset by the
-                    // levels already loaded. For example, with 2 levels at async.progress 0.5,
-                    // this reports 0.25.
-                    float progress = async.progress / levelNamesArray.Length;
+                    // The levels already loaded count in full. For example, with 2 levels and the
+                    // second at async.progress 0.5, this reports 0.75.
+                    float progress = (levelIndex + async.progress) / levelNamesArray.Length;
                     // Example: with a minimum of 4 s and 1 s left, this gives 1 - 1 * 0.25 = 0.75.
                     float clockProgress = 1 - (System.Math.Max((minimumEndTime - Clock.time), 0) * _1_minimumDelay);
 

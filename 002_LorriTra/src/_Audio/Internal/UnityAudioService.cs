@@ -194,7 +194,8 @@ namespace LorriTra._Audio.Internal
                 yield return new WaitForEndOfFrame();
             }
             // The loop can end before the last frame sets the volumes exactly, so the new source
-            // may stay just under 1.
+            // is set to full here.
+            secondSource.volume = 1f;
             firstSource.Stop();
         }
     }
