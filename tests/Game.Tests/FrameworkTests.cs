@@ -16,6 +16,7 @@ using LorriTra.Routing;
 using LorriTra.Routing.Internal;
 using LorriTra.Routing.Unity;
 using LorriTra.Routing.VisualComponents;
+using LorriTra.SceneLoading.Internal;
 using LorriTra.SceneLoading.Unity;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -127,9 +128,11 @@ namespace Game.Tests
             IRouter router = BootRouting();
 
             router.GoTo("/play/3");
-            Host.Step();
+            Host.Step(2);
 
+            // The route handler and the scene's URLHandler both take the URL.
             Assert.Equal(new[] { "PlayView(Clone)" }, RouteViews());
+            Assert.Equal(new[] { "PlayCard (view)" }, Object.FindObjectsOfType<URL2View>().Select(v => v.name));
         }
 
         [Fact]
@@ -206,6 +209,8 @@ namespace Game.Tests
             // A fixed hour already past rolls to the next day; a fixed day ahead resets the finer fields.
             Assert.Equal(new DateTime(2024, 3, 11, 5, 0, 0), CronTimeFormat.NextDateTime(now, "* * * 05 00 00"));
             Assert.Equal(new DateTime(2024, 3, 15, 0, 0, 0), CronTimeFormat.NextDateTime(now, "* * 15 * * *"));
+            // Past a fixed hour and minute, the carry goes to the day, the nearest '*' field above them.
+            Assert.Equal(new DateTime(2025, 7, 21, 14, 30, 0), CronTimeFormat.NextDateTime(new DateTime(2025, 7, 20, 14, 45, 30, DateTimeKind.Utc), "* * * 14 30 00"));
         }
 
         [Fact]
@@ -283,7 +288,7 @@ namespace Game.Tests
 
             Host.Step(20);
             Assert.Equal((true, false), (music[0].isPlaying, music[1].isPlaying));
-            Assert.InRange(music[0].volume, 0.9f, 1f);
+            Assert.Equal(1f, music[0].volume);
 
             Object.FindObjectOfType<Toggle>().isOn = false;
             mixer.GetFloat("MasterVolume", out float master);
@@ -433,6 +438,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GameState_AScoreListNotYetFullRanksEachScoreAndFlagsOnlyANewBest()
+        {
+            LoadGameState(4);
+            GameState.scores.RegisterNewScore(25);
+
+            var registered = new[] { 60, 45, 80 }.Select(s => (GameState.scores.RegisterNewScore(s), GameState.scores.isLastScoreTheHighScore)).ToArray();
+
+            Assert.Equal(new[] { (0, true), (1, false), (0, true) }, registered);
+        }
+
+        [Fact]
         public void GameState_AFullScoreListKeepsTheBestAndRanksTheNewScore()
         {
             LoadGameState(3);
@@ -446,12 +462,118 @@ namespace Game.Tests
             Assert.Equal(120, GameState.scores.cumulatedHighScore);
         }
 
+        [Fact]
+        public void AsyncLoader_TheBarEndsAtFullOnceBothScenesAreLoaded()
+        {
+            Host.RegisterScene("Stadium", () => { });
+            Host.RegisterScene("Crowd", () => { });
+            var reports = new System.Collections.Generic.List<float>();
+            LoadScene("Loading", () => Host.Configure(new GameObject("Loader").AddComponent<AsyncLoader>(), ("m_PreLoadLevel", "Stadium"), ("m_AsyncLoadLevel", "Crowd")).onProgress.AddListener(reports.Add));
+
+            Host.Step(30);
+            int count = reports.Count;
+            Host.Step(10);
+
+            Assert.Equal((1f, 1, count), (reports.Last(), reports.Count(p => p == 1f), reports.Count));
+        }
+
+        [Fact]
+        public void SceneLoading_ProgressOverSeveralLevelsNeverGoesBack()
+        {
+            Host.RegisterScene("Stadium", () => { });
+            Host.RegisterScene("Crowd", () => { });
+            LoadScene("Loading", () => ContextOver(new GameObject("Scheduler").AddComponent<UnitySchedulerServiceView>().gameObject));
+            var progress = new System.Collections.Generic.List<float>();
+            bool done = false;
+
+            new UnityAsyncLevelLoader().LoadLevelAsync(new[] { "Stadium", "Crowd" }, progress.Add, () => done = true);
+
+            Assert.True(Host.RunUntil(() => done, 60));
+            Assert.Equal("Crowd", SceneManager.GetActiveScene().name);
+            Assert.Equal(progress.OrderBy(p => p), progress);
+        }
+
+        [Fact]
+        public void InputFieldProxy_QueuedTextIsAppliedOnceAndNotOverWhatWasTyped()
+        {
+            InputFieldProxy proxy = null;
+            LoadScene("Menu", () =>
+            {
+                new GameObject("NameField").AddComponent<InputField>();
+                proxy = Host.Configure(new GameObject("NameProxy").AddComponent<InputFieldProxy>(), ("m_Source", Host.Make(typeof(SourceProxy), ("m_SourceType", ProxySourceType.Injection))));
+                proxy.text = "Player";
+            });
+            InputField field = Object.FindObjectOfType<InputField>();
+            Assert.Equal("Player", field.text);
+
+            field.text = "Bob";
+            proxy.gameObject.SetActive(false);
+            proxy.gameObject.SetActive(true);
+
+            Assert.Equal("Bob", field.text);
+        }
+
+        [Fact]
+        public void GameplaySceneDefinition_AnUnknownWeatherCodeStartsNoLoading()
+        {
+            Type levels = typeof(GameplaySceneDefinition).GetNestedType("NewLevelData", BindingFlags.NonPublic);
+            GameObject prefab = Host.CreatePrefab("Flow");
+            SceneConfigurationWrapper wrapper = null;
+            GameplaySceneDefinition definition = null;
+            LoadScene("Menu", () =>
+            {
+                GameObject loading = new GameObject("SceneLoading");
+                loading.AddComponent<UnitySchedulerServiceView>();
+                wrapper = loading.AddComponent<SceneConfigurationWrapper>();
+                SceneLoadingServiceView view = Host.Configure(loading.AddComponent<SceneLoadingServiceView>(), ("m_SetValues", true), ("m_SceneConfigurationWrapper", wrapper));
+                ContextOver(loading);
+                definition = Host.Configure(new GameObject("Definition").AddComponent<GameplaySceneDefinition>(), ("m_SceneLoadingServiceView", view),
+                    ("m_StadiumCode", "Arena"), ("m_WeatherCode", "Storm"), ("m_GamemodeCode", "Duel"), ("m_NewLevelData", Entry(typeof(GameplaySceneDefinition), "NewLevelData",
+                        ("m_SceneDictionary", new[] { Entry(levels, "SceneDictionary", ("StadiumCode", "Arena"), ("TimeCode", "Day"), ("Scene", "Stadium")) }),
+                        ("m_WindDictionary", new[] { Entry(levels, "WindDictionary", ("WindCode", "Calm"), ("WindPrefab", prefab)) }),
+                        ("m_GamemodeDictionary", new[] { Entry(levels, "GamemodeDictionary", ("GamemodeCode", "Duel"), ("FlowPrefab", prefab), ("LevelGeneratorPrefab", prefab)) }))));
+            });
+
+            definition.StartLoading();
+            Assert.Empty(wrapper.Configurations);
+            Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "New Game Object");
+
+            // A known code configures the loading and the composition.
+            definition.WeatherCode = "Calm";
+            definition.StartLoading();
+            Assert.Equal(2, wrapper.Configurations.Count);
+        }
+
+        [Fact]
+        public void FSM_TheInitialStateUpdatesBeforeAnyStateChange()
+        {
+            var machine = new Machine();
+
+            machine.Awake();
+            machine.Start();
+            machine.Update();
+
+            Assert.Equal((1, 1), (machine.Starts, machine.Updates));
+        }
+
         // ---- helpers ----
 
         public class Profile
         {
             public string Name;
             public int Goals;
+        }
+
+        public enum Phase { Idle, Kick }
+
+        public class Machine : FSM<Machine, Phase>
+        {
+            public int Starts;
+            public int Updates;
+
+            private void IdleStart() => ++Starts;
+
+            private void IdleUpdate() => ++Updates;
         }
 
         public class Fixture
@@ -490,16 +612,25 @@ namespace Game.Tests
             return Host.Configure(new GameObject("Context").AddComponent<ContextServiceView>(), ("m_Definitions", new[] { definition }));
         }
 
-        // Router plus a route handler with a "/shop" view and a "/play/<level>" view (100 ms teardown).
+        // Router plus a route handler with a "/shop" view and a "/play/<level>" view (100 ms teardown),
+        // and a URLHandler in the scene showing "PlayCard" on "/play/<level>".
         private static IRouter BootRouting()
         {
+            GameObject card = Host.CreatePrefab("PlayCard");
+            card.AddComponent<URL2View>();
             GameObject services = Services(typeof(UnitySchedulerServiceView), typeof(MessageBusServiceDefinition), typeof(RouterDefinition), typeof(DefaultRouteHandlerView));
             Host.Configure(services.GetComponent<DefaultRouteHandlerView>(), ("m_RouteRules", new[]
             {
                 Rule("^/shop$", "ShopView"),
                 Rule("^/play/(?<level>\\d+)$", "PlayView", "level"),
             }));
-            LoadScene("Menu", () => ContextView(services));
+            // The context wakes first: a URLHandler waking before it would make a scheduler of its own,
+            // and the context's scheduler would then destroy itself with the services.
+            LoadScene("Menu", () =>
+            {
+                ContextView(services);
+                Host.Configure(new GameObject("Screen").AddComponent<URLHandler>(), ("m_HandledRegexps", new[] { "^/play/\\d+$" }), ("m_ViewPrefab", card.GetComponent<URL2View>()));
+            });
             return ContextService.Default.ResolveFirst<IRouter>();
         }
 
