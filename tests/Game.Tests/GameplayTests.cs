@@ -105,6 +105,12 @@ namespace Game.Tests
             Fly(rig, topCorner);
             Assert.Equal(3, flow.CurrentScore);
             Assert.Equal("3", scoreText.text);
+            // The goal shakes the camera with the entry for the ball's 20 m to the goal, measured at the round's setup.
+            Vector3 shaken = Vector3.zero;
+            Vector3 forward = Vector3.forward;
+            float fov = 60f;
+            rig.Shake.ComputeState(ref shaken, ref forward, ref fov);
+            Assert.Equal(2f, shaken.y);
 
             rig.Ball.isKinematic = true;
             rig.Ball.transform.position = k_BallStart;
@@ -271,7 +277,8 @@ namespace Game.Tests
             waitEnd.behaviours.Add(end);
             gesture.shootBallController = rig.Shooter;
             end.shootBallController = rig.Shooter;
-            Child(root, "Flow").AddComponent<Animator>().runtimeAnimatorController = controller;
+            Animator animator = Child(root, "Flow").AddComponent<Animator>();
+            animator.runtimeAnimatorController = controller;
             List<string> events = new List<string>();
             gesture.onShoot.AddListener(() => events.Add("shoot"));
             end.onScore.AddListener(a => events.Add("score"));
@@ -289,6 +296,17 @@ namespace Game.Tests
 
             // Past the end state's timeout: had the state not been left, it would report misses.
             Assert.Equal(new[] { "shoot", "score" }, events.ToArray());
+
+            // A second kick touches nothing: the timeout reports one miss and leaves the state.
+            end.timeout = 0.5f;
+            goal.SetActive(false);
+            rig.Ball.transform.position = k_BallStart;
+            rig.Shooter.SetupSituation();
+            Host.Step(3);
+            Swipe(rig, Vector2.zero);
+            Host.Step(60);
+            Assert.Equal(new[] { "shoot", "score", "shoot", "miss" }, events.ToArray());
+            Assert.False(animator.GetCurrentAnimatorStateInfo(0).IsName("Gameplay.Wait For End Condition"));
         }
 
         // G14
@@ -389,6 +407,25 @@ namespace Game.Tests
             Assert.Single(shooterObject.transform.Cast<Transform>());
         }
 
+        // G18
+        [Fact]
+        public void RigidbodyDiagnosticsShowsTheAverageSpeed()
+        {
+            GameObject root = NewRoot();
+            Rigidbody body = Child(root, "Ball").AddComponent<Rigidbody>();
+            body.useGravity = false;
+            Text text = Child(root, "Debug").AddComponent<Text>();
+            RigidbodyDiagnostics diagnostics = Host.Configure(Child(root, "Diagnostics").AddComponent<RigidbodyDiagnostics>(),
+                ("m_Target", body), ("m_UpdateDelay", 100), ("m_DebugText", text));
+            diagnostics.SetRecordMode(true);
+            root.SetActive(true);
+            body.velocity = new Vector3(0f, 0f, 4f);
+
+            // Two samples of 4 m/s.
+            Host.Step(8);
+            Assert.StartsWith("Velocity: (m:4.00, M:4.00, avg:4.00)", text.text);
+        }
+
         // ---- the scene, as the game's scenes hold it ----
 
         private sealed class Rig
@@ -396,6 +433,7 @@ namespace Game.Tests
             public Rigidbody Ball;
             public ShootBallController Shooter;
             public Camera Camera;
+            public UnityShakeCameraBehaviour Shake;
         }
 
         // Services, ball, goal, swipe input, shooter and camera rig, under an inactive root.
@@ -454,11 +492,16 @@ namespace Game.Tests
                 ("m_DistanceTransformFrom", ball.transform), ("m_DistanceTransformTo", goal.transform),
                 ("m_ReferenceTransform", ball.transform), ("m_PositionAnimations", new[] { flight }),
                 ("m_PositionDamping", AnimationCurve.Linear(0f, 1f, 1f, 1f)));
+            UnityShakeCameraBehaviourView shakeView = Host.Configure(behaviours.AddComponent<UnityShakeCameraBehaviourView>(),
+                ("m_DistanceTransformFrom", ball.transform), ("m_DistanceTransformTo", goal.transform), ("m_AnimationDuration", 0.1f),
+                ("m_PositionAnimations", new[] { Shake(10f, 1f), Shake(30f, 2f) }));
+            rig.Shake = (UnityShakeCameraBehaviour)shakeView.Instance;
             GameObject cameraObject = Child(root, "Main Camera", "MainCamera");
             Host.Configure(cameraObject.AddComponent<UnityCameraControllerView>(), ("m_CameraBehaviours", new[]
             {
                 Entry(typeof(UnityCameraControllerView), "_Behaviour", ("name", "BeforeShoot"), ("behaviour", beforeView)),
-                Entry(typeof(UnityCameraControllerView), "_Behaviour", ("name", "AfterShoot"), ("behaviour", afterView))
+                Entry(typeof(UnityCameraControllerView), "_Behaviour", ("name", "AfterShoot"), ("behaviour", afterView)),
+                Entry(typeof(UnityCameraControllerView), "_Behaviour", ("name", "Shake"), ("behaviour", shakeView))
             }));
             rig.Camera = cameraObject.GetComponent<Camera>();
             return rig;
@@ -539,6 +582,19 @@ namespace Game.Tests
                 go.tag = tag;
             }
             return go;
+        }
+
+        // A shake entry of the flow's "Default" category for balls up to distance from the goal: it lifts the camera by height.
+        private static UnityShakeCameraBehaviour._PositionAnimation Shake(float distance, float height)
+        {
+            return new UnityShakeCameraBehaviour._PositionAnimation
+            {
+                Category = "Default",
+                Distance = distance,
+                Time2LocalXOffset = AnimationCurve.Linear(0f, 0f, 1f, 0f),
+                Time2LocalYOffset = AnimationCurve.Linear(0f, height, 1f, height),
+                Time2LocalZOffset = AnimationCurve.Linear(0f, 0f, 1f, 0f)
+            };
         }
 
         private static CurveData Curve(float value)

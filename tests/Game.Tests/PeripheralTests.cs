@@ -36,8 +36,17 @@ namespace Game.Tests
             return Host.Configure(go.AddComponent<T>(), fields);
         }
 
-        [Fact]
-        public void P1_ImageServiceDownloadsCachesOnDiskAndExpires()
+        // The player closes and starts again: PlayerPrefs saved, then a fresh world, as each test gets, on the same data
+        // folder. (Not Host.Quit: the game's singletons would stay quitting for the tests after.)
+        private static void Restart()
+        {
+            string folder = Host.DataFolder;
+            PlayerPrefs.Save();
+            new PeripheralTests();
+            Host.DataFolder = folder;
+        }
+
+        private static ImageServiceView LoadImageService(List<ImageService.GetTexture2DFromURLCompleteArgs> results)
         {
             ImageServiceView view = null;
             LoadScene(go =>
@@ -46,14 +55,21 @@ namespace Game.Tests
                 Add<TextureDownloaderView>(go);
                 view = Add<ImageServiceView>(go, ("m_SetInstanceProperties", true), ("m_CheckExpirationDateDelay", 1));
             });
+            view.onGetTexture2DFromURLComplete.AddListener(results.Add);
+            return view;
+        }
+
+        [Fact]
+        public void P1_ImageServiceDownloadsCachesOnDiskAndExpires()
+        {
+            List<ImageService.GetTexture2DFromURLCompleteArgs> results = new List<ImageService.GetTexture2DFromURLCompleteArgs>();
+            ImageServiceView view = LoadImageService(results);
             string source = Path.Combine(Host.DataFolder, "logo.png");
             Directory.CreateDirectory(Host.DataFolder);
             Texture2D picture = new Texture2D(3, 2);
             picture.SetPixel(1, 1, Color.red);
             File.WriteAllBytes(source, picture.EncodeToPNG());
             string url = new Uri(source).AbsoluteUri;
-            List<ImageService.GetTexture2DFromURLCompleteArgs> results = new List<ImageService.GetTexture2DFromURLCompleteArgs>();
-            view.onGetTexture2DFromURLComplete.AddListener(results.Add);
 
             view.Service.GetTexture2DFromURLAsync(url, DateTime.UtcNow.AddHours(1));
             Assert.True(Host.RunUntil(() => results.Count == 1, 10));
@@ -62,10 +78,14 @@ namespace Game.Tests
             string cacheFolder = Path.Combine(Application.temporaryCachePath, "ImageServiceCache");
             Assert.Single(Directory.GetFiles(cacheFolder, "*.png", SearchOption.AllDirectories));
 
-            // The source is gone: the cache still serves the picture, then the download fails.
+            // The source is gone and the player restarts: the index, saved with the file's path and
+            // kept through the expiry checks since, serves the picture from disk; the download fails.
             File.Delete(source);
+            Restart();
+            view = LoadImageService(results);
             view.Service.GetTexture2DFromURLAsync(url, null);
             Host.Step(2);
+            Assert.NotNull(results[1].Texture);
             Assert.Equal(Color.red, results[1].Texture.GetPixel(1, 1));
             Assert.NotNull(results[2].Error);
 
@@ -90,6 +110,8 @@ namespace Game.Tests
             Assert.Equal(0.0f, item.localPosition.z, 3);
             Assert.Equal(-1.0f, item.forward.x, 3);
             Assert.Same(item, layout.GetItemAt(5));
+            // Every free slot can be drawn, the last one too.
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 6, 7 }, Enumerable.Range(0, 200).Select(i => layout.GetNextSlotIndex()).Distinct().OrderBy(i => i));
 
             List<string> moves = new List<string>();
             Type screenType = typeof(UIScreenController).GetNestedType("ScreenConfiguration", BindingFlags.NonPublic);
