@@ -36,14 +36,12 @@ namespace Game.Tests
             return Host.Configure(go.AddComponent<T>(), fields);
         }
 
-        // The player closes and starts again: PlayerPrefs saved, then a fresh world, as each test gets, on the same data
+        // The player closes and starts again: PlayerPrefs saved, then a fresh world on the same data
         // folder. (Not Host.Quit: the game's singletons would stay quitting for the tests after.)
         private static void Restart()
         {
-            string folder = Host.DataFolder;
             PlayerPrefs.Save();
-            new PeripheralTests();
-            Host.DataFolder = folder;
+            NewWorld(Host.DataFolder);
         }
 
         private static ImageServiceView LoadImageService(List<ImageService.GetTexture2DFromURLCompleteArgs> results)

@@ -20,9 +20,15 @@ namespace Game.Tests
     {
         protected TestWorld()
         {
+            NewWorld(Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N")));
+        }
+
+        // A fresh world on the given data folder; a restart passes the folder it had.
+        protected static void NewWorld(string dataFolder)
+        {
             Host.Reset();
             Host.EchoLogsToConsole = false;
-            Host.DataFolder = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+            Host.DataFolder = dataFolder;
             ContextService.ReleaseContext(ContextService.Default);
             object scheduler = typeof(UnitySchedulerServiceView).GetField("s_Service", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             foreach (string queue in new[] { "m_NextUpdateOnMainThreadQueue", "m_DelayedCallbacks" })
