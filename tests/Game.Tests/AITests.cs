@@ -10,7 +10,6 @@ using LorriTra.Physics;
 using LorriTra.Physics.Unity;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -152,7 +151,7 @@ namespace Game.Tests
         // A scene with the services the rigs are injected with, and a context over them and the given roots.
         private static void LoadScene(int tickDelay, Func<GameObject[]> build)
         {
-            Host.RegisterScene("AI", () =>
+            LoadScene("AI", () =>
             {
                 GameObject services = new GameObject("Services");
                 services.AddComponent<UnitySchedulerServiceView>();
@@ -166,7 +165,6 @@ namespace Game.Tests
                 instances.AddRange(build());
                 ContextOver(instances.ToArray());
             });
-            SceneManager.LoadScene("AI");
         }
 
         // A goalkeeper on the goal line at the origin, facing the field (-z); its stop zones are on its left and right.

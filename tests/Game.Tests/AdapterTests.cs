@@ -5,7 +5,6 @@ using LorriTra;
 using LorriTra.FX.Internal;
 using LorriTra.Math;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -27,7 +26,7 @@ namespace Game.Tests
                 return e;
             }
             IntValueToEvent adapter = null;
-            LoadScene(() => adapter = Host.Configure(new GameObject("Adapter").AddComponent<IntValueToEvent>(), ("m_OnValues", new[]
+            LoadScene("Adapters", () => adapter = Host.Configure(new GameObject("Adapter").AddComponent<IntValueToEvent>(), ("m_OnValues", new[]
             {
                 Entry(typeof(IntValueToEvent), "IntValueEvent", ("from", 10), ("onValue", Named("ten:"))),
                 Entry(typeof(IntValueToEvent), "IntValueEvent", ("from", 0), ("onValue", Named("zero:"))),
@@ -46,7 +45,7 @@ namespace Game.Tests
         public void F16_JSONToValueSendsTheValueAtEachPathOrItsDefault()
         {
             JSONToValue adapter = null;
-            LoadScene(() => adapter = new GameObject("Json").AddComponent<JSONToValue>());
+            LoadScene("Adapters", () => adapter = new GameObject("Json").AddComponent<JSONToValue>());
             var values = new List<string>();
             adapter.onStringProperties = new[] { "player.name", "player.missing" }.Select(path =>
             {
@@ -65,7 +64,7 @@ namespace Game.Tests
         {
             Text text = null;
             LogicIntTextDisplayView display = null;
-            LoadScene(() =>
+            LoadScene("Adapters", () =>
             {
                 GameObject scheduler = new GameObject("Scheduler");
                 scheduler.AddComponent<UnitySchedulerServiceView>();
@@ -88,7 +87,7 @@ namespace Game.Tests
         public void F18_FXTriggerShowsTheServicesEffectWhereTheColliderEntersAndRemovesItAfterItsDuration()
         {
             GameObject spark = Host.CreatePrefab("Spark");
-            LoadScene(() =>
+            LoadScene("Adapters", () =>
             {
                 GameObject services = new GameObject("Services");
                 services.AddComponent<UnitySchedulerServiceView>();
@@ -120,7 +119,7 @@ namespace Game.Tests
         public void F20_RegionResolverFindsTheTriangleHoldingAPointAndItsWeights()
         {
             UnityWorld2DBarycentricRegionResolverView resolver = null;
-            LoadScene(() =>
+            LoadScene("Adapters", () =>
             {
                 Transform Corner(float x, float z)
                 {
@@ -152,7 +151,7 @@ namespace Game.Tests
         public void F20_Barycentric2PositionPlacesItselfBetweenTwoPointsByItsDistanceCurve()
         {
             GameObject follower = null;
-            LoadScene(() =>
+            LoadScene("Adapters", () =>
             {
                 Transform first = new GameObject("First").transform;
                 Transform second = new GameObject("Second").transform;
@@ -167,12 +166,6 @@ namespace Game.Tests
 
             // Distance 4 lies on the segment (2, 0.5)-(10, 1): weight 0.625.
             Assert.Equal(new Vector3(2.5f, 0f, 0f), follower.transform.position);
-        }
-
-        private static void LoadScene(Action build)
-        {
-            Host.RegisterScene("Adapters", build);
-            SceneManager.LoadScene("Adapters");
         }
     }
 }

@@ -583,12 +583,6 @@ namespace Game.Tests
             public int Score;
         }
 
-        private static void LoadScene(string name, Action build)
-        {
-            Host.RegisterScene(name, build);
-            SceneManager.LoadScene(name);
-        }
-
         private static void LoadGameState(int storedScores)
         {
             LoadScene("Main", () => Host.Configure(new GameObject("GameState").AddComponent<GameState>(), ("m_NumberOfStoredScores", storedScores)));

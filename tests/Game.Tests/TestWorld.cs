@@ -4,6 +4,7 @@ using System.Reflection;
 using LorriTra;
 using LorriTra.Context;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The stand-in's world is static: the tests run one at a time.
@@ -41,6 +42,13 @@ namespace Game.Tests
         protected static object Entry(Type owner, string nested, params (string name, object value)[] fields)
         {
             return Host.Make(owner.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic), fields);
+        }
+
+        // Loads a scene that the given code builds, as a scene file holds it.
+        protected static void LoadScene(string name, Action build)
+        {
+            Host.RegisterScene(name, build);
+            SceneManager.LoadScene(name);
         }
 
         // The ContextServiceView that builds the "Default" context from the given scene objects, as a scene's does.
