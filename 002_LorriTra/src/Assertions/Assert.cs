@@ -130,19 +130,19 @@ namespace LorriTra.Assertions
 
         /// <summary>
         /// Assert that two objects are equal.
-        /// Comparer&lt;T&gt;.Default will be used to compare the specified objects.
+        /// EqualityComparer&lt;T&gt;.Default will be used to compare the specified objects.
         /// </summary>
         [Conditional("USE_ASSERTS")]
         public static void AreEqual<T>(T expected, T actual, object context)
         {
-            if (Comparer<T>.Default.Compare(expected, actual) != 0)
+            if (!EqualityComparer<T>.Default.Equals(expected, actual))
             {
                 Logger.StackOffset++;
                 Logger.LogError(context, string.Format("AreEqual failed, expected {0}, but instead got {1}", expected, actual), "ER000");
                 Logger.StackOffset--;
             }
 #if USE_ASSERTS
-            if (Comparer<T>.Default.Compare(expected, actual) != 0)
+            if (!EqualityComparer<T>.Default.Equals(expected, actual))
             {
                 throw new UnityException(string.Format("AreEqual failed, expected {0}, but instead got {1}", expected, actual));
             }
@@ -151,19 +151,19 @@ namespace LorriTra.Assertions
 
         /// <summary>
         /// Assert that two objects are equal.
-        /// Comparer&lt;T&gt;.Default will be used to compare the specified objects.
+        /// EqualityComparer&lt;T&gt;.Default will be used to compare the specified objects.
         /// </summary>
         [Conditional("USE_ASSERTS")]
         public static void AreEqual<T>(T expected, T actual, string message, object context)
         {
-            if (Comparer<T>.Default.Compare(expected, actual) != 0)
+            if (!EqualityComparer<T>.Default.Equals(expected, actual))
             {
                 Logger.StackOffset++;
                 Logger.LogError(context, string.Format("AreEqual failed {2}, expected {0}, but instead got {1}", expected, actual, message), "ER000");
                 Logger.StackOffset--;
             }
 #if USE_ASSERTS
-            if (Comparer<T>.Default.Compare(expected, actual) != 0)
+            if (!EqualityComparer<T>.Default.Equals(expected, actual))
             {
                 throw new UnityException(string.Format("AreEqual failed {2}, expected {0}, but instead got {1}", expected, actual, message));
             }
@@ -291,14 +291,14 @@ namespace LorriTra.Assertions
         [Conditional("USE_ASSERTS")]
         public static void AreNotEqual<T>(T notExpected, T actual, object context)
         {
-            if (Comparer<T>.Default.Compare(notExpected, actual) == 0)
+            if (EqualityComparer<T>.Default.Equals(notExpected, actual))
             {
                 Logger.StackOffset++;
                 Logger.LogError(context, string.Format("AreNotEqual failed, notExpected {0}, but instead got {1}", notExpected, actual), "ER000");
                 Logger.StackOffset--;
             }
 #if USE_ASSERTS
-            if (Comparer<T>.Default.Compare(notExpected, actual) == 0)
+            if (EqualityComparer<T>.Default.Equals(notExpected, actual))
             {
                 throw new UnityException(string.Format("AreNotEqual failed, notExpected {0}, but instead got {1}", notExpected, actual));
             }
@@ -308,14 +308,14 @@ namespace LorriTra.Assertions
         [Conditional("USE_ASSERTS")]
         public static void AreNotEqual<T>(T notExpected, T actual, string message, object context)
         {
-            if (Comparer<T>.Default.Compare(notExpected, actual) == 0)
+            if (EqualityComparer<T>.Default.Equals(notExpected, actual))
             {
                 Logger.StackOffset++;
                 Logger.LogError(context, string.Format("AreNotEqual failed {2}, notExpected {0}, but instead got {1}", notExpected, actual, message), "ER000");
                 Logger.StackOffset--;
             }
 #if USE_ASSERTS
-            if (Comparer<T>.Default.Compare(notExpected, actual) == 0)
+            if (EqualityComparer<T>.Default.Equals(notExpected, actual))
             {
                 throw new UnityException(string.Format("AreNotEqual failed {2}, notExpected {0}, but instead got {1}", notExpected, actual, message));
             }
