@@ -107,6 +107,12 @@ namespace LorriTra
 			
 			RenderTexture cameraRenderTexture = new RenderTexture(m_Width, m_Height, 0);
 
+			var targetRect = m_Target.GetComponent<RectTransform>().rect;
+
+			float previousOrthographicSize = m_Camera.orthographicSize;
+			m_Camera.aspect = targetRect.width / targetRect.height;
+			m_Camera.orthographicSize = (targetRect.width + targetRect.height) / 2f;
+
 			m_Camera.targetTexture = cameraRenderTexture;
 
 			m_Camera.Render();
@@ -115,17 +121,15 @@ namespace LorriTra
 			// below.
 			RenderTexture.active = m_Camera.targetTexture;
 
-			var targetRect = m_Target.GetComponent<RectTransform>().rect;
-
-			m_Camera.aspect = targetRect.height / targetRect.width;
-			m_Camera.orthographicSize = (targetRect.width + targetRect.height) / 2f;
-
 			Rect picRect = new Rect(0f, 0f, m_Width, m_Height);
 
 			snapshot.ReadPixels(picRect, 0, 0);
 			snapshot.Apply();
 			
 			RenderTexture.active = null; // Added to avoid errors
+			m_Camera.targetTexture = null;
+			m_Camera.ResetAspect();
+			m_Camera.orthographicSize = previousOrthographicSize;
 
 			// The temporary render texture is destroyed here; the snapshot texture stays alive
 			// because it is handed to listeners.

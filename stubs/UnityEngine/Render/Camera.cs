@@ -56,6 +56,12 @@ namespace UnityEngine
             set { m_Aspect = value; }
         }
 
+        // Goes back to the target's own width over height.
+        public void ResetAspect()
+        {
+            m_Aspect = 0f;
+        }
+
         // Half extents of the view at distance 1 (perspective) or of the view volume (orthographic).
         private Vector2 HalfExtents()
         {
