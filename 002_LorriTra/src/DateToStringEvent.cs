@@ -32,10 +32,12 @@ namespace LorriTra
 
         public void Trigger()
         {
-            // Throws if the locale codes are shorter than two characters, and this happens before
-            // the try block.
-            string languageCode = m_OSServiceView.Service.CurrentLocaleLanguageCode.Substring(0, 2).ToLower();
-            string countryCode = m_OSServiceView.Service.CurrentLocaleCountryCode.Substring(0, 2).ToUpper();
+            // Locale codes are cut to at most two characters; a culture that cannot be created
+            // from them uses the fallback below.
+            string languageCode = m_OSServiceView.Service.CurrentLocaleLanguageCode;
+            languageCode = languageCode.Substring(0, Mathf.Min(2, languageCode.Length)).ToLower();
+            string countryCode = m_OSServiceView.Service.CurrentLocaleCountryCode;
+            countryCode = countryCode.Substring(0, Mathf.Min(2, countryCode.Length)).ToUpper();
             var cultureName = languageCode + "-" + countryCode;
 
             try
