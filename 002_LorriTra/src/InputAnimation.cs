@@ -64,8 +64,7 @@ namespace LorriTra
 			}
 			public override Int32 GetHashCode()
 			{
-				// Summing field hashes keeps equal events on equal hashes, which Union in Events
-				// relies on to drop duplicates.
+				// Summing field hashes keeps equal events on equal hashes.
 				return Button.GetHashCode() + Pushed.GetHashCode() + DelayTicks.GetHashCode();
 			}
 		}
@@ -234,10 +233,9 @@ namespace LorriTra
 		{
 			get
 			{
-				// Union removes events that compare equal, including identical delays, so
-				// duplicates within one list are yielded once; order is position, button, then
-				// touch events, not chronological.
-				return MousePositionEvents.Cast<EventBase>().Union( MouseButtonEvents.Cast<EventBase>() ).Union( TouchEvents.Cast<EventBase>() );
+				// Concat keeps every event, including ones that compare equal; order is position,
+				// button, then touch events, not chronological.
+				return MousePositionEvents.Cast<EventBase>().Concat( MouseButtonEvents.Cast<EventBase>() ).Concat( TouchEvents.Cast<EventBase>() );
 			}
 		}
 
