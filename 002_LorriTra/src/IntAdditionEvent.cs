@@ -93,7 +93,7 @@ namespace LorriTra
 
 
 
-        private PendingOperations m_PendingOperation = PendingOperations.None;
+        private PendingOperations m_PendingOperation = PendingOperations.None | PendingOperations.UpdateSum;
 
 
 
