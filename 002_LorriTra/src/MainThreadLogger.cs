@@ -31,6 +31,15 @@ namespace LorriTra
 		}
 
 		/// <summary>
+		/// Creates the instance on the main thread at startup so worker threads find it ready.
+		/// </summary>
+		[RuntimeInitializeOnLoadMethod( RuntimeInitializeLoadType.BeforeSceneLoad )]
+		private static void CreateOnMainThread()
+		{
+			MainThreadLogger created = Instance;
+		}
+
+		/// <summary>
 		/// Reusable arrays that grow to the largest backlog seen; a null entry marks the end of
 		/// valid items.
 		/// </summary>
@@ -47,7 +56,10 @@ namespace LorriTra
 			{
 				// The current stack trace is appended because the console entry will show the main
 				// thread's stack, not the caller's.
-				s_Logs.Add( item + "\r\n" + Environment.StackTrace );
+				lock( s_Logs )
+				{
+					s_Logs.Add( item + "\r\n" + Environment.StackTrace );
+				}
 			}
 		}
 
@@ -55,7 +67,10 @@ namespace LorriTra
 		{
 			if( Instance != null )
 			{
-				s_Logs.Add( String.Format( format + "\r\n" + Environment.StackTrace, args ) );
+				lock( s_Logs )
+				{
+					s_Logs.Add( String.Format( format + "\r\n" + Environment.StackTrace, args ) );
+				}
 			}
 		}
 
@@ -63,7 +78,10 @@ namespace LorriTra
 		{
 			if( Instance != null )
 			{
-				s_LogWarnings.Add( item + "\r\n" + Environment.StackTrace );
+				lock( s_LogWarnings )
+				{
+					s_LogWarnings.Add( item + "\r\n" + Environment.StackTrace );
+				}
 			}
 		}
 
@@ -71,7 +89,10 @@ namespace LorriTra
 		{
 			if( Instance != null )
 			{
-				s_LogWarnings.Add( String.Format( format + "\r\n" + Environment.StackTrace, args ) );
+				lock( s_LogWarnings )
+				{
+					s_LogWarnings.Add( String.Format( format + "\r\n" + Environment.StackTrace, args ) );
+				}
 			}
 		}
 
@@ -79,7 +100,10 @@ namespace LorriTra
 		{
 			if( Instance != null )
 			{
-				s_LogErrors.Add( item + "\r\n" + Environment.StackTrace );
+				lock( s_LogErrors )
+				{
+					s_LogErrors.Add( item + "\r\n" + Environment.StackTrace );
+				}
 			}
 		}
 
@@ -87,7 +111,10 @@ namespace LorriTra
 		{
 			if( Instance != null )
 			{
-				s_LogErrors.Add( String.Format( format + "\r\n" + Environment.StackTrace, args ) );
+				lock( s_LogErrors )
+				{
+					s_LogErrors.Add( String.Format( format + "\r\n" + Environment.StackTrace, args ) );
+				}
 			}
 		}
 		
@@ -101,23 +128,26 @@ namespace LorriTra
 		void Update()
 		{
 			// Grows the buffer first so CopyTo has room for every queued item.
-			if( s_LogsBuffer.Length < s_Logs.Count )
+			lock( s_Logs )
 			{
-				Array.Resize( ref s_LogsBuffer, s_Logs.Count );
-			}
-			try
-			{
-				// The lists are filled from other threads without a lock; if CopyTo fails on a
-				// concurrent change the messages of that frame are discarded by the Clear below.
-				s_Logs.CopyTo( s_LogsBuffer );
-			}
-			catch( Exception )
-			{
+				if( s_LogsBuffer.Length < s_Logs.Count )
+				{
+					Array.Resize( ref s_LogsBuffer, s_Logs.Count );
+				}
+				try
+				{
+					// The lists are filled from other threads under a lock held here as well; if CopyTo
+					// fails the messages of that frame are discarded by the Clear below.
+					s_Logs.CopyTo( s_LogsBuffer );
+				}
+				catch( Exception )
+				{
 
-			}
-			finally
-			{
-				s_Logs.Clear();
+				}
+				finally
+				{
+					s_Logs.Clear();
+				}
 			}
 
 			for( Int32 i = 0; i < s_LogsBuffer.Length; i++ )
@@ -133,21 +163,24 @@ namespace LorriTra
 				s_LogsBuffer[i] = null;
 			}
 
-			if( s_LogWarningsBuffer.Length < s_LogWarnings.Count )
+			lock( s_LogWarnings )
 			{
-				Array.Resize( ref s_LogWarningsBuffer, s_LogWarnings.Count );
-			}
-			try
-			{
-				s_LogWarnings.CopyTo( s_LogWarningsBuffer );
-			}
-			catch( Exception )
-			{
+				if( s_LogWarningsBuffer.Length < s_LogWarnings.Count )
+				{
+					Array.Resize( ref s_LogWarningsBuffer, s_LogWarnings.Count );
+				}
+				try
+				{
+					s_LogWarnings.CopyTo( s_LogWarningsBuffer );
+				}
+				catch( Exception )
+				{
 
-			}
-			finally
-			{
-				s_LogWarnings.Clear();
+				}
+				finally
+				{
+					s_LogWarnings.Clear();
+				}
 			}
 
 			for( Int32 i = 0; i < s_LogWarningsBuffer.Length; i++ )
@@ -161,21 +194,24 @@ namespace LorriTra
 				s_LogWarningsBuffer[i] = null;
 			}
 
-			if( s_LogErrorsBuffer.Length < s_LogErrors.Count )
+			lock( s_LogErrors )
 			{
-				Array.Resize( ref s_LogErrorsBuffer, s_LogErrors.Count );
-			}
-			try
-			{
-				s_LogErrors.CopyTo( s_LogErrorsBuffer );
-			}
-			catch( Exception )
-			{
+				if( s_LogErrorsBuffer.Length < s_LogErrors.Count )
+				{
+					Array.Resize( ref s_LogErrorsBuffer, s_LogErrors.Count );
+				}
+				try
+				{
+					s_LogErrors.CopyTo( s_LogErrorsBuffer );
+				}
+				catch( Exception )
+				{
 
-			}
-			finally
-			{
-				s_LogErrors.Clear();
+				}
+				finally
+				{
+					s_LogErrors.Clear();
+				}
 			}
 
 			for( Int32 i = 0; i < s_LogErrorsBuffer.Length; i++ )

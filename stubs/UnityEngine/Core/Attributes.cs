@@ -1,5 +1,6 @@
 // Stand-in for Unity's script attributes. SerializeField is read by Instantiate (Cloner) and
-// RequireComponent by AddComponent; the others are editor hints that carry their values only.
+// RequireComponent by AddComponent; the others are editor and player hints that carry their values
+// only (the host runs no RuntimeInitializeOnLoadMethod).
 using System;
 
 namespace UnityEngine
@@ -125,6 +126,20 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class SharedBetweenAnimatorsAttribute : Attribute
     {
+    }
+
+    public enum RuntimeInitializeLoadType
+    {
+        AfterSceneLoad,
+        BeforeSceneLoad
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
+    {
+        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
+        {
+        }
     }
 }
 
