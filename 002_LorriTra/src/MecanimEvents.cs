@@ -29,6 +29,11 @@ namespace LorriTra
             Array.Resize(ref onLayerStateStart, m_AnimatorComponent.layerCount);
             Array.Resize(ref onLayerStateEnd, m_AnimatorComponent.layerCount);
             Array.Resize(ref m_LastStateHash, m_AnimatorComponent.layerCount);
+            for (int i=0; i<m_AnimatorComponent.layerCount; ++i)
+            {
+                if (onLayerStateStart[i] == null) onLayerStateStart[i] = new IntEvent();
+                if (onLayerStateEnd[i] == null) onLayerStateEnd[i] = new IntEvent();
+            }
             // Zeroing means the first Update after enabling reports a start for every layer but no
             // end.
             Array.Clear(m_LastStateHash, 0, m_LastStateHash.Length);
