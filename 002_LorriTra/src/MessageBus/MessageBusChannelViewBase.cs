@@ -35,7 +35,7 @@ namespace LorriTra.MessageBus {
 			
 			try
 			{
-				typedValue = (TType) Convert.ChangeType(value, typeof(TType));
+				typedValue = value is TType ? (TType) value : (TType) Convert.ChangeType(value, typeof(TType));
 			}
 			catch (Exception)
 			{
