@@ -24,20 +24,26 @@ namespace LorriTra
             public object value;
         }
 
+        // What OnEnable registered, so OnDisable unregisters exactly that.
+        private IEnumerable<RegistrationDefinition> m_Registered = null;
+
         void OnEnable()
         {
             // Nothing is registered without both an identifier and a component.
             if(!string.IsNullOrEmpty(m_Identifier) && m_Component != null)
             {
                 var props = GetProperties();
-                foreach (var prop in props)
-                    ContextService.Default.Register(prop.type, prop.id, prop.value);
+                if (props != null)
+                    foreach (var prop in props)
+                        ContextService.Default.Register(prop.type, prop.id, prop.value);
+                m_Registered = props;
             }
         }
 
         void OnDisable()
         {
-            var props = GetProperties();
+            var props = m_Registered;
+            m_Registered = null;
             if(props != null)
             {
                 foreach(var prop in props)
@@ -54,8 +60,7 @@ namespace LorriTra
             if (m_Component is IContextObjectDefinition)
             {
                 var contextObj = m_Component as IContextObjectDefinition;
-                // A null Instance makes this return null; OnDisable checks for that before
-                // unregistering.
+                // A null Instance makes this return null, and then nothing is registered.
                 props = (contextObj.Instance != null) ?
                         new List<RegistrationDefinition> {
                         new RegistrationDefinition {
