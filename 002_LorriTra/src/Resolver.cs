@@ -89,9 +89,9 @@ namespace LorriTra
             }
 
             TComponent[] objects = UnityEngine.Object.FindObjectsOfType<TComponent>();
-            // First throws when nothing matches, so a filter with no match throws instead of
-            // returning null.
-            TComponent result = objects.First(filter);
+            // FirstOrDefault gives null when nothing matches, so a filter with no match returns
+            // null.
+            TComponent result = objects.FirstOrDefault(filter);
 
             s_Cache[cacheKey] = result;
             return result;
@@ -141,9 +141,10 @@ namespace LorriTra
                 return s_Cache[cacheKey];
             }
 
-            // FindGameObjectWithTag returns null when no object has the tag, which makes this line
-            // throw.
-            Component result = GameObject.FindGameObjectWithTag(tag).GetComponent(componentType);
+            // FindGameObjectWithTag returns null when no object has the tag, and then the result is
+            // null.
+            GameObject tagged = GameObject.FindGameObjectWithTag(tag);
+            Component result = tagged != null ? tagged.GetComponent(componentType) : null;
             s_Cache[cacheKey] = result;
             return result;
         }
@@ -186,10 +187,10 @@ namespace LorriTra
         {
             if (value == null || value.Equals(null))
             {
-                // This key has no method-name part and no null or type check on the cached value,
-                // so a null or destroyed entry is returned as is.
+                // This key has no method-name part; a null or destroyed cached entry falls through
+                // to a fresh search.
                 int cacheKey = componentType.GetHashCode() + resolveTag.GetHashCode();
-                if (s_Cache.ContainsKey(cacheKey))
+                if (s_Cache.ContainsKey(cacheKey) && s_Cache[cacheKey] != null)
                 {
                     return s_Cache[cacheKey];
                 }
