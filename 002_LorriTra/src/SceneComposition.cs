@@ -61,10 +61,13 @@ namespace LorriTra
             if (path.Count == 0)
                 return;
 
-            // Each segment is searched by name across the scene, so any existing object with that
-            // name is reused and reparented.
+            // Each segment is searched by name under its parent (or at the scene root), so an
+            // existing object at that place in the hierarchy is reused.
             string gameObjectName = path[0];
-            GameObject gameObject = GameObject.Find(gameObjectName);
+            Transform existing = parent != null ? parent.transform.Find(gameObjectName) : null;
+            GameObject gameObject = parent != null
+                ? (existing != null ? existing.gameObject : null)
+                : GameObject.Find("/" + gameObjectName);
             if (gameObject == null)
             {
                 gameObject = new GameObject(gameObjectName);
