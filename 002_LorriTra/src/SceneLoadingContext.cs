@@ -71,6 +71,7 @@ namespace LorriTra
 		[SerializeField]
 		LevelLoaderService m_LevelLoaderService;
 
+		[SerializeField]
 		string m_LevelName;
 		bool m_IsUserReadyForScene;
 
