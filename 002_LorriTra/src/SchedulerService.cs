@@ -42,9 +42,12 @@ namespace LorriTra
 		/// <param name="callback">Callback to be executed once.</param>
 		public void ScheduleOnceNextUpdateOnMainThread(Action callback)
 		{
-			if(!m_NextUpdateOnMainThreadQueue.Contains(callback))
+			lock(m_NextUpdateOnMainThreadQueue)
 			{
-				m_NextUpdateOnMainThreadQueue.Add(callback);
+				if(!m_NextUpdateOnMainThreadQueue.Contains(callback))
+				{
+					m_NextUpdateOnMainThreadQueue.Add(callback);
+				}
 			}
 		}
 
@@ -54,7 +57,10 @@ namespace LorriTra
 		/// <param name="callback">Callback that has been called once.</param>
 		public void UnscheduleOnceNextUpdateOnMainThread(Action callback)
 		{
-            m_NextUpdateOnMainThreadQueue.Remove(callback);
+			lock(m_NextUpdateOnMainThreadQueue)
+			{
+				m_NextUpdateOnMainThreadQueue.Remove(callback);
+			}
 		}
 
 		/// <summary>
@@ -149,22 +155,26 @@ namespace LorriTra
 			// Callbacks NextUpdate
 			if(m_NextUpdateOnMainThreadQueue.Count > 0)
 			{
-				int count = m_NextUpdateOnMainThreadQueue.Count;
-				if(count > m_Callbacks.Length)
+				int count;
+				lock(m_NextUpdateOnMainThreadQueue)
 				{
-					Array.Resize(ref m_Callbacks, Mathf.CeilToInt(count * 1.2f));
-				}
+					count = m_NextUpdateOnMainThreadQueue.Count;
+					if(count > m_Callbacks.Length)
+					{
+						Array.Resize(ref m_Callbacks, Mathf.CeilToInt(count * 1.2f));
+					}
 
-				try
-				{
-					m_NextUpdateOnMainThreadQueue.CopyTo(m_Callbacks);
-				}
-				catch(Exception)
-				{
+					try
+					{
+						m_NextUpdateOnMainThreadQueue.CopyTo(m_Callbacks);
+					}
+					catch(Exception)
+					{
 
-				}
+					}
 
-				m_NextUpdateOnMainThreadQueue.Clear();
+					m_NextUpdateOnMainThreadQueue.Clear();
+				}
 
 				int l = Mathf.Min(count, m_Callbacks.Length);
 				for(int i = 0; i < l; i++)
