@@ -32,8 +32,8 @@ namespace LorriTra
 						}
 						catch (Exception)
 						{
-							// Parse failures are marshalled to the main thread, but the error and
-							// scriptData check below reports directly.
+							// Parse failures are marshalled to the main thread, as is the error and
+							// scriptData check below.
 							Scheduler.ScheduleOnceNextUpdateOnMainThread(() => task_onError(new ArgumentException("Invalid response")));
 							return;
 						}
@@ -44,7 +44,7 @@ namespace LorriTra
 						// present.
 						if (errorElement != null || jsonObject == null)
 						{
-							task_onError(new ArgumentException("Invalid response"));
+							Scheduler.ScheduleOnceNextUpdateOnMainThread(() => task_onError(new ArgumentException("Invalid response")));
 							return;
 						}
 
