@@ -67,7 +67,11 @@ namespace LorriTra
 			}
 
 			// convert back using our timestamp conversion methods :)
-			return value.FromTimestamp();
+			DateTime date = value.FromTimestamp();
+			if (type == typeof(DateTimeOffset)) {
+				return new DateTimeOffset(date);
+			}
+			return date;
 		}
 
 		public override bool CanConvert (Type objectType)
