@@ -34,6 +34,7 @@ namespace LorriTra
 		public void Stop()
 		{
 			m_Continue = false;
+			m_TaskSemaphore.Release();
 		}
 
 		/// <summary>
