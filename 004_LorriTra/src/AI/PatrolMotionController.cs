@@ -73,7 +73,7 @@ namespace LorriTra.AI
 				// X is negated to match the animator's sign convention; damping smooths the
 				// parameter over Clock.deltaTime.
 				Animator.SetFloat(Animator_VelocityX, -localVelocity.x, AnimatorVelocityXDamping, Clock.deltaTime);
-				Animator.SetFloat(Animator_VelocityY, localVelocity.y, AnimatorVelocityYDamping, Clock.deltaTime);
+				Animator.SetFloat(Animator_VelocityY, localVelocity.z, AnimatorVelocityYDamping, Clock.deltaTime);
 
 				// Compute orientation and expose it to the animator as well
 				var normalLocalVelocity = localVelocity - Vector3.Project(localVelocity, Vector3.up);
@@ -104,8 +104,10 @@ namespace LorriTra.AI
 				DebugService.DrawLine(DebugObject, "DefenderMotionController", Transform.position, m_LookTarget.Value, Color.blue);
 			}
 
-			// Unlike the branch above, this reads NavMeshAgent and Transform with no null check.
-			DebugService.DrawLine(DebugObject, "DefenderMotionController", Transform.position, NavMeshAgent.velocity, Color.green);
+			if (NavMeshAgent != null)
+			{
+				DebugService.DrawLine(DebugObject, "DefenderMotionController", Transform.position, NavMeshAgent.velocity, Color.green);
+			}
 		}
 
 		public void StopPatrol()
