@@ -71,6 +71,7 @@ namespace LorriTra.FootDuel
     private int m_LastLiveCount = 0;
 
     private State m_CurrentState = State.None;
+    private bool m_Disposed = false;
 
     private IDisposable m_SetupShoot_Unsubscribe = null;
 
@@ -290,6 +291,7 @@ namespace LorriTra.FootDuel
       Logger.Log(this, "StartFlow");
 
       m_GameOver = false;
+      m_Disposed = false;
       m_ShowedIncentivizedVideo = false;
 
       Audio.PlayMusic(BackgroundMusicID, BackgroundMusicCrossFadeDuration);
@@ -437,7 +439,7 @@ namespace LorriTra.FootDuel
 
     private void SetupShoot()
     {
-      if (this == null) return;
+      if (this == null || m_Disposed) return;
 
       m_BallBarycentricX = 0f;
       m_BallBarycentricY = 0f;
@@ -559,6 +561,8 @@ namespace LorriTra.FootDuel
       // setup.
       Scheduler.ScheduleOnceNextUpdateOnMainThread(()=>
       {
+        if (m_Disposed) return;
+
         LevelGenerator.SetDifficulty(CurrentDifficulty);
         var levelSummary = LevelGenerator.GenerateLevel();
         SetupController.ProcessSetup(levelSummary);
@@ -785,6 +789,26 @@ namespace LorriTra.FootDuel
     {
       // Setting the state to None makes each polling loop stop at its next state check.
       m_CurrentState = State.None;
+      m_Disposed = true;
+
+      if (m_SetupShoot_Unsubscribe != null)
+      {
+        m_SetupShoot_Unsubscribe.Dispose();
+        m_SetupShoot_Unsubscribe = null;
+      }
+
+      if (m_WaitForEndCondition_Unsubscribe != null)
+      {
+        m_WaitForEndCondition_Unsubscribe.Dispose();
+        m_WaitForEndCondition_Unsubscribe = null;
+      }
+
+      if (ContinueCountdownTimer != null)
+      {
+        ContinueCountdownTimer.onTimeOut.RemoveListener(OnIncentivizedVideoIncomplete);
+      }
+
+      RemoveIncentivizedVideoListeners();
     }
 
     private void Ball_CollisionEnter(Collision collision)
