@@ -218,30 +218,35 @@ namespace LorriTra.FootDuel
 			this.m_TimerDisplays_Typed.Clear();
 			for (int i=0;i<this.m_TimerDisplays.Length;i++)
 			{
+				if (this.m_TimerDisplays[i] == null) continue;
 				this.m_TimerDisplays_Typed.Add((IValueDisplayLogic<float>)this.m_TimerDisplays[i].LogicObject);
 			}
 
 			this.m_DifficultyDisplays_Typed.Clear();
 			for (int i=0;i<this.m_DifficultyDisplays.Length;i++)
 			{
+				if (this.m_DifficultyDisplays[i] == null) continue;
 				this.m_DifficultyDisplays_Typed.Add((IValueDisplayLogic<int>)this.m_DifficultyDisplays[i].LogicObject);
 			}
 
 			this.m_LiveDisplays_Typed.Clear();
 			for (int i=0;i<this.m_LiveDisplays.Length;i++)
 			{
+				if (this.m_LiveDisplays[i] == null) continue;
 				this.m_LiveDisplays_Typed.Add((IValueDisplayLogic<int>)this.m_LiveDisplays[i].LogicObject);
 			}
 
 			this.m_ScoreDisplays_Typed.Clear();
 			for (int i=0;i<this.m_ScoreDisplays.Length;i++)
 			{
+				if (this.m_ScoreDisplays[i] == null) continue;
 				this.m_ScoreDisplays_Typed.Add((IValueDisplayLogic<int>)this.m_ScoreDisplays[i].LogicObject);
 			}
 
 			this.m_HighScoreDisplays_Typed.Clear();
 			for (int i=0;i<this.m_HighScoreDisplays.Length;i++)
 			{
+				if (this.m_HighScoreDisplays[i] == null) continue;
 				this.m_HighScoreDisplays_Typed.Add((IValueDisplayLogic<int>)this.m_HighScoreDisplays[i].LogicObject);
 			}
 
@@ -251,6 +256,7 @@ namespace LorriTra.FootDuel
             {
                 for (int i=0;i<this.m_DistanceDisplays.Length;i++)
                 {
+                    if (this.m_DistanceDisplays[i] == null) continue;
                     this.m_DistanceDisplays_Typed.Add((IValueDisplayLogic<float>)this.m_DistanceDisplays[i].LogicObject);
                 }
             }
