@@ -38,8 +38,7 @@ namespace LorriTra.FootDuel
         string m_Distance2BallFloatPropertyName = null;
 
         /// <summary>
-        /// Compared against Time.time, which counts seconds, so a value of 500 means 500 seconds,
-        /// not milliseconds.
+        /// In milliseconds; scaled to seconds before it is compared against Time.time.
         /// </summary>
         [SerializeField, Header("Ball Hit")]
         int m_HitAnimationCoolDown = 500;
@@ -73,9 +72,9 @@ namespace LorriTra.FootDuel
         {
             get
             {
-                // Reads true only once the cooldown has elapsed and the hit state is the current
-                // one on its layer; the name says "playing" but both conditions must hold.
-                return Time.time > m_LastHitAnimationPlay + m_HitAnimationCoolDown && m_Animator.GetCurrentAnimatorStateInfo(m_HitStateLayer).fullPathHash == m_AnimatorHash_HitState;
+                // Reads true while the cooldown is still running or the hit state is the current
+                // one on its layer; either condition is enough.
+                return Time.time < m_LastHitAnimationPlay + m_HitAnimationCoolDown * 0.001f || m_Animator.GetCurrentAnimatorStateInfo(m_HitStateLayer).fullPathHash == m_AnimatorHash_HitState;
             }
         }
 
