@@ -172,14 +172,21 @@ namespace LorriTra
                 }
             }
 
-            // The pick draws in [0, maxWeight) and takes the first zone, in sensor order, whose
-            // score is at or below that draw. Example: scores 0.9, 0.3, 1.2 and a draw of 0.5
-            // select index 1. If no score is low enough, the highest-scoring zone from the
-            // previous loop is kept.
-            var zoneWeight = UnityEngine.Random.Range(0, maxWeight);
+            // The pick draws in [0, sum of scores) and walks the zones in sensor order with a
+            // running total; the first zone whose running total exceeds the draw is selected, so
+            // each zone's chance follows its score. If none is selected, the highest-scoring
+            // zone from the previous loop is kept.
+            var totalWeight = 0f;
             for (int i = 0; i < weightedZones.Length; ++i)
             {
-                if (weightedZones[i] <= zoneWeight)
+                totalWeight += Mathf.Max(0f, weightedZones[i]);
+            }
+            var zoneWeight = UnityEngine.Random.Range(0, totalWeight);
+            var cumulativeWeight = 0f;
+            for (int i = 0; i < weightedZones.Length; ++i)
+            {
+                cumulativeWeight += Mathf.Max(0f, weightedZones[i]);
+                if (zoneWeight < cumulativeWeight)
                 {
                     selectedIdx = i;
                     break;
@@ -188,7 +195,7 @@ namespace LorriTra
 
             if (DebugShow)
             {
-                DebugService.DrawTextAt(DebugObject, "GoalKickTargetEvaluator", ShooterTransform.position, string.Format("[0;{0:F2}[ = {1:F2} (zone: {2})", maxWeight, zoneWeight, zones[selectedIdx].type), Color.blue, DebugDuration);
+                DebugService.DrawTextAt(DebugObject, "GoalKickTargetEvaluator", ShooterTransform.position, string.Format("[0;{0:F2}[ = {1:F2} (zone: {2})", totalWeight, zoneWeight, zones[selectedIdx].type), Color.blue, DebugDuration);
             }
 
             // With no zones, this indexing throws because selectedIdx is still 0.
