@@ -66,6 +66,10 @@ namespace LorriTra.Metrics.Internal
             m_Instance.DebugShow = m_DebugShow;
             m_Instance.DebugColor = m_DebugColor;
             m_Instance.DebugDuration = m_DebugDuration;
+        }
+
+        private void Awake()
+        {
             // The owning GameObject is passed as the debug object for drawing calls.
             m_Instance.DebugObject = gameObject;
         }
