@@ -23,6 +23,7 @@ namespace LorriTra.AI.Internal {
             // the path with that type.
             if (m_Instance.Waypoints != null) {
                 for (int i = 0; i < m_Instance.Waypoints.Length; ++i) {
+                    if (((TransformWaypoint)m_Instance.Waypoints[i]).transform == null) continue;
                     foreach(UnityWaypointMetadataBase metadata in ((TransformWaypoint)m_Instance.Waypoints[i]).transform.GetComponents<UnityWaypointMetadataBase>()) {
                         // Works through a boxed copy; the metadata dictionary is shared, so the
                         // values still reach the stored waypoint.
