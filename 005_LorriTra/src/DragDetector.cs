@@ -64,9 +64,13 @@ namespace LorriTra
             onDrag.Invoke(new DragData(touch.position, touch.deltaPosition, touch.deltaTime));
             return;
           }
+          else if (touch.phase == TouchPhase.Stationary)
+          {
+            return;
+          }
           else
           {
-            // Any phase other than Moved (Stationary, Ended, Canceled) ends the drag and returns
+            // Any phase other than Moved or Stationary (Ended, Canceled) ends the drag and returns
             // to waiting.
             m_DraggingFingerId = -1;
           }
