@@ -51,6 +51,16 @@ public class DragDetectorProxy : MonoBehaviour
     m_Source.GetLink<DragDetector>(OnLinked);
   }
 
+  private void OnDisable()
+  {
+    if (m_Link != null)
+    {
+      m_Link.onDown.RemoveListener(Link_OnDown);
+      m_Link.onDrag.RemoveListener(Link_OnDrag);
+      m_Link.onUp.RemoveListener(Link_OnUp);
+    }
+  }
+
   private void Link_OnDown()
   {
     onDown.Invoke();
