@@ -23,7 +23,7 @@ namespace LorriTra.Gameplay {
             m_Shooter = GetComponent<PrefabShooter>();
 
             // Use this as default target.
-            m_Target = m_Target ?? transform;
+            m_Target = m_Target != null ? m_Target : transform;
         }
 
         private IEnumerator Start() {
