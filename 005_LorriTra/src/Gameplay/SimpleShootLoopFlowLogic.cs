@@ -306,9 +306,13 @@ namespace LorriTra.Gameplay {
       /// Schedule the setup state
       var delay = CurrentProperties.DelayAfterEndConditions * 0.001f;
       m_WaitForRestart_RestartDate = Time.time + delay;
-      // The restart is scheduled with no cancel handle, so it runs even if the state changes
-      // before the delay ends.
-      Scheduler.ScheduleInSecondsOnMainThread( SetupShoot, delay );
+      // The restart is scheduled with no cancel handle, so it only runs if the state is still
+      // WaitingForRestart when the delay ends.
+      Scheduler.ScheduleInSecondsOnMainThread( () => {
+        if( m_CurrentState == State.WaitingForRestart ) {
+          SetupShoot();
+        }
+      }, delay );
       Scheduler.ScheduleOnceNextUpdateOnMainThread( WaitingForRestart_Update );
     }
 
@@ -338,6 +342,16 @@ namespace LorriTra.Gameplay {
     public void Dispose() {
       /// Stop everything.
       m_CurrentState = State.None;
+
+      if( m_SetupShoot_Unsubscribe != null ) {
+        m_SetupShoot_Unsubscribe.Dispose();
+        m_SetupShoot_Unsubscribe = null;
+      }
+
+      if( m_WaitForEndCondition_Unsubscribe != null ) {
+        m_WaitForEndCondition_Unsubscribe.Dispose();
+        m_WaitForEndCondition_Unsubscribe = null;
+      }
     }
     #endregion
 
