@@ -401,8 +401,8 @@ namespace LorriTra
                 // rather than the screen axes. For an upward swipe (0, 1) the right reference is
                 // (1, 0).
                 m_ScreenRightReference = -Vector3.Cross(Vector3.forward, m_ScreenUpReference);
-                StartShootDetected(data);
                 m_ContinuousTimeDuration = 0;
+                StartShootDetected(data);
                 m_ContinuousLastDragHandlerDate = Time.time;
                 // After a shot the handler switches away from impulse detection, so no second
                 // launch happens until StartListening is called again.
@@ -471,8 +471,8 @@ namespace LorriTra
             onImpulsePointProcessed.Invoke(eventData);
             onShoot.Invoke();
             // The launching swipe also feeds one continuous step, scaled by
-            // m_FirstImpulseContinuousFactor, with the time since shoot still at its previous
-            // value; the caller resets it only after this call returns.
+            // m_FirstImpulseContinuousFactor, with the time since shoot already reset to zero
+            // by the caller before this call.
             PerformContinuousUpdate(eventData, m_FirstImpulseContinuousFactor);
         }
 
@@ -524,7 +524,7 @@ namespace LorriTra
         {
             // Uses the serialized detector if one is set, otherwise the first found in the scene;
             // OnEnable and OnDisable depend on it being non-null.
-            m_DragDetector = m_DragDetector ?? FindObjectOfType<DragDetector>();
+            m_DragDetector = m_DragDetector != null ? m_DragDetector : FindObjectOfType<DragDetector>();
         }
 
         private void OnEnable()
