@@ -173,7 +173,14 @@ namespace LorriTra
                     var instance = m_ItemInstances[m_ItemCount];
                     m_ItemInstances.RemoveAt(m_ItemCount); //removing first element will shift following instances
 
-                    Destroy(instance.gameObject);
+                    if (Application.isPlaying)
+                    {
+                        Destroy(instance.gameObject);
+                    }
+                    else
+                    {
+                        DestroyImmediate(instance.gameObject);
+                    }
                 }
             }
 
