@@ -66,7 +66,7 @@ namespace LorriTra
             // Total of all simulated scores, e.g. {2, 3, 5} gives 10; an empty array gives 0.
             ld.success          = m_SimulatedScores.Sum();
 
-            JSONSerializer.Serialize( levelLD, false );
+            JSONSerializer.Serialize( ld, false );
         }
 
         #endregion
