@@ -74,6 +74,7 @@ namespace LorriTra
             // it 0-based, e.g. 3.7 gives 2. Curve values below 1 give a negative index, which
             // GenerateLevel clamps.
             m_CurrentSituationTemplateIndex  = Mathf.FloorToInt( m_DifficultyToSituationIndex.Evaluate(difficulty) - 1 );
+            m_LastDifficulty                 = Mathf.FloorToInt( difficulty );
             onNewDifficulty.Invoke( lastDifficulty );
             // After this line the last index always equals the current index.
             m_LastSituationTemplateIndex     = m_LastSituationTemplateIndex != m_CurrentSituationTemplateIndex ? m_CurrentSituationTemplateIndex : m_LastSituationTemplateIndex;
