@@ -47,9 +47,9 @@ namespace LorriTra.Physics.Internal {
           if( h.collider.sharedMaterial != null ) {
             var f = Vector3.Dot( current.velocity, h.normal );
             var cp = current.velocity - h.normal * f;
-            // Normal speed is scaled by bounciness and flipped; tangential speed is scaled by
-            // dynamicFriction, so friction 1 keeps all sliding speed.
-            current.velocity = -h.collider.sharedMaterial.bounciness * f * h.normal + cp * h.collider.sharedMaterial.dynamicFriction;
+            // Normal speed is scaled by bounciness and flipped; tangential speed is reduced by
+            // dynamicFriction, so friction 1 removes all sliding speed.
+            current.velocity = -h.collider.sharedMaterial.bounciness * f * h.normal + cp * ( 1f - h.collider.sharedMaterial.dynamicFriction );
           }
           else {
             current.velocity = Vector3.Reflect( current.velocity, h.normal );
