@@ -25,6 +25,7 @@ namespace LorriTra.Physics.Internal {
         c = c.SetInitialPosition( r.position );
         c = c.SetInitialRotation( r.rotation );
         c = c.SetInitialVelocity( r.velocity );
+        c = c.SetMass( r.mass );
 
         c = c.AddForceComputer( new GravityForceComputer {
           Gravity = UnityEngine.Physics.gravity
