@@ -220,8 +220,8 @@ namespace Game.Tests
             Texture2D texture = new Texture2D(16, 16);
             texture.DrawLine(new Vector2(2f, 4f), new Vector2(12f, 4f), Color.red);
 
-            // y is given from the top: row 4 from the top is row 12 of the texture.
-            Assert.Equal(Color.red, texture.GetPixel(5, 12));
+            // y is given from the top: row 4 from the top is row 11 of the texture, as in DrawFilledRectangle.
+            Assert.Equal(Color.red, texture.GetPixel(5, 11));
             Assert.NotEqual(Color.red, texture.GetPixel(5, 4));
         }
 

@@ -21,12 +21,12 @@ namespace ProtoTurtle.BitmapDrawing
         public static void DrawPixel(this Texture2D texture, int x, int y, Color color)
         {
             // Points outside the checked range are dropped rather than written.
-            if (x < 0 || x > texture.width || y < 0 || y > texture.height)
+            if (x < 0 || x >= texture.width || y < 0 || y >= texture.height)
             {
                 return;
             }
 
-            // Row = height - y, e.g. y 10 on a 100-high texture writes row 90.
+            // Row = height - 1 - y, e.g. y 10 on a 100-high texture writes row 89.
             texture.SetPixel(x, TransformToLeftTop_y(y, texture.height), color);
         }
 
@@ -41,7 +41,7 @@ namespace ProtoTurtle.BitmapDrawing
         {
             // Takes the size as arguments, so Line reads the texture size once instead of once per
             // pixel.
-            if (x < 0 || x > width || y < 0 || y > height)
+            if (x < 0 || x >= width || y < 0 || y >= height)
             {
                 return;
             }
@@ -395,8 +395,8 @@ namespace ProtoTurtle.BitmapDrawing
             int deltay = System.Math.Abs(y1 - y0);
 
             // Starting the error at half of deltax centres the rounding. Example: (0,0) to (4,2)
-            // plots (0,0), (1,0), (2,1), (3,1). The end point is not plotted, since the loop stops
-            // at x < x1.
+            // plots (0,0), (1,0), (2,1), (3,1), (4,2). The end point is plotted too, since the loop
+            // runs while x <= x1.
             int error = deltax / 2;
             int ystep;
 
@@ -411,7 +411,7 @@ namespace ProtoTurtle.BitmapDrawing
                 ystep = -1;
             }
 
-            for (int x = x0; x < x1; x++)
+            for (int x = x0; x <= x1; x++)
             {
                 if (steep)
                 {
@@ -445,8 +445,8 @@ namespace ProtoTurtle.BitmapDrawing
 
         private static int TransformToLeftTop_y(int y, int height)
         {
-            // Converts top-left y to a bottom-left row, e.g. y 0 becomes row height.
-            return height - y;
+            // Converts top-left y to a bottom-left row, e.g. y 0 becomes row height - 1.
+            return height - 1 - y;
         }
 
         private static int TransformToLeftTop_y(float y, int height)
