@@ -99,6 +99,8 @@ namespace LorriTra.UI
 		private void OnDisable()
 		{
 			m_DragDetector.onDrag.RemoveListener(DragDetector_OnDrag);
+			m_DragDetector.onDown.RemoveListener(DragDetector_OnDown);
+			m_DragDetector.onUp.RemoveListener(DragDetector_OnUp);
 		}
 
 		private void Update()
