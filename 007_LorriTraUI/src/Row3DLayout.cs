@@ -191,6 +191,7 @@ namespace LorriTra.UI
 
 		private Quaternion SphereComputeOrientation(Transform parent, Transform reference, Transform instance)
 		{
+			if (parent == null || reference == null || instance == null) { return Quaternion.identity; }
 			return Quaternion.LookRotation(parent.position - instance.position, reference.up);
 		}
 
