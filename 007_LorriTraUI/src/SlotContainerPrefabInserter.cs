@@ -57,12 +57,17 @@ namespace LorriTra.UI
 
 		private void OnDisable()
 		{
-			// The runtime list is never cleared and the instances are not destroyed here, so every
-			// enable adds new entries to it.
+			// The instances are destroyed and the runtime list is cleared, so the next enable starts
+			// from an empty list.
 			foreach (var prefab in m_PrefabRuntimeData)
 			{
 				m_SlotContainer.RemoveItem(prefab.id);
+				if (prefab.instance != null)
+				{
+					Destroy(prefab.instance.gameObject);
+				}
 			}
+			m_PrefabRuntimeData.Clear();
 		}
 	}
 }
