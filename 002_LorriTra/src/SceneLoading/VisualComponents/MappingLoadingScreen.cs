@@ -33,7 +33,8 @@ namespace LorriTra.SceneLoading.VisualComponents
 			for(var i = 0; i < m_ProgressDisplays.Length; i++)
 			{
 				// Each entry's LogicObject must implement IValueDisplayLogic<float>; otherwise the
-				// cast throws, and a null entry throws too.
+				// cast throws. Empty slots are skipped.
+				if(m_ProgressDisplays[i] == null) continue;
 				m_ProgressDisplays_Typed.Add((IValueDisplayLogic<float>)m_ProgressDisplays[i].LogicObject);
 			}
 		}
