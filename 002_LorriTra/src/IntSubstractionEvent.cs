@@ -25,7 +25,7 @@ namespace LorriTra
         [SerializeField] private int m_B;
 
         private int m_Sum;
-        private PendingOperations m_PendingOperation = PendingOperations.None;
+        private PendingOperations m_PendingOperation = PendingOperations.None | PendingOperations.UpdateSum;
 
         [Header("Events")]
         public TypedUnityEvents.IntEvent onResultChanged = new TypedUnityEvents.IntEvent();
