@@ -74,7 +74,7 @@ namespace LorriTra.MessageBus {
 			try
 			{
 				// Values that fail to convert become default(TType) and are still published.
-				typedValue = (TType) System.Convert.ChangeType(value, typeof(TType));
+				typedValue = value is TType ? (TType) value : (TType) System.Convert.ChangeType(value, typeof(TType));
 			}
 			catch (Exception)
 			{
