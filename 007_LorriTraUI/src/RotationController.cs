@@ -87,9 +87,8 @@ namespace LorriTra.UI
 		private void OnEnable()
 		{
 			m_Transform = transform;
-			// The null-coalescing check does not see Unity's destroyed-object null, only a true
-			// null reference.
-			m_DragDetector = m_DragDetector ?? GetComponent<DragDetector>();
+			// Falls back to the sibling detector when none is set or it was destroyed.
+			m_DragDetector = m_DragDetector != null ? m_DragDetector : GetComponent<DragDetector>();
 			m_FocusEye = Resolver.GetOrResolveFirstByTag<Transform>(m_FocusEye, m_FocusEyeTag);
 			m_DragDetector.onDrag.AddListener(DragDetector_OnDrag);
 			m_DragDetector.onDown.AddListener(DragDetector_OnDown);
