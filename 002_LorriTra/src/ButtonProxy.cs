@@ -64,6 +64,14 @@ namespace LorriTra
             });
         }
 
+        void OnDisable()
+        {
+            if (m_Button != null)
+            {
+                m_Button.onClick.RemoveListener(Button_OnClick);
+            }
+        }
+
         void Update()
         {
             if ((m_PendingOperations & PendingOperations.SetInteractable) != 0 && m_Button != null)

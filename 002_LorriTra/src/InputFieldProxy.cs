@@ -69,6 +69,15 @@ namespace LorriTra
             });
         }
 
+        void OnDisable()
+        {
+            if (m_InputField != null)
+            {
+                m_InputField.onValueChanged.RemoveListener(InputField_OnValueChange);
+                m_InputField.onEndEdit.RemoveListener(InputField_OnEndEdit);
+            }
+        }
+
         private void InputField_OnValueChange(string value)
         {
             onValueChange.Invoke(value);
