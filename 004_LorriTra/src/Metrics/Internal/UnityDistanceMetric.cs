@@ -54,8 +54,8 @@ namespace LorriTra.Metrics.Internal
             var context = ContextService.GetContext(ContextName);
             // An end set directly is kept, and only a null end is looked up by id in the named
             // context.
-            From = From ?? context.Resolve<Transform>(FromLookupId);
-            To = To ?? context.Resolve<Transform>(ToLookupId);
+            From = From != null ? From : context.Resolve<Transform>(FromLookupId);
+            To = To != null ? To : context.Resolve<Transform>(ToLookupId);
         }
     }
 }
