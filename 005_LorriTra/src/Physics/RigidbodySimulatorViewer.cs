@@ -88,6 +88,7 @@ namespace LorriTra.Physics {
           ts = ts.SetInitialPosition( t.position );
           ts = ts.SetInitialRotation( t.rotation );
           ts = ts.SetInitialVelocity( t.velocity );
+          ts = ts.SetMass( t.mass );
           ts = ts.AddForceComputer( new GravityForceComputer {
             Gravity = UnityEngine.Physics.gravity
           });
