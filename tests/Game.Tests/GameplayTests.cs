@@ -48,6 +48,37 @@ namespace Game.Tests
             Assert.True(rig.Ball.velocity.z > 10f);
         }
 
+        // G3: a finger that holds still for a frame mid-swipe keeps its drag.
+        [Fact]
+        public void ATouchSwipeThatHoldsStillForAFrameStillShoots()
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            root.SetActive(true);
+            ContextOver(root);
+            int shots = 0;
+            rig.Shooter.onShoot.AddListener(() => ++shots);
+            rig.Shooter.SetupSituation();
+            rig.Shooter.UpdateInputRect();
+
+            Vector2 ball = rig.Camera.WorldToScreenPoint(rig.Ball.position);
+            Vector2 start = ball - new Vector2(0f, 150f);
+            foreach (Touch touch in new[]
+            {
+                new Touch { phase = TouchPhase.Began, position = start },
+                new Touch { phase = TouchPhase.Stationary, position = start },
+                new Touch { phase = TouchPhase.Moved, position = ball + new Vector2(0f, 150f), deltaPosition = new Vector2(0f, 300f), deltaTime = Host.FrameDeltaTime },
+                new Touch { phase = TouchPhase.Ended, position = ball + new Vector2(0f, 150f) }
+            })
+            {
+                Host.SetTouches(touch);
+                Host.Step(1);
+            }
+            Host.SetTouches();
+
+            Assert.Equal(1, shots);
+        }
+
         // G4
         [Fact]
         public void SpinBendsTheBallAndThePredictionReachesTheGround()
@@ -127,6 +158,33 @@ namespace Game.Tests
             ScoringSessionModel session = default;
             DocumentDB.LoadAsync<ScoringSessionModel>(LogicScoringFlow.LastSessionDBKey).Then(m => session = m);
             Assert.Equal(new[] { "TopCorner", "" }, session.rounds.Select(r => r.hitZone ?? "").ToArray());
+        }
+
+        // G2: leaving the game during the delay before the next round sets up no round.
+        [Fact]
+        public void ScoringFlowDestroyedBeforeTheNextRoundSetsUpNone()
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            LogicScoringFlowView flowView = Host.Configure(Child(root, "Flow").AddComponent<LogicScoringFlowView>(),
+                ("m_StartLives", 3), ("m_MaxLives", 3), ("m_UpdateRectDelay", 50), ("m_AfterShootTimeout", 5000),
+                ("m_DelayAfterEndConditions", 500), ("m_ShootFXID", ""), ("m_ShootMissedFXID", ""), ("m_ShootScoredFXID", ""),
+                ("m_MissTriggerTags", new[] { "MissZone" }), ("m_ScoreTriggerTags", new[] { "ScoreZone" }),
+                ("m_Mapping", Child(root, "HUD").AddComponent<MappingScoringFlow>()));
+            Host.Configure(Child(root, "Booter").AddComponent<LogicScoringFlowBooterView>(), ("m_HandledRestartURL", "^restart$"));
+            GameObject miss = Zone("Out", "MissZone", new Vector3(8f, 1f, 20f));
+            root.SetActive(true);
+            ContextOver(root);
+            Host.Step(10);
+            Swipe(rig, Vector2.zero);
+            Fly(rig, miss);
+            Assert.Equal(2, flowView.Logic.CurrentLives);
+
+            UnityEngine.Object.Destroy(flowView);
+            rig.Ball.isKinematic = false;
+            Host.Step(60);
+
+            Assert.False(rig.Ball.isKinematic, "no new round put the ball back on its spot");
         }
 
         // G10
@@ -223,6 +281,12 @@ namespace Game.Tests
             // y is given from the top: row 4 from the top is row 11 of the texture, as in DrawFilledRectangle.
             Assert.Equal(Color.red, texture.GetPixel(5, 11));
             Assert.NotEqual(Color.red, texture.GetPixel(5, 4));
+
+            // The top row is the texture's last row, and a fill can start there.
+            Texture2D filled = new Texture2D(16, 16);
+            filled.FloodFill(3, 0, Color.blue);
+            Assert.Equal(Color.blue, filled.GetPixel(3, 15));
+            Assert.Equal(Color.blue, filled.GetPixel(12, 0));
         }
 
         // G12
