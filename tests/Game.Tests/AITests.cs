@@ -16,7 +16,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// The AI jobs (shared/JOBS.md G5-G8): the goalkeeper, defender and teammate rigs on their Behave
+    /// The AI jobs: the goalkeeper, defender and teammate rigs on their Behave
     /// trees, ticked by the AI service, each built as a scene holds it.
     /// </summary>
     public class AITests : TestWorld
@@ -33,7 +33,7 @@ namespace Game.Tests
         // ---- the jobs ----
 
         [Fact]
-        public void G5_GoalKeeperPatrolsItsWaypointsFacingTheShooterWhenThereIsNoBall()
+        public void GoalKeeperPatrolsItsWaypointsFacingTheShooterWhenThereIsNoBall()
         {
             GoalKeeperAgentView keeper = null;
             LoadScene(100, () =>
@@ -56,7 +56,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_GoalKeeperDivesToTheStopZoneABallInItsActionSensorIsHeadingFor()
+        public void GoalKeeperDivesToTheStopZoneABallInItsActionSensorIsHeadingFor()
         {
             GoalKeeperAgentView keeper = null;
             LoadScene(100, () =>
@@ -74,7 +74,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G6_DefenderIdlesInItsStanceWhenItsPatrolFails()
+        public void DefenderIdlesInItsStanceWhenItsPatrolFails()
         {
             DefenderAgentView defender = null;
             LoadScene(100, () =>
@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G7_TeammateWaitsForTheBallThenKicksItAtTheGoalFromTheZoneHoldingIt()
+        public void TeammateWaitsForTheBallThenKicksItAtTheGoalFromTheZoneHoldingIt()
         {
             GameObject mate = null;
             Rigidbody ball = null;
@@ -125,7 +125,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G8_AIServiceTicksItsTreesEveryTickDelayAndRestartsTheFinishedOnes()
+        public void AIServiceTicksItsTreesEveryTickDelayAndRestartsTheFinishedOnes()
         {
             const int tickDelay = 200;
             DefenderAgentView defender = null;

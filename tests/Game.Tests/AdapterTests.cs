@@ -11,12 +11,12 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The adapter, display, FX and barycentric jobs (shared/JOBS.md F16, F17, F18, F20), each through the components a scene holds.
+    /// The adapter, display, FX and barycentric jobs, each through the components a scene holds.
     /// </summary>
     public class AdapterTests : TestWorld
     {
         [Fact]
-        public void F16_IntValueToEventSendsAValueToTheEntryWithTheHighestFromAtOrBelowIt()
+        public void IntValueToEventSendsAValueToTheEntryWithTheHighestFromAtOrBelowIt()
         {
             var calls = new List<string>();
             TypedUnityEvents.IntEvent Named(string name)
@@ -42,7 +42,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F16_JSONToValueSendsTheValueAtEachPathOrItsDefault()
+        public void JSONToValueSendsTheValueAtEachPathOrItsDefault()
         {
             JSONToValue adapter = null;
             LoadScene("Adapters", () => adapter = new GameObject("Json").AddComponent<JSONToValue>());
@@ -60,7 +60,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F17_IntTextDisplayShowsTheFormattedValueThroughItsMapping()
+        public void IntTextDisplayShowsTheFormattedValueThroughItsMapping()
         {
             Text text = null;
             LogicIntTextDisplayView display = null;
@@ -84,7 +84,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F18_FXTriggerShowsTheServicesEffectWhereTheColliderEntersAndRemovesItAfterItsDuration()
+        public void FXTriggerShowsTheServicesEffectWhereTheColliderEntersAndRemovesItAfterItsDuration()
         {
             GameObject spark = Host.CreatePrefab("Spark");
             LoadScene("Adapters", () =>
@@ -116,7 +116,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F20_RegionResolverFindsTheTriangleHoldingAPointAndItsWeights()
+        public void RegionResolverFindsTheTriangleHoldingAPointAndItsWeights()
         {
             UnityWorld2DBarycentricRegionResolverView resolver = null;
             LoadScene("Adapters", () =>
@@ -148,7 +148,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F20_Barycentric2PositionPlacesItselfBetweenTwoPointsByItsDistanceCurve()
+        public void Barycentric2PositionPlacesItselfBetweenTwoPointsByItsDistanceCurve()
         {
             GameObject follower = null;
             LoadScene("Adapters", () =>

@@ -30,7 +30,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// The framework jobs (shared/JOBS.md F1-F11, F14, F15, F19, F21), each through the components a scene holds.
+    /// The framework jobs, each through the components a scene holds.
     /// </summary>
     public class FrameworkTests : TestWorld, IDisposable
     {
@@ -51,7 +51,7 @@ namespace Game.Tests
         // ---- the jobs ----
 
         [Fact]
-        public void F1_BooterBootsAPrefabOnceAcrossBootersAndSceneLoads()
+        public void BooterBootsAPrefabOnceAcrossBootersAndSceneLoads()
         {
             GameObject prefab = Host.CreatePrefab("Music");
             object bootable = Entry(typeof(Booter), "Bootable", ("prefab", prefab), ("uniqueId", Guid.NewGuid().ToString()), ("name", "Music"));
@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F2_ContextServiceViewRegistersServicesAndInjectsALogicView()
+        public void ContextServiceViewRegistersServicesAndInjectsALogicView()
         {
             GameObject services = Services(typeof(UnitySchedulerServiceView), typeof(MessageBusServiceDefinition), typeof(RouterDefinition));
             LoadScene("Menu", () =>
@@ -87,7 +87,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F3_SchedulerRunsADelayedTaskOnTheMainThreadAfterItsDelay()
+        public void SchedulerRunsADelayedTaskOnTheMainThreadAfterItsDelay()
         {
             LoadScene("Main", () => new GameObject("Scheduler").AddComponent<UnitySchedulerServiceView>());
             float start = Time.realtimeSinceStartup;
@@ -106,7 +106,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F4_MessageBusDeliversAPublishedValueToItsSubscriber()
+        public void MessageBusDeliversAPublishedValueToItsSubscriber()
         {
             LoadScene("Main", () =>
             {
@@ -123,7 +123,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F5_RouterHandsAURLToTheHandlerWhosePatternMatches()
+        public void RouterHandsAURLToTheHandlerWhosePatternMatches()
         {
             IRouter router = BootRouting();
 
@@ -136,7 +136,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F6_LoadLevelHandlerLoadsTheSceneTheURLMapsTo()
+        public void LoadLevelHandlerLoadsTheSceneTheURLMapsTo()
         {
             int gameLoads = 0;
             Host.RegisterScene("Game", () => ++gameLoads);
@@ -156,7 +156,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F7_DocumentDBSavesAndLoadsADocument()
+        public void DocumentDBSavesAndLoadsADocument()
         {
             GameObject services = Services(typeof(UnityPlayerPrefsDocumentDBView));
             LoadScene("Main", () => ContextView(services));
@@ -169,7 +169,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F8_GameStateSavesScoresAndASessionToGameStateDbAndLoadsThemBack()
+        public void GameStateSavesScoresAndASessionToGameStateDbAndLoadsThemBack()
         {
             LoadGameState(3);
             GameState.scores.RegisterNewScore(40);
@@ -184,7 +184,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F14_JsonRoundTripsATimestampOnAWorkerThread()
+        public void JsonRoundTripsATimestampOnAWorkerThread()
         {
             LoadScene("Main", () => new GameObject("Scheduler").AddComponent<UnitySchedulerServiceView>());
             ISchedulerService scheduler = UnitySchedulerServiceView.Service;
@@ -202,7 +202,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F15_CronTimeFormatGivesTheNextMatchingTime()
+        public void CronTimeFormatGivesTheNextMatchingTime()
         {
             var now = new DateTime(2024, 3, 10, 8, 30, 0, DateTimeKind.Utc);
 
@@ -214,7 +214,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F9_LeaderboardKeepsAScoreUnsentWhileSignInFailsAndRetriesOnTheNextLaunch()
+        public void LeaderboardKeepsAScoreUnsentWhileSignInFailsAndRetriesOnTheNextLaunch()
         {
             Host.Platform = RuntimePlatform.Android;
             var logs = new System.Collections.Generic.List<string>();
@@ -253,7 +253,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F10_AudioPlaysASoundCrossFadesMusicAndMutesFromTheToggle()
+        public void AudioPlaysASoundCrossFadesMusicAndMutesFromTheToggle()
         {
             AudioMixer mixer = new AudioMixer();
             AudioSource[] music = null;
@@ -296,7 +296,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F11_ClockFollowsFrameTimeAndTheDisplayTakesItsFrameRate()
+        public void ClockFollowsFrameTimeAndTheDisplayTakesItsFrameRate()
         {
             LoadScene("Main", () =>
             {
@@ -315,7 +315,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F19_RenderURLDeliversAJpgOfTheRoutedScreenAndCachesIt()
+        public void RenderURLDeliversAJpgOfTheRoutedScreenAndCachesIt()
         {
             Assembly game = typeof(URLHandler).Assembly;
             GameObject card = new GameObject("Card");
@@ -355,7 +355,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F21_OpenURLFeedbackMailAndQuitGoThroughApplication()
+        public void OpenURLFeedbackMailAndQuitGoThroughApplication()
         {
             LoadScene("Menu", () =>
             {

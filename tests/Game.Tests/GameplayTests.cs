@@ -26,7 +26,6 @@ namespace Game.Tests
     {
         private static readonly Vector3 k_BallStart = new Vector3(0f, 0.11f, 0f);
 
-        // G3
         [Fact]
         public void SwipeAcrossTheBallShoots()
         {
@@ -48,7 +47,7 @@ namespace Game.Tests
             Assert.True(rig.Ball.velocity.z > 10f);
         }
 
-        // G3: a finger that holds still for a frame mid-swipe keeps its drag.
+        // A finger that holds still for a frame mid-swipe keeps its drag.
         [Fact]
         public void ATouchSwipeThatHoldsStillForAFrameStillShoots()
         {
@@ -79,7 +78,6 @@ namespace Game.Tests
             Assert.Equal(1, shots);
         }
 
-        // G4
         [Fact]
         public void SpinBendsTheBallAndThePredictionReachesTheGround()
         {
@@ -107,7 +105,7 @@ namespace Game.Tests
             Assert.All(steps, s => Assert.True(s.position.y > -0.01f));
         }
 
-        // G2 (and the last session written for the score screen)
+        // The scoring flow, and the last session written for the score screen.
         [Fact]
         public void ScoringFlowScoresLosesALifeAndEndsTheGame()
         {
@@ -160,7 +158,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "TopCorner", "" }, session.rounds.Select(r => r.hitZone ?? "").ToArray());
         }
 
-        // G2: leaving the game during the delay before the next round sets up no round.
+        // Leaving the game during the delay before the next round sets up no round.
         [Fact]
         public void ScoringFlowDestroyedBeforeTheNextRoundSetsUpNone()
         {
@@ -187,7 +185,6 @@ namespace Game.Tests
             Assert.False(rig.Ball.isKinematic, "no new round put the ball back on its spot");
         }
 
-        // G10
         [Fact]
         public void SituationTemplatePlacesItsPrefabs()
         {
@@ -219,7 +216,6 @@ namespace Game.Tests
             Assert.True(spawned == null);
         }
 
-        // G9
         [Fact]
         public void CameraCrossFadesFromBeforeToAfterShot()
         {
@@ -246,7 +242,6 @@ namespace Game.Tests
             Assert.False(controller.GetCameraBehaviour<UnityBeforeShootCameraBehaviour>("BeforeShoot").Enabled);
         }
 
-        // G11
         [Fact]
         public void ScoreScreenShowsLastAndBestScores()
         {
@@ -271,7 +266,6 @@ namespace Game.Tests
             Assert.Equal("5", best.text);
         }
 
-        // G15
         [Fact]
         public void BitmapDrawingDrawsALine()
         {
@@ -289,7 +283,6 @@ namespace Game.Tests
             Assert.Equal(Color.blue, filled.GetPixel(12, 0));
         }
 
-        // G12
         [Fact]
         public void SimpleShootLoopRunsARoundFromShotToEndCondition()
         {
@@ -319,7 +312,6 @@ namespace Game.Tests
             Assert.Equal(1, events.Count(e => e == "end"));
         }
 
-        // G13
         [Fact]
         public void KickRoundStateMachineRunsFromGestureToScoreAndLeavesTheEndState()
         {
@@ -373,7 +365,6 @@ namespace Game.Tests
             Assert.False(animator.GetCurrentAnimatorStateInfo(0).IsName("Gameplay.Wait For End Condition"));
         }
 
-        // G14
         [Fact]
         public void DistanceTextShowsTheGroundDistanceFromBallToGoal()
         {
@@ -394,7 +385,6 @@ namespace Game.Tests
             Assert.Equal("12.00", text.text);
         }
 
-        // G16
         [Fact]
         public void AvatarProxyDressesThePlayerWithFixedThenRandomTemplates()
         {
@@ -431,7 +421,6 @@ namespace Game.Tests
             Assert.Equal(blue, skin.sharedMaterials);
         }
 
-        // G17
         [Fact]
         public void ClickRaycastsOntoItsLayerAndShootsAPrefabAtTheHit()
         {
@@ -471,7 +460,6 @@ namespace Game.Tests
             Assert.Single(shooterObject.transform.Cast<Transform>());
         }
 
-        // G18
         [Fact]
         public void RigidbodyDiagnosticsShowsTheAverageSpeed()
         {

@@ -58,7 +58,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P1_ImageServiceDownloadsCachesOnDiskAndExpires()
+        public void ImageServiceDownloadsCachesOnDiskAndExpires()
         {
             List<ImageService.GetTexture2DFromURLCompleteArgs> results = new List<ImageService.GetTexture2DFromURLCompleteArgs>();
             ImageServiceView view = LoadImageService(results);
@@ -96,7 +96,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P2_RowLayoutPlacesSlotsAndScreensFollowTheirPath()
+        public void RowLayoutPlacesSlotsAndScreensFollowTheirPath()
         {
             GameObject row = new GameObject("Row");
             Row3DLayout layout = Add<Row3DLayout>(row, ("m_Parent", row.transform), ("m_RotationReference", row.transform),
@@ -128,7 +128,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P3_VideoRulesAndAFailedVideoGrantsTheContinue()
+        public void VideoRulesAndAFailedVideoGrantsTheContinue()
         {
             InterstitialTotalPlayedGamesRules interstitialRules = ScriptableObject.CreateInstance<InterstitialTotalPlayedGamesRules>();
             IncentivizedVideoRulesAndParameters videoRules = ScriptableObject.CreateInstance<IncentivizedVideoRulesAndParameters>();
@@ -174,7 +174,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P4_BannerShowIsRecordedForAnalytics()
+        public void BannerShowIsRecordedForAnalytics()
         {
             GameObject go = new GameObject("Banner");
             go.SetActive(false);
@@ -193,7 +193,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P5_AdTrialSampleShowsTheFailedInit()
+        public void AdTrialSampleShowsTheFailedInit()
         {
             GameObject go = new GameObject("AdTrial");
             go.SetActive(false);
@@ -210,7 +210,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F12_OSServicePublishesTheFakeDriversDevice()
+        public void OSServicePublishesTheFakeDriversDevice()
         {
             OSServiceView osView = null;
             FakeOSDriverView driverView = null;
@@ -231,7 +231,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F13_ShareGoesToTheDriverThatCanShare()
+        public void ShareGoesToTheDriverThatCanShare()
         {
             GameObject go = new GameObject("Social");
             go.SetActive(false);
