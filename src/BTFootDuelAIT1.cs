@@ -32,16 +32,11 @@ public class BTFootDuelAIT1 : Tree
 	{
 		Core.Init();
 		ActiveCollection = collection;
-		ActiveContext = 9;
-		int lastTicked = 29;
-		LastTickedAction = lastTicked;
-		LastTicked = lastTicked;
-		ActiveID = lastTicked;
-		LastTickedDecorator = 30;
+		ActiveContext = (int)BLFootDuelAI.ContextType.Unknown;
+		LastTickedAction = LastTicked = ActiveID = (int)BLFootDuelAI.ActionType.Unknown;
+		LastTickedDecorator = (int)BLFootDuelAI.DecoratorType.Unknown;
 		ActiveComponent = -1;
-		bool tickState = false;
-		TickInit = tickState;
-		TickActive = tickState;
+		TickInit = TickActive = false;
 		Init(agent);
 		if (reflectAgent)
 		{
@@ -82,14 +77,14 @@ public class BTFootDuelAIT1 : Tree
 	/// </summary>
 	private static int[] sa = new int[]
 	{
-		16,
-		17,
-		19,
-		20,
-		23,
-		25,
-		27,
-		28
+		(int)BLFootDuelAI.ActionType.FacePlayer,
+		(int)BLFootDuelAI.ActionType.FindNextTargetWaypoint,
+		(int)BLFootDuelAI.ActionType.HasTargetWaypoint,
+		(int)BLFootDuelAI.ActionType.IsBallInActionSensor,
+		(int)BLFootDuelAI.ActionType.MoveToTargetWaypoint,
+		(int)BLFootDuelAI.ActionType.PerformPointIdle,
+		(int)BLFootDuelAI.ActionType.StopBall,
+		(int)BLFootDuelAI.ActionType.WillBallBeInStopZone
 	};
 
 	public override Type LibraryActions
@@ -200,11 +195,9 @@ public class BTFootDuelAIT1 : Tree
 		ActiveAgent = null;
 		// These values must match those set in the constructor, so that a reset tree looks the
 		// same as a freshly built one.
-		int lastTicked = 29;
-		LastTickedAction = lastTicked;
-		LastTicked = lastTicked;
-		LastTickedDecorator = 30;
-		ActiveContext = 9;
+		LastTickedAction = LastTicked = (int)BLFootDuelAI.ActionType.Unknown;
+		LastTickedDecorator = (int)BLFootDuelAI.DecoratorType.Unknown;
+		ActiveContext = (int)BLFootDuelAI.ContextType.Unknown;
 	}
 
 	/// <summary>
@@ -223,7 +216,7 @@ public class BTFootDuelAIT1 : Tree
 		ActiveFloatParameter = floatParameter;
 		switch (id)
 		{
-		case 16:
+		case (int)BLFootDuelAI.ActionType.FacePlayer:
 			if (init)
 			{
 				if (AIFFacePlayer != null)
@@ -252,7 +245,7 @@ public class BTFootDuelAIT1 : Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 17:
+		case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint:
 			if (init)
 			{
 				if (AIFFindNextTargetWaypoint != null)
@@ -281,7 +274,7 @@ public class BTFootDuelAIT1 : Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 19:
+		case (int)BLFootDuelAI.ActionType.HasTargetWaypoint:
 			if (init)
 			{
 				if (AIFHasTargetWaypoint != null)
@@ -310,7 +303,7 @@ public class BTFootDuelAIT1 : Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 20:
+		case (int)BLFootDuelAI.ActionType.IsBallInActionSensor:
 			if (init)
 			{
 				if (AIFIsBallInActionSensor != null)
@@ -339,7 +332,7 @@ public class BTFootDuelAIT1 : Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 23:
+		case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint:
 			if (init)
 			{
 				if (AIFMoveToTargetWaypoint != null)
@@ -368,7 +361,7 @@ public class BTFootDuelAIT1 : Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 25:
+		case (int)BLFootDuelAI.ActionType.PerformPointIdle:
 			if (init)
 			{
 				if (AIFPerformPointIdle != null)
@@ -397,7 +390,7 @@ public class BTFootDuelAIT1 : Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 27:
+		case (int)BLFootDuelAI.ActionType.StopBall:
 			if (init)
 			{
 				if (AIFStopBall != null)
@@ -426,7 +419,7 @@ public class BTFootDuelAIT1 : Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 28:
+		case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone:
 			if (init)
 			{
 				if (AIFWillBallBeInStopZone != null)
@@ -463,7 +456,7 @@ public class BTFootDuelAIT1 : Tree
 		}
 		// Restores the idle values once any handler call is done, so parameters never leak into
 		// the next action.
-		ActiveID = 29;
+		ActiveID = (int)BLFootDuelAI.ActionType.Unknown;
 		ActiveStringParameter = string.Empty;
 		ActiveFloatParameter = 0f;
 		return result;
@@ -480,7 +473,7 @@ public class BTFootDuelAIT1 : Tree
 		ActiveFloatParameter = floatParameter;
 		switch (id)
 		{
-		case 16:
+		case (int)BLFootDuelAI.ActionType.FacePlayer:
 			if (ARFFacePlayer != null)
 			{
 				ARFFacePlayer(sender);
@@ -494,7 +487,7 @@ public class BTFootDuelAIT1 : Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 17:
+		case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint:
 			if (ARFFindNextTargetWaypoint != null)
 			{
 				ARFFindNextTargetWaypoint(sender);
@@ -508,7 +501,7 @@ public class BTFootDuelAIT1 : Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 19:
+		case (int)BLFootDuelAI.ActionType.HasTargetWaypoint:
 			if (ARFHasTargetWaypoint != null)
 			{
 				ARFHasTargetWaypoint(sender);
@@ -522,7 +515,7 @@ public class BTFootDuelAIT1 : Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 20:
+		case (int)BLFootDuelAI.ActionType.IsBallInActionSensor:
 			if (ARFIsBallInActionSensor != null)
 			{
 				ARFIsBallInActionSensor(sender);
@@ -536,7 +529,7 @@ public class BTFootDuelAIT1 : Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 23:
+		case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint:
 			if (ARFMoveToTargetWaypoint != null)
 			{
 				ARFMoveToTargetWaypoint(sender);
@@ -550,7 +543,7 @@ public class BTFootDuelAIT1 : Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 25:
+		case (int)BLFootDuelAI.ActionType.PerformPointIdle:
 			if (ARFPerformPointIdle != null)
 			{
 				ARFPerformPointIdle(sender);
@@ -564,7 +557,7 @@ public class BTFootDuelAIT1 : Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 27:
+		case (int)BLFootDuelAI.ActionType.StopBall:
 			if (ARFStopBall != null)
 			{
 				ARFStopBall(sender);
@@ -578,7 +571,7 @@ public class BTFootDuelAIT1 : Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 28:
+		case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone:
 			if (ARFWillBallBeInStopZone != null)
 			{
 				ARFWillBallBeInStopZone(sender);
@@ -593,7 +586,7 @@ public class BTFootDuelAIT1 : Tree
 			}
 			break;
 		}
-		ActiveID = 29;
+		ActiveID = (int)BLFootDuelAI.ActionType.Unknown;
 		ActiveStringParameter = string.Empty;
 		ActiveFloatParameter = 0f;
 	}
@@ -606,28 +599,28 @@ public class BTFootDuelAIT1 : Tree
 	{
 		switch (id)
 		{
-		case 16:
+		case (int)BLFootDuelAI.ActionType.FacePlayer:
 			AIFFacePlayer = forward;
 			break;
-		case 17:
+		case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint:
 			AIFFindNextTargetWaypoint = forward;
 			break;
-		case 19:
+		case (int)BLFootDuelAI.ActionType.HasTargetWaypoint:
 			AIFHasTargetWaypoint = forward;
 			break;
-		case 20:
+		case (int)BLFootDuelAI.ActionType.IsBallInActionSensor:
 			AIFIsBallInActionSensor = forward;
 			break;
-		case 23:
+		case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint:
 			AIFMoveToTargetWaypoint = forward;
 			break;
-		case 25:
+		case (int)BLFootDuelAI.ActionType.PerformPointIdle:
 			AIFPerformPointIdle = forward;
 			break;
-		case 27:
+		case (int)BLFootDuelAI.ActionType.StopBall:
 			AIFStopBall = forward;
 			break;
-		case 28:
+		case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone:
 			AIFWillBallBeInStopZone = forward;
 			break;
 		default:
@@ -640,28 +633,28 @@ public class BTFootDuelAIT1 : Tree
 	{
 		switch (id)
 		{
-		case 16:
+		case (int)BLFootDuelAI.ActionType.FacePlayer:
 			ATFFacePlayer = forward;
 			break;
-		case 17:
+		case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint:
 			ATFFindNextTargetWaypoint = forward;
 			break;
-		case 19:
+		case (int)BLFootDuelAI.ActionType.HasTargetWaypoint:
 			ATFHasTargetWaypoint = forward;
 			break;
-		case 20:
+		case (int)BLFootDuelAI.ActionType.IsBallInActionSensor:
 			ATFIsBallInActionSensor = forward;
 			break;
-		case 23:
+		case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint:
 			ATFMoveToTargetWaypoint = forward;
 			break;
-		case 25:
+		case (int)BLFootDuelAI.ActionType.PerformPointIdle:
 			ATFPerformPointIdle = forward;
 			break;
-		case 27:
+		case (int)BLFootDuelAI.ActionType.StopBall:
 			ATFStopBall = forward;
 			break;
-		case 28:
+		case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone:
 			ATFWillBallBeInStopZone = forward;
 			break;
 		default:
@@ -674,28 +667,28 @@ public class BTFootDuelAIT1 : Tree
 	{
 		switch (id)
 		{
-		case 16:
+		case (int)BLFootDuelAI.ActionType.FacePlayer:
 			ARFFacePlayer = forward;
 			break;
-		case 17:
+		case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint:
 			ARFFindNextTargetWaypoint = forward;
 			break;
-		case 19:
+		case (int)BLFootDuelAI.ActionType.HasTargetWaypoint:
 			ARFHasTargetWaypoint = forward;
 			break;
-		case 20:
+		case (int)BLFootDuelAI.ActionType.IsBallInActionSensor:
 			ARFIsBallInActionSensor = forward;
 			break;
-		case 23:
+		case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint:
 			ARFMoveToTargetWaypoint = forward;
 			break;
-		case 25:
+		case (int)BLFootDuelAI.ActionType.PerformPointIdle:
 			ARFPerformPointIdle = forward;
 			break;
-		case 27:
+		case (int)BLFootDuelAI.ActionType.StopBall:
 			ARFStopBall = forward;
 			break;
-		case 28:
+		case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone:
 			ARFWillBallBeInStopZone = forward;
 			break;
 		default:
@@ -745,14 +738,14 @@ public class BTFootDuelAIT1 : Tree
 		{
 			return;
 		}
-		base.ReflectForwards(target, 16, "FacePlayerAction");
-		base.ReflectForwards(target, 17, "FindNextTargetWaypointAction");
-		base.ReflectForwards(target, 19, "HasTargetWaypointAction");
-		base.ReflectForwards(target, 20, "IsBallInActionSensorAction");
-		base.ReflectForwards(target, 23, "MoveToTargetWaypointAction");
-		base.ReflectForwards(target, 25, "PerformPointIdleAction");
-		base.ReflectForwards(target, 27, "StopBallAction");
-		base.ReflectForwards(target, 28, "WillBallBeInStopZoneAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.FacePlayer, "FacePlayerAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint, "FindNextTargetWaypointAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.HasTargetWaypoint, "HasTargetWaypointAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.IsBallInActionSensor, "IsBallInActionSensorAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint, "MoveToTargetWaypointAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.PerformPointIdle, "PerformPointIdleAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.StopBall, "StopBallAction");
+		base.ReflectForwards(target, (int)BLFootDuelAI.ActionType.WillBallBeInStopZone, "WillBallBeInStopZoneAction");
 	}
 
 	private bool rst0;
@@ -834,14 +827,11 @@ public class BTFootDuelAIT1 : Tree
 			rst2 = true;
 		}
 		SetActiveComponent(2);
-		BehaveResult behaveResult = sender.TickAgent(16, init2, sender, string.Empty, 0f);
-		int lastTickedAction = 16;
-		sender.LastTickedAction = lastTickedAction;
-		sender.LastTicked = lastTickedAction;
+		BehaveResult result = sender.TickAgent((int)BLFootDuelAI.ActionType.FacePlayer, init2, sender, string.Empty, 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.FacePlayer;
 		// init2 stays false while the action keeps Running, so the agent's Init handler runs once
 		// per start of the action and only the Tick handler runs on later ticks.
-		init2 = (behaveResult != BehaveResult.Running);
-		BehaveResult result = behaveResult;
+		init2 = (result != BehaveResult.Running);
 		if (result != BehaveResult.Failure)
 		{
 			if (result != BehaveResult.Success)
@@ -870,7 +860,7 @@ public class BTFootDuelAIT1 : Tree
 			return;
 		}
 		init2 = true;
-		sender.ResetAgent(16, sender, string.Empty, 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.FacePlayer, sender, string.Empty, 0f);
 		rst2 = false;
 	}
 

@@ -81,7 +81,7 @@ public class BTFootDuelAIT2 : Tree
     /// Action IDs this tree dispatches. They must match the cases in TickAgent, ResetAgent and the
     /// Set*Forward switches; an ID missing there gets logged as invalid.
     /// </summary>
-    private static int[] sa = new int[] { 17, 19, 23, 25 };
+    private static int[] sa = new int[] { (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint, (int)BLFootDuelAI.ActionType.HasTargetWaypoint, (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint, (int)BLFootDuelAI.ActionType.PerformPointIdle };
 
     public override System.Type LibraryActions
     {
@@ -192,7 +192,7 @@ public override BehaveResult TickAgent(int id, bool init, Tree sender, string st
 	{
 		#region Tick Cases
 
-		case 17:
+		case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint:
 			if (init)
 			{
 if (AIFFindNextTargetWaypoint != null) { result = AIFFindNextTargetWaypoint(sender); }
@@ -202,7 +202,7 @@ if (AIFFindNextTargetWaypoint != null) { result = AIFFindNextTargetWaypoint(send
 if (ATFFindNextTargetWaypoint != null) { result =  ATFFindNextTargetWaypoint(sender); }
 else
 result = ((TickForward)sender.ActiveAgent.Tick)(sender); break;
-		case 19:
+		case (int)BLFootDuelAI.ActionType.HasTargetWaypoint:
 			if (init)
 			{
 if (AIFHasTargetWaypoint != null) { result = AIFHasTargetWaypoint(sender); }
@@ -212,7 +212,7 @@ if (AIFHasTargetWaypoint != null) { result = AIFHasTargetWaypoint(sender); }
 if (ATFHasTargetWaypoint != null) { result =  ATFHasTargetWaypoint(sender); }
 else
 result = ((TickForward)sender.ActiveAgent.Tick)(sender); break;
-		case 23:
+		case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint:
 			if (init)
 			{
 if (AIFMoveToTargetWaypoint != null) { result = AIFMoveToTargetWaypoint(sender); }
@@ -222,7 +222,7 @@ if (AIFMoveToTargetWaypoint != null) { result = AIFMoveToTargetWaypoint(sender);
 if (ATFMoveToTargetWaypoint != null) { result =  ATFMoveToTargetWaypoint(sender); }
 else
 result = ((TickForward)sender.ActiveAgent.Tick)(sender); break;
-		case 25:
+		case (int)BLFootDuelAI.ActionType.PerformPointIdle:
 			if (init)
 			{
 if (AIFPerformPointIdle != null) { result = AIFPerformPointIdle(sender); }
@@ -257,16 +257,16 @@ public override void ResetAgent(int id, Tree sender, string stringParameter, flo
 	switch (id)
 	{
 		#region Reset cases
-		case 17:
+		case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint:
 			if (ARFFindNextTargetWaypoint != null) { ARFFindNextTargetWaypoint(sender); }
 			else ((ResetForward)sender.ActiveAgent.Reset)(sender); break;
-		case 19:
+		case (int)BLFootDuelAI.ActionType.HasTargetWaypoint:
 			if (ARFHasTargetWaypoint != null) { ARFHasTargetWaypoint(sender); }
 			else ((ResetForward)sender.ActiveAgent.Reset)(sender); break;
-		case 23:
+		case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint:
 			if (ARFMoveToTargetWaypoint != null) { ARFMoveToTargetWaypoint(sender); }
 			else ((ResetForward)sender.ActiveAgent.Reset)(sender); break;
-		case 25:
+		case (int)BLFootDuelAI.ActionType.PerformPointIdle:
 			if (ARFPerformPointIdle != null) { ARFPerformPointIdle(sender); }
 			else ((ResetForward)sender.ActiveAgent.Reset)(sender); break;
 		#endregion
@@ -299,10 +299,10 @@ public override bool SetInitForward(int id, TickForward forward)
 {
 	switch (id)
 	{
-	case 17: AIFFindNextTargetWaypoint = forward; break;
-	case 19: AIFHasTargetWaypoint = forward; break;
-	case 23: AIFMoveToTargetWaypoint = forward; break;
-	case 25: AIFPerformPointIdle = forward; break;
+	case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint: AIFFindNextTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.HasTargetWaypoint: AIFHasTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint: AIFMoveToTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.PerformPointIdle: AIFPerformPointIdle = forward; break;
 	default: return false;
 	}
 	return true;
@@ -312,10 +312,10 @@ public override bool SetTickForward(int id, TickForward forward)
 {
 	switch (id)
 	{
-	case 17: ATFFindNextTargetWaypoint = forward; break;
-	case 19: ATFHasTargetWaypoint = forward; break;
-	case 23: ATFMoveToTargetWaypoint = forward; break;
-	case 25: ATFPerformPointIdle = forward; break;
+	case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint: ATFFindNextTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.HasTargetWaypoint: ATFHasTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint: ATFMoveToTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.PerformPointIdle: ATFPerformPointIdle = forward; break;
 	default: return false;
 	}
 	return true;
@@ -325,10 +325,10 @@ public override bool SetResetForward(int id, ResetForward forward)
 {
 	switch (id)
 	{
-	case 17: ARFFindNextTargetWaypoint = forward; break;
-	case 19: ARFHasTargetWaypoint = forward; break;
-	case 23: ARFMoveToTargetWaypoint = forward; break;
-	case 25: ARFPerformPointIdle = forward; break;
+	case (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint: ARFFindNextTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.HasTargetWaypoint: ARFHasTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint: ARFMoveToTargetWaypoint = forward; break;
+	case (int)BLFootDuelAI.ActionType.PerformPointIdle: ARFPerformPointIdle = forward; break;
 	default: return false;
 	}
 	return true;
@@ -359,10 +359,10 @@ public override void ResetForwards(object target)
 public override void ReflectForwards(object target)
 {
 	if (target == null) return;
-	ReflectForwards(target, 17, "FindNextTargetWaypointAction");
-	ReflectForwards(target, 19, "HasTargetWaypointAction");
-	ReflectForwards(target, 23, "MoveToTargetWaypointAction");
-	ReflectForwards(target, 25, "PerformPointIdleAction");
+	ReflectForwards(target, (int)BLFootDuelAI.ActionType.FindNextTargetWaypoint, "FindNextTargetWaypointAction");
+	ReflectForwards(target, (int)BLFootDuelAI.ActionType.HasTargetWaypoint, "HasTargetWaypointAction");
+	ReflectForwards(target, (int)BLFootDuelAI.ActionType.MoveToTargetWaypoint, "MoveToTargetWaypointAction");
+	ReflectForwards(target, (int)BLFootDuelAI.ActionType.PerformPointIdle, "PerformPointIdleAction");
 }
 
 	#endregion

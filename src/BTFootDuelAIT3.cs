@@ -62,7 +62,7 @@ public class BTFootDuelAIT3 : Tree
     /// Must match the cases in TickAgent, ResetAgent and the Set*Forward switches; an ID missing
     /// there is logged as invalid.
     /// </summary>
-    private static int[] sa = new int[] { 20, 27, 28 };
+    private static int[] sa = new int[] { (int)BLFootDuelAI.ActionType.IsBallInActionSensor, (int)BLFootDuelAI.ActionType.StopBall, (int)BLFootDuelAI.ActionType.WillBallBeInStopZone };
 
     public override System.Type LibraryActions
     {
@@ -161,7 +161,7 @@ public override BehaveResult TickAgent(int id, bool init, Tree sender, string st
 	{
 		#region Tick Cases
 
-		case 27:
+		case (int)BLFootDuelAI.ActionType.StopBall:
 			if (init)
 			{
 if (AIFStopBall != null) { result = AIFStopBall(sender); }
@@ -171,7 +171,7 @@ if (AIFStopBall != null) { result = AIFStopBall(sender); }
 if (ATFStopBall != null) { result =  ATFStopBall(sender); }
 else
 result = ((TickForward)sender.ActiveAgent.Tick)(sender); break;
-		case 28:
+		case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone:
 			if (init)
 			{
 if (AIFWillBallBeInStopZone != null) { result = AIFWillBallBeInStopZone(sender); }
@@ -181,7 +181,7 @@ if (AIFWillBallBeInStopZone != null) { result = AIFWillBallBeInStopZone(sender);
 if (ATFWillBallBeInStopZone != null) { result =  ATFWillBallBeInStopZone(sender); }
 else
 result = ((TickForward)sender.ActiveAgent.Tick)(sender); break;
-		case 20:
+		case (int)BLFootDuelAI.ActionType.IsBallInActionSensor:
 			if (init)
 			{
 if (AIFIsBallInActionSensor != null) { result = AIFIsBallInActionSensor(sender); }
@@ -211,13 +211,13 @@ public override void ResetAgent(int id, Tree sender, string stringParameter, flo
 	switch (id)
 	{
 		#region Reset cases
-		case 27:
+		case (int)BLFootDuelAI.ActionType.StopBall:
 			if (ARFStopBall != null) { ARFStopBall(sender); }
 			else ((ResetForward)sender.ActiveAgent.Reset)(sender); break;
-		case 28:
+		case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone:
 			if (ARFWillBallBeInStopZone != null) { ARFWillBallBeInStopZone(sender); }
 			else ((ResetForward)sender.ActiveAgent.Reset)(sender); break;
-		case 20:
+		case (int)BLFootDuelAI.ActionType.IsBallInActionSensor:
 			if (ARFIsBallInActionSensor != null) { ARFIsBallInActionSensor(sender); }
 			else ((ResetForward)sender.ActiveAgent.Reset)(sender); break;
 		#endregion
@@ -247,9 +247,9 @@ public override bool SetInitForward(int id, TickForward forward)
 {
 	switch (id)
 	{
-	case 27: AIFStopBall = forward; break;
-	case 28: AIFWillBallBeInStopZone = forward; break;
-	case 20: AIFIsBallInActionSensor = forward; break;
+	case (int)BLFootDuelAI.ActionType.StopBall: AIFStopBall = forward; break;
+	case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone: AIFWillBallBeInStopZone = forward; break;
+	case (int)BLFootDuelAI.ActionType.IsBallInActionSensor: AIFIsBallInActionSensor = forward; break;
 	default: return false;
 	}
 	return true;
@@ -259,9 +259,9 @@ public override bool SetTickForward(int id, TickForward forward)
 {
 	switch (id)
 	{
-	case 27: ATFStopBall = forward; break;
-	case 28: ATFWillBallBeInStopZone = forward; break;
-	case 20: ATFIsBallInActionSensor = forward; break;
+	case (int)BLFootDuelAI.ActionType.StopBall: ATFStopBall = forward; break;
+	case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone: ATFWillBallBeInStopZone = forward; break;
+	case (int)BLFootDuelAI.ActionType.IsBallInActionSensor: ATFIsBallInActionSensor = forward; break;
 	default: return false;
 	}
 	return true;
@@ -271,9 +271,9 @@ public override bool SetResetForward(int id, ResetForward forward)
 {
 	switch (id)
 	{
-	case 27: ARFStopBall = forward; break;
-	case 28: ARFWillBallBeInStopZone = forward; break;
-	case 20: ARFIsBallInActionSensor = forward; break;
+	case (int)BLFootDuelAI.ActionType.StopBall: ARFStopBall = forward; break;
+	case (int)BLFootDuelAI.ActionType.WillBallBeInStopZone: ARFWillBallBeInStopZone = forward; break;
+	case (int)BLFootDuelAI.ActionType.IsBallInActionSensor: ARFIsBallInActionSensor = forward; break;
 	default: return false;
 	}
 	return true;
@@ -297,9 +297,9 @@ public override void ResetForwards(object target)
 public override void ReflectForwards(object target)
 {
 	if (target == null) return;
-	ReflectForwards(target, 20, "IsBallInActionSensorAction");
-	ReflectForwards(target, 27, "StopBallAction");
-	ReflectForwards(target, 28, "WillBallBeInStopZoneAction");
+	ReflectForwards(target, (int)BLFootDuelAI.ActionType.IsBallInActionSensor, "IsBallInActionSensorAction");
+	ReflectForwards(target, (int)BLFootDuelAI.ActionType.StopBall, "StopBallAction");
+	ReflectForwards(target, (int)BLFootDuelAI.ActionType.WillBallBeInStopZone, "WillBallBeInStopZoneAction");
 }
 
 	#endregion

@@ -81,8 +81,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		ActiveCollection = collection;
 		// ActiveContext and ID values are the runtime's idle markers. Reset restores
 		// ActiveID/LastTicked to 29, while construction uses 30 for all four.
-		ActiveContext = 9;
-		LastTickedAction = LastTicked = ActiveID = LastTickedDecorator = 30;
+		ActiveContext = (int)BLFootDuelAI.ContextType.Unknown;
+		LastTickedAction = LastTicked = ActiveID = LastTickedDecorator = (int)BLFootDuelAI.DecoratorType.Unknown;
 		ActiveComponent = -1;
 		TickInit = TickActive = false;
 		// Init must run before ReflectForwards so that forwards are bound on an initialised tree.
@@ -113,12 +113,12 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	/// ResetAgent and the Set*Forward methods.
 	/// </summary>
 	private static int[] sa = {
-		14,
-		15,
-		18,
-		21,
-		22,
-		26
+		(int)BLFootDuelAI.ActionType.DidIShootTheBall,
+		(int)BLFootDuelAI.ActionType.EvaluatePassPrecision,
+		(int)BLFootDuelAI.ActionType.GetTargetForKickZone,
+		(int)BLFootDuelAI.ActionType.IsBallInSensors,
+		(int)BLFootDuelAI.ActionType.LookAtTheBall,
+		(int)BLFootDuelAI.ActionType.ShootBallInZone
 		};
 	public override System.Type LibraryActions
 	{
@@ -213,9 +213,9 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		Reset15(sender);
 		ActiveData = null;
 		ActiveAgent = null;
-		LastTickedAction = LastTicked = ActiveID = 29;
-		LastTickedDecorator = 30;
-		ActiveContext = 9;
+		LastTickedAction = LastTicked = ActiveID = (int)BLFootDuelAI.ActionType.Unknown;
+		LastTickedDecorator = (int)BLFootDuelAI.DecoratorType.Unknown;
+		ActiveContext = (int)BLFootDuelAI.ContextType.Unknown;
 	}
 	
 	/// <summary>
@@ -232,7 +232,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		ActiveFloatParameter = floatParameter;
 		switch (id)
 		{
-		case 14:
+		case (int)BLFootDuelAI.ActionType.DidIShootTheBall:
 			if (init)
 			{
 				if (AIFDidIShootTheBall != null)
@@ -263,7 +263,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 15:
+		case (int)BLFootDuelAI.ActionType.EvaluatePassPrecision:
 			if (init)
 			{
 				if (AIFEvaluatePassPrecision != null)
@@ -292,7 +292,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 18:
+		case (int)BLFootDuelAI.ActionType.GetTargetForKickZone:
 			if (init)
 			{
 				if (AIFGetTargetForKickZone != null)
@@ -321,7 +321,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 21:
+		case (int)BLFootDuelAI.ActionType.IsBallInSensors:
 			if (init)
 			{
 				if (AIFIsBallInSensors != null)
@@ -350,7 +350,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 22:
+		case (int)BLFootDuelAI.ActionType.LookAtTheBall:
 			if (init)
 			{
 				if (AIFLookAtTheBall != null)
@@ -379,7 +379,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				result = sender.ActiveAgent.Tick(sender);
 			}
 			break;
-		case 26:
+		case (int)BLFootDuelAI.ActionType.ShootBallInZone:
 			if (init)
 			{
 				if (AIFShootBallInZone != null)
@@ -415,7 +415,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			break;
 		}
 		// Restore idle markers so parameters from this action never leak into the next one.
-		ActiveID = 29;
+		ActiveID = (int)BLFootDuelAI.ActionType.Unknown;
 		ActiveStringParameter = string.Empty;
 		ActiveFloatParameter = 0;
 		return result;
@@ -431,7 +431,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		ActiveFloatParameter = floatParameter;
 		switch (id)
 		{
-		case 14:
+		case (int)BLFootDuelAI.ActionType.DidIShootTheBall:
 			if (ARFDidIShootTheBall != null)
 			{
 				ARFDidIShootTheBall(sender);
@@ -445,7 +445,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 15:
+		case (int)BLFootDuelAI.ActionType.EvaluatePassPrecision:
 			if (ARFEvaluatePassPrecision != null)
 			{
 				ARFEvaluatePassPrecision(sender);
@@ -459,7 +459,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 18:
+		case (int)BLFootDuelAI.ActionType.GetTargetForKickZone:
 			if (ARFGetTargetForKickZone != null)
 			{
 				ARFGetTargetForKickZone(sender);
@@ -473,7 +473,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 21:
+		case (int)BLFootDuelAI.ActionType.IsBallInSensors:
 			if (ARFIsBallInSensors != null)
 			{
 				ARFIsBallInSensors(sender);
@@ -487,7 +487,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 22:
+		case (int)BLFootDuelAI.ActionType.LookAtTheBall:
 			if (ARFLookAtTheBall != null)
 			{
 				ARFLookAtTheBall(sender);
@@ -501,7 +501,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 				sender.ActiveAgent.Reset(sender);
 			}
 			break;
-		case 26:
+		case (int)BLFootDuelAI.ActionType.ShootBallInZone:
 			if (ARFShootBallInZone != null)
 			{
 				ARFShootBallInZone(sender);
@@ -516,7 +516,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			}
 			break;
 		}
-		ActiveID = 29;
+		ActiveID = (int)BLFootDuelAI.ActionType.Unknown;
 		ActiveStringParameter = string.Empty;
 		ActiveFloatParameter = 0;
 	}
@@ -529,22 +529,22 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		switch (id)
 		{
-		case 14:
+		case (int)BLFootDuelAI.ActionType.DidIShootTheBall:
 			AIFDidIShootTheBall = forward;
 			break;
-		case 15:
+		case (int)BLFootDuelAI.ActionType.EvaluatePassPrecision:
 			AIFEvaluatePassPrecision = forward;
 			break;
-		case 18:
+		case (int)BLFootDuelAI.ActionType.GetTargetForKickZone:
 			AIFGetTargetForKickZone = forward;
 			break;
-		case 21:
+		case (int)BLFootDuelAI.ActionType.IsBallInSensors:
 			AIFIsBallInSensors = forward;
 			break;
-		case 22:
+		case (int)BLFootDuelAI.ActionType.LookAtTheBall:
 			AIFLookAtTheBall = forward;
 			break;
-		case 26:
+		case (int)BLFootDuelAI.ActionType.ShootBallInZone:
 			AIFShootBallInZone = forward;
 			break;
 		default:
@@ -557,22 +557,22 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		switch (id)
 		{
-		case 14:
+		case (int)BLFootDuelAI.ActionType.DidIShootTheBall:
 			ATFDidIShootTheBall = forward;
 			break;
-		case 15:
+		case (int)BLFootDuelAI.ActionType.EvaluatePassPrecision:
 			ATFEvaluatePassPrecision = forward;
 			break;
-		case 18:
+		case (int)BLFootDuelAI.ActionType.GetTargetForKickZone:
 			ATFGetTargetForKickZone = forward;
 			break;
-		case 21:
+		case (int)BLFootDuelAI.ActionType.IsBallInSensors:
 			ATFIsBallInSensors = forward;
 			break;
-		case 22:
+		case (int)BLFootDuelAI.ActionType.LookAtTheBall:
 			ATFLookAtTheBall = forward;
 			break;
-		case 26:
+		case (int)BLFootDuelAI.ActionType.ShootBallInZone:
 			ATFShootBallInZone = forward;
 			break;
 		default:
@@ -585,22 +585,22 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		switch (id)
 		{
-		case 14:
+		case (int)BLFootDuelAI.ActionType.DidIShootTheBall:
 			ARFDidIShootTheBall = forward;
 			break;
-		case 15:
+		case (int)BLFootDuelAI.ActionType.EvaluatePassPrecision:
 			ARFEvaluatePassPrecision = forward;
 			break;
-		case 18:
+		case (int)BLFootDuelAI.ActionType.GetTargetForKickZone:
 			ARFGetTargetForKickZone = forward;
 			break;
-		case 21:
+		case (int)BLFootDuelAI.ActionType.IsBallInSensors:
 			ARFIsBallInSensors = forward;
 			break;
-		case 22:
+		case (int)BLFootDuelAI.ActionType.LookAtTheBall:
 			ARFLookAtTheBall = forward;
 			break;
-		case 26:
+		case (int)BLFootDuelAI.ActionType.ShootBallInZone:
 			ARFShootBallInZone = forward;
 			break;
 		default:
@@ -641,12 +641,12 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 		// used.
 		if (target != null)
 		{
-			ReflectForwards(target, 14, "DidIShootTheBallAction");
-			ReflectForwards(target, 15, "EvaluatePassPrecisionAction");
-			ReflectForwards(target, 18, "GetTargetForKickZoneAction");
-			ReflectForwards(target, 21, "IsBallInSensorsAction");
-			ReflectForwards(target, 22, "LookAtTheBallAction");
-			ReflectForwards(target, 26, "ShootBallInZoneAction");
+			ReflectForwards(target, (int)BLFootDuelAI.ActionType.DidIShootTheBall, "DidIShootTheBallAction");
+			ReflectForwards(target, (int)BLFootDuelAI.ActionType.EvaluatePassPrecision, "EvaluatePassPrecisionAction");
+			ReflectForwards(target, (int)BLFootDuelAI.ActionType.GetTargetForKickZone, "GetTargetForKickZoneAction");
+			ReflectForwards(target, (int)BLFootDuelAI.ActionType.IsBallInSensors, "IsBallInSensorsAction");
+			ReflectForwards(target, (int)BLFootDuelAI.ActionType.LookAtTheBall, "LookAtTheBallAction");
+			ReflectForwards(target, (int)BLFootDuelAI.ActionType.ShootBallInZone, "ShootBallInZoneAction");
 		}
 	}
 	
@@ -659,8 +659,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst0 = true;
 		SetActiveComponent(0 );
-		var result = sender.TickAgent(14, init0, sender, string.Empty, 0f);
-		sender.LastTickedAction = sender.LastTicked = 14;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.DidIShootTheBall, init0, sender, string.Empty, 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.DidIShootTheBall;
 		// init0 becomes true again on any finished result, so the next activation re-runs the
 		// action's init step. While Running it stays false to continue the same run.
 		init0 = result != Behave.Runtime.BehaveResult.Running;
@@ -682,7 +682,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init0 = true;
-		sender.ResetAgent(14, sender, string.Empty, 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.DidIShootTheBall, sender, string.Empty, 0f);
 		rst0 = false;
 	}
 	
@@ -693,8 +693,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst1 = true;
 		SetActiveComponent(1 );
-		var result = sender.TickAgent(21, init1, sender, "action", 0f);
-		sender.LastTickedAction = sender.LastTicked = 21;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.IsBallInSensors, init1, sender, "action", 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.IsBallInSensors;
 		init1 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -714,7 +714,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init1 = true;
-		sender.ResetAgent(21, sender, "action", 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.IsBallInSensors, sender, "action", 0f);
 		rst1 = false;
 	}
 	
@@ -722,8 +722,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst2 = true;
 		SetActiveComponent(2 );
-		var result = sender.TickAgent(15, init2, sender, string.Empty, 0f);
-		sender.LastTickedAction = sender.LastTicked = 15;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.EvaluatePassPrecision, init2, sender, string.Empty, 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.EvaluatePassPrecision;
 		init2 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -743,7 +743,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init2 = true;
-		sender.ResetAgent(15, sender, string.Empty, 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.EvaluatePassPrecision, sender, string.Empty, 0f);
 		rst2 = false;
 	}
 	
@@ -755,8 +755,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst3 = true;
 		SetActiveComponent(3 );
-		var result = sender.TickAgent(18, init3, sender, "top", 0f);
-		sender.LastTickedAction = sender.LastTicked = 18;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.GetTargetForKickZone, init3, sender, "top", 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.GetTargetForKickZone;
 		init3 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -776,7 +776,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init3 = true;
-		sender.ResetAgent(18, sender, "top", 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.GetTargetForKickZone, sender, "top", 0f);
 		rst3 = false;
 	}
 	
@@ -784,8 +784,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst4 = true;
 		SetActiveComponent(4 );
-		var result = sender.TickAgent(26, init4, sender, "top", 0f);
-		sender.LastTickedAction = sender.LastTicked = 26;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.ShootBallInZone, init4, sender, "top", 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.ShootBallInZone;
 		init4 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -805,7 +805,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init4 = true;
-		sender.ResetAgent(26, sender, "top", 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.ShootBallInZone, sender, "top", 0f);
 		rst4 = false;
 	}
 	
@@ -869,8 +869,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst6 = true;
 		SetActiveComponent(6 );
-		var result = sender.TickAgent(18, init6, sender, "mid", 0f);
-		sender.LastTickedAction = sender.LastTicked = 18;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.GetTargetForKickZone, init6, sender, "mid", 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.GetTargetForKickZone;
 		init6 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -890,7 +890,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init6 = true;
-		sender.ResetAgent(18, sender, "mid", 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.GetTargetForKickZone, sender, "mid", 0f);
 		rst6 = false;
 	}
 	
@@ -898,8 +898,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst7 = true;
 		SetActiveComponent(7 );
-		var result = sender.TickAgent(26, init7, sender, "mid", 0f);
-		sender.LastTickedAction = sender.LastTicked = 26;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.ShootBallInZone, init7, sender, "mid", 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.ShootBallInZone;
 		init7 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -919,7 +919,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init7 = true;
-		sender.ResetAgent(26, sender, "mid", 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.ShootBallInZone, sender, "mid", 0f);
 		rst7 = false;
 	}
 	
@@ -978,8 +978,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst9 = true;
 		SetActiveComponent(9 );
-		var result = sender.TickAgent(18, init9, sender, "low", 0f);
-		sender.LastTickedAction = sender.LastTicked = 18;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.GetTargetForKickZone, init9, sender, "low", 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.GetTargetForKickZone;
 		init9 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -999,7 +999,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init9 = true;
-		sender.ResetAgent(18, sender, "low", 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.GetTargetForKickZone, sender, "low", 0f);
 		rst9 = false;
 	}
 	
@@ -1007,8 +1007,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst10 = true;
 		SetActiveComponent(10 );
-		var result = sender.TickAgent(26, init10, sender, "low", 0f);
-		sender.LastTickedAction = sender.LastTicked = 26;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.ShootBallInZone, init10, sender, "low", 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.ShootBallInZone;
 		init10 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -1028,7 +1028,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init10 = true;
-		sender.ResetAgent(26, sender, "low", 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.ShootBallInZone, sender, "low", 0f);
 		rst10 = false;
 	}
 	
@@ -1229,8 +1229,8 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 	{
 		rst14 = true;
 		SetActiveComponent(14 );
-		var result = sender.TickAgent(22, init14, sender, string.Empty, 0f);
-		sender.LastTickedAction = sender.LastTicked = 22;
+		var result = sender.TickAgent((int)BLFootDuelAI.ActionType.LookAtTheBall, init14, sender, string.Empty, 0f);
+		sender.LastTickedAction = sender.LastTicked = (int)BLFootDuelAI.ActionType.LookAtTheBall;
 		init14 = result != Behave.Runtime.BehaveResult.Running;
 		switch (result)
 		{
@@ -1250,7 +1250,7 @@ public class BTFootDuelAIT4 : Behave.Runtime.Tree
 			return;
 		}
 		init14 = true;
-		sender.ResetAgent(22, sender, string.Empty, 0f);
+		sender.ResetAgent((int)BLFootDuelAI.ActionType.LookAtTheBall, sender, string.Empty, 0f);
 		rst14 = false;
 	}
 	
