@@ -28,7 +28,7 @@ public class FPS : MonoBehaviour
             m_CurrentDeltaTime = m_DeltaTimes.Average();
         }
 
-        m_FrameTime.text = string.Format("{0:F2}/{1:F2} ms", 1f / (float)m_CurrentDeltaTime, (float)m_CurrentDeltaTime * 1000f);
+        m_FrameTime.text = string.Format("{0:F2}/{1:F2} ms", 1f / m_CurrentDeltaTime, m_CurrentDeltaTime * 1000f);
         m_LastFrameDate = Time.realtimeSinceStartup;
     }
 }

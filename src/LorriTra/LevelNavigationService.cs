@@ -29,15 +29,15 @@ namespace LorriTra
 		private IEnumerator NavigateToLevel(NavigationConfiguration navigationConfig)
 		{
 			
-			AsyncOperation m_AsyncOperation = SceneManager.LoadSceneAsync(navigationConfig.LevelName);
+			AsyncOperation asyncOperation = SceneManager.LoadSceneAsync(navigationConfig.LevelName);
 			
 			// Waiting on the AsyncOperation delays the publish until the new scene is active, so
 			// its subscribers can already be listening.
-			yield return m_AsyncOperation;
+			yield return asyncOperation;
 			
-			IMessageBusChannel<string> m_StringMsgBusChannel = MessageBusServiceView.Instance.Service.GetTypedChannel<string>(MessageBusChannel_NavigationLoadedLevel);
+			IMessageBusChannel<string> stringMsgBusChannel = MessageBusServiceView.Instance.Service.GetTypedChannel<string>(MessageBusChannel_NavigationLoadedLevel);
 			
-			m_StringMsgBusChannel.Publish(navigationConfig.URL);
+			stringMsgBusChannel.Publish(navigationConfig.URL);
 			
 			// Clearing the handle only after publishing keeps new navigation requests blocked
 			// until the announcement is out.

@@ -213,11 +213,11 @@ namespace LorriTra
 		{
 			// Passing true requests file information; without symbols GetFileName returns null and
 			// the line and column return 0.
-			StackFrame x = new StackFrame( stackOffset, true );
-			filename = x.GetFileName();
-			line = x.GetFileLineNumber();
-			column = x.GetFileColumnNumber();
-			method = x.GetMethod();
+			StackFrame frame = new StackFrame( stackOffset, true );
+			filename = frame.GetFileName();
+			line = frame.GetFileLineNumber();
+			column = frame.GetFileColumnNumber();
+			method = frame.GetMethod();
 		}
 
 		private static String GetCallerSignature( MethodBase method )
