@@ -34,9 +34,7 @@ namespace LorriTra
 				throw new Exception(string.Format("Unexpected token parsing date. Expected string, got {0}.", reader.TokenType));
 			}
 
-			object value = SerializationService.JSONSerializer.Deserialize(reader.Value as string, objectType, true);
-
-			return value;
+			return SerializationService.JSONSerializer.Deserialize(reader.Value as string, objectType, true);
 		}
 
 		public override bool CanConvert(Type objectType)

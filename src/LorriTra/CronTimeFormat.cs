@@ -47,11 +47,11 @@ namespace LorriTra
 			bool searchYear = false;
 			int  searchStartIndex = -1;
 
-			for (int len = 0; len < parts.Length; ++len)
+			for (int i = 0; i < parts.Length; ++i)
 			{
 				int comparisonDateValue = 0;
 
-				switch((Digits) len)
+				switch((Digits) i)
 				{
 					case Digits.Year:	comparisonDateValue = current.Year; break;
 					case Digits.Month:	comparisonDateValue = current.Month; break;
@@ -63,36 +63,36 @@ namespace LorriTra
 
 				// Once a fixed field differs from now, later '*' fields reset to their minimum,
 				// e.g. "* * 15 * * *" on the 10th at 08:30 gives the 15th at 00:00:00.
-				if (parts[len].Equals("*"))
+				if (parts[i].Equals("*"))
 				{
 					if (!searchYear)
 					{
-						dateParts[len] = comparisonDateValue;
+						dateParts[i] = comparisonDateValue;
 					}
 					else
 					{
-						switch ((Digits)len)
+						switch ((Digits)i)
 						{
-							case Digits.Year:	dateParts[len] = DateTime.MinValue.Year; break;
-							case Digits.Month:	dateParts[len] = DateTime.MinValue.Month; break;
-							case Digits.Day:	dateParts[len] = DateTime.MinValue.Day; break;
-							case Digits.Hour:	dateParts[len] = DateTime.MinValue.Hour; break;
-							case Digits.Minute: dateParts[len] = DateTime.MinValue.Minute; break;
-							case Digits.Second: dateParts[len] = DateTime.MinValue.Second; break;
+							case Digits.Year:	dateParts[i] = DateTime.MinValue.Year; break;
+							case Digits.Month:	dateParts[i] = DateTime.MinValue.Month; break;
+							case Digits.Day:	dateParts[i] = DateTime.MinValue.Day; break;
+							case Digits.Hour:	dateParts[i] = DateTime.MinValue.Hour; break;
+							case Digits.Minute: dateParts[i] = DateTime.MinValue.Minute; break;
+							case Digits.Second: dateParts[i] = DateTime.MinValue.Second; break;
 						}
 					}
 				}
 				else
 				{
-					Int32.TryParse(parts[len], out dateParts[len]);
+					Int32.TryParse(parts[i], out dateParts[i]);
 
 					if (!searchYear)
 					{
 						// Remembers the first fixed field that lies before now; only that field
 						// decides which unit is carried below.
-						searchStartIndex = dateParts[len] < comparisonDateValue ? len : -1;
+						searchStartIndex = dateParts[i] < comparisonDateValue ? i : -1;
 
-						searchYear = dateParts[len] != comparisonDateValue;
+						searchYear = dateParts[i] != comparisonDateValue;
 					}
 				}
 			}

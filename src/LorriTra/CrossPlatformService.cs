@@ -16,8 +16,7 @@ namespace LorriTra
 			get
 			{
 				// Throws if a target's platform array is null.
-				var active = (Targets != null) ? Targets.FirstOrDefault(t=> System.Array.IndexOf(t.targetPlatforms, Application.platform) != -1) : null;
-				return active;
+				return (Targets != null) ? Targets.FirstOrDefault(t=> System.Array.IndexOf(t.targetPlatforms, Application.platform) != -1) : null;
 			}
 		}
 	}

@@ -268,8 +268,7 @@ namespace LorriTra
             composition.ParentPath = "_Gameplay";
             c.Compositions.Add(composition);
 
-            GameObject _windPrefab = m_NewLevelData.GetWindFactor(m_WeatherCode);
-            composition.Prefab = _windPrefab;
+            composition.Prefab = m_NewLevelData.GetWindFactor(m_WeatherCode);
             composition.ParentPath = "_Gameplay";
             c.Compositions.Add(composition);
 

@@ -80,8 +80,7 @@ public class GameplayTuningFlow : MonoBehaviour
 
   private void Gameplay_Start_PrepareShot()
   {
-    Vector3 ballInitialPosition = m_BallInitialPosition;
-    m_Ball.transform.position = ballInitialPosition;
+    m_Ball.transform.position = m_BallInitialPosition;
     // Clears leftover motion so the next shot starts from rest.
     m_Ball.velocity = Vector3.zero;
     m_Ball.angularVelocity = Vector3.zero;
@@ -227,7 +226,7 @@ public class GameplayTuningFlow : MonoBehaviour
   {
     // Each outcome shows a feedback instance that is destroyed after the given duration (3 seconds
     // here).
-    GameObject instance = Instantiate(prefab) as GameObject;
+    GameObject instance = Instantiate(prefab);
     instance.transform.position = position;
     instance.transform.rotation = rotation;
     yield return new WaitForSeconds(duration);

@@ -133,29 +133,29 @@ namespace LorriTra
                 // save a first weight
                 weightedZones[i] = weightZone;
 
-                var forwardPosition = SegmentProjectionEvaluator.GetWeightForPosition(middleBasePosition, zones[i].type, GoalLeftTransform.position, GoalRightTransform.position, ShooterTransform.position);
+                var positionWeight = SegmentProjectionEvaluator.GetWeightForPosition(middleBasePosition, zones[i].type, GoalLeftTransform.position, GoalRightTransform.position, ShooterTransform.position);
 
                 var middlePath = (middleBasePosition + ShooterTransform.position) * .5f;
 
                 if (DebugShow)
                 {
                     DebugService.DrawLine(DebugObject, "GoalKickTargetEvaluator", middleBasePosition, ShooterTransform.position, Color.red, DebugDuration);
-                    DebugService.DrawTextAt(DebugObject, "GoalKickTargetEvaluator", middlePath, string.Format("[{0}]:{1:F2}", zones[i].type, forwardPosition), Color.red, DebugDuration);
+                    DebugService.DrawTextAt(DebugObject, "GoalKickTargetEvaluator", middlePath, string.Format("[{0}]:{1:F2}", zones[i].type, positionWeight), Color.red, DebugDuration);
                 }
 
                 if (GoalPositionWeights != null && GoalPositionWeights.ContainsKey(zones[i].type))
                 {
-                    forwardPosition = GoalPositionWeights[zones[i].type].Evaluate(forwardPosition);
+                    positionWeight = GoalPositionWeights[zones[i].type].Evaluate(positionWeight);
                 }
 
                 if (DebugShow)
                 {
-                    DebugService.DrawTextAt(DebugObject, "GoalKickTargetEvaluator", middlePath + Vector3.up * .3f, string.Format("[{0}]:{1:F2}", zones[i].type, forwardPosition), Color.red, DebugDuration);
+                    DebugService.DrawTextAt(DebugObject, "GoalKickTargetEvaluator", middlePath + Vector3.up * .3f, string.Format("[{0}]:{1:F2}", zones[i].type, positionWeight), Color.red, DebugDuration);
                 }
 
                 // Both terms are added, so a zone scores high through either its zone weight or
                 // its position weight.
-                weightedZones[i] += forwardPosition;
+                weightedZones[i] += positionWeight;
 
             }
 
