@@ -17,7 +17,7 @@ public interface IMappingScoringDisplay
     void SetHitZoneStatistic(string zone, float percent);
     void UpdateStatisticsDisplays();
 
-    void AddBallPosition(string p, Vector3 vector3);
+    void AddBallPosition(string regionName, Vector3 coordinates);
     void AnimateBallPositions();
 
     void SetUseFastBallDelay();

@@ -14,6 +14,6 @@ public interface IMappingTitleMenu
 
     void UpdateHighScoreDisplay();
 
-    void HasHighScore(bool p);
+    void HasHighScore(bool value);
 }
 }

@@ -83,24 +83,24 @@ namespace LorriTra.Physics {
 
       while( enabled ) {
         foreach( var t in m_Targets ) {
-          var ts = new RigidbodySimulationConfiguration( m_StepCount, m_StepDuration );
-          ts = ts.SetInitialAngularVelocity( t.angularVelocity );
-          ts = ts.SetInitialPosition( t.position );
-          ts = ts.SetInitialRotation( t.rotation );
-          ts = ts.SetInitialVelocity( t.velocity );
-          ts = ts.SetMass( t.mass );
-          ts = ts.AddForceComputer( new GravityForceComputer {
+          var config = new RigidbodySimulationConfiguration( m_StepCount, m_StepDuration );
+          config = config.SetInitialAngularVelocity( t.angularVelocity );
+          config = config.SetInitialPosition( t.position );
+          config = config.SetInitialRotation( t.rotation );
+          config = config.SetInitialVelocity( t.velocity );
+          config = config.SetMass( t.mass );
+          config = config.AddForceComputer( new GravityForceComputer {
             Gravity = UnityEngine.Physics.gravity
           });
           var mer = t.GetComponent<MagnusEffectRigidbody>();
           if( mer != null ) {
-            ts = ts.AddForceComputer( new MagnusEffectForceComputer {
+            config = config.AddForceComputer( new MagnusEffectForceComputer {
               Effect = mer.Instance,
               Radius = mer.GetCylinderRadius()
             });
           }
 
-          RigidbodySimulator.Simulate( ts );
+          RigidbodySimulator.Simulate( config );
         }
 
         // Interval is in milliseconds; the default 1000 samples once a second.

@@ -15,54 +15,54 @@ namespace LorriTra.Physics.Internal {
       }
 
       // Slot 0 holds the initial state, so StepCount 10 gives 9 integrated steps.
-      var ss = new RigidbodySimulationStep[config.StepCount];
+      var steps = new RigidbodySimulationStep[config.StepCount];
 
       var current = config.InitialStep;
-      // Impulse per unit force over one step: dv = F * dt / m. With dt 0.05 and mass 2, deltaj is
-      // 0.025.
-      var deltaj = config.StepDuration / config.Mass;
+      // Impulse per unit force over one step: dv = F * dt / m. With dt 0.05 and mass 2,
+      // velocityChangePerForce is 0.025.
+      var velocityChangePerForce = config.StepDuration / config.Mass;
 
-      ss[0] = current;
-      for( int i = 1; i < ss.Length; i++ ) {
-        var jp = Vector3.zero;
+      steps[0] = current;
+      for( int i = 1; i < steps.Length; i++ ) {
+        var velocityChange = Vector3.zero;
         for( int j =0; j < config.ForceComputers.Count; j++ ) {
-          Vector3 jpj, jpjap;
+          Vector3 force, atPosition;
           // Forces use the state before this step's velocity change; the application point is
           // ignored, so no torque is produced.
-          config.ForceComputers[j].ComputeForce( config, current, out jpj, out jpjap );
+          config.ForceComputers[j].ComputeForce( config, current, out force, out atPosition );
 
-          jp  += deltaj * jpj;
+          velocityChange  += velocityChangePerForce * force;
         }
 
-        current.velocity += jp;
+        current.velocity += velocityChange;
 
-        var deltap = current.velocity * config.StepDuration;
+        var displacement = current.velocity * config.StepDuration;
 
-        RaycastHit h;
-        if( UnityEngine.Physics.Raycast( new Ray( current.position, deltap ), out h, deltap.magnitude, config.LayerMask, QueryTriggerInteraction.Ignore )) {
+        RaycastHit hit;
+        if( UnityEngine.Physics.Raycast( new Ray( current.position, displacement ), out hit, displacement.magnitude, config.LayerMask, QueryTriggerInteraction.Ignore )) {
           // The part of the move that would pass beyond the hit point is mirrored back off the
           // surface.
-          var reflectDirection = current.position + deltap - h.point;
-          current.position = h.point + Vector3.Reflect( reflectDirection, h.normal );
-          if( h.collider.sharedMaterial != null ) {
-            var f = Vector3.Dot( current.velocity, h.normal );
-            var cp = current.velocity - h.normal * f;
+          var reflectDirection = current.position + displacement - hit.point;
+          current.position = hit.point + Vector3.Reflect( reflectDirection, hit.normal );
+          if( hit.collider.sharedMaterial != null ) {
+            var normalSpeed = Vector3.Dot( current.velocity, hit.normal );
+            var tangentialVelocity = current.velocity - hit.normal * normalSpeed;
             // Normal speed is scaled by bounciness and flipped; tangential speed is reduced by
             // dynamicFriction, so friction 1 removes all sliding speed.
-            current.velocity = -h.collider.sharedMaterial.bounciness * f * h.normal + cp * ( 1f - h.collider.sharedMaterial.dynamicFriction );
+            current.velocity = -hit.collider.sharedMaterial.bounciness * normalSpeed * hit.normal + tangentialVelocity * ( 1f - hit.collider.sharedMaterial.dynamicFriction );
           }
           else {
-            current.velocity = Vector3.Reflect( current.velocity, h.normal );
+            current.velocity = Vector3.Reflect( current.velocity, hit.normal );
           }
         }
         else {
-          current.position += deltap;
+          current.position += displacement;
         }
 
-        ss[i] = current;
+        steps[i] = current;
       }
 
-      return ss;
+      return steps;
     }
     #endregion
   }
