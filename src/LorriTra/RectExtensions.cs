@@ -30,12 +30,12 @@ namespace LorriTra
             float alphaNumerator = b.y * c.x - b.x * c.y;
             float commonDenominator = a.y * b.x - a.x * b.y;
             float betaNumerator = a.x * c.y - a.y * c.x;
-            float acd = commonDenominator;
+            float betaDenominator = commonDenominator;
             bool doIntersect = true;
 
             // A zero denominator means parallel or collinear segments, which are reported as not
             // intersecting even when they overlap.
-            if (commonDenominator == 0 || acd == 0)
+            if (commonDenominator == 0 || betaDenominator == 0)
             {
                 doIntersect = false;
             }
@@ -55,14 +55,14 @@ namespace LorriTra
                     doIntersect = false;
                 }
 
-                if (doIntersect && acd > 0)
+                if (doIntersect && betaDenominator > 0)
                 {
-                    if (betaNumerator < 0 || betaNumerator > acd)
+                    if (betaNumerator < 0 || betaNumerator > betaDenominator)
                     {
                         doIntersect = false;
                     }
                 }
-                else if (betaNumerator > 0 || betaNumerator < acd)
+                else if (betaNumerator > 0 || betaNumerator < betaDenominator)
                 {
                     doIntersect = false;
                 }

@@ -31,10 +31,9 @@ namespace LorriTra
 		{
 			get
 			{
-				var pendingDelta = m_GoalCenter.position - m_Ball.transform.position; pendingDelta.y = 0;
-				var mag = pendingDelta.magnitude;
+				var delta = m_GoalCenter.position - m_Ball.transform.position; delta.y = 0;
 
-				return mag;
+				return delta.magnitude;
 			}
 		}
 
@@ -85,19 +84,19 @@ namespace LorriTra
 			// the camera sits level behind the ball.
 			var mag = delta.magnitude;
 
-			var goalCenterToBallDir = delta;
-			goalCenterToBallDir.y = 0;
-			goalCenterToBallDir = goalCenterToBallDir.normalized;
+			var ballToGoalCenterDir = delta;
+			ballToGoalCenterDir.y = 0;
+			ballToGoalCenterDir = ballToGoalCenterDir.normalized;
 
 			if (m_ShootCamera != null)
 			{
-				m_ShootCamera.SetToOrbitPosition(goalCenterToBallDir, Vector3.up, mag);
+				m_ShootCamera.SetToOrbitPosition(ballToGoalCenterDir, Vector3.up, mag);
 				m_ShootCamera.SetToTargetValues();
 			}
 
 
 			m_Gesture2Shoot.target = m_Ball;
-			m_Gesture2Shoot.forward = goalCenterToBallDir.normalized;
+			m_Gesture2Shoot.forward = ballToGoalCenterDir.normalized;
 			m_Gesture2Shoot.up = Vector3.up;
 			m_Gesture2Shoot.goalCenter = m_GoalCenter;
 			m_Gesture2Shoot.StartListening();

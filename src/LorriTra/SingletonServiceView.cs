@@ -29,9 +29,8 @@ namespace LorriTra
             GameObject gameObject = new GameObject( typeof(TWrapper).Name );
             s_instance = gameObject.AddComponent<TWrapper>();
 
-            TWrapper wrapper = s_instance;
             // Initialize runs only for an instance created here, not for one found in the scene.
-            wrapper.Initialize();
+            s_instance.Initialize();
 
             // Only the created instance persists across scene loads.
             DontDestroyOnLoad( s_instance );

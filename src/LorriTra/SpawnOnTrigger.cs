@@ -15,7 +15,7 @@ namespace LorriTra
 
 		void OnTriggerEnter(Collider other)
 		{
-			var instance = GameObject.Instantiate(_Prefab) as GameObject;
+			var instance = GameObject.Instantiate(_Prefab);
 			instance.transform.position = other.transform.position;
 			instance.transform.rotation = _RotationOfSpawnedObject;
 

@@ -64,9 +64,9 @@ namespace LorriTra
 				float randomRoulette = UnityEngine.Random.value;
 				float accumValue = 0.0f;
 
-				foreach(TagWeightPair m_TagWeight in weights.TagWeights)
+				foreach(TagWeightPair tagWeight in weights.TagWeights)
 				{
-					accumValue = accumValue + m_TagWeight.Weight;
+					accumValue = accumValue + tagWeight.Weight;
 
 					// Using >= lets a weight of zero still win when the draw equals the running
 					// sum so far.
@@ -80,12 +80,12 @@ namespace LorriTra
 
 						// Several entries with the same tag and key collapse to the last one
 						// listed.
-						foreach(_TagMetadata tagMetadata in m_TagMetadatas.Where(t => t.tag == m_TagWeight.Tag))
+						foreach(_TagMetadata tagMetadata in m_TagMetadatas.Where(t => t.tag == tagWeight.Tag))
 						{
 							metadatas[tagMetadata.key] = tagMetadata.value;
 						}
 
-						situationData.AddValues(m_TagWeight.Tag, metadatas, GenSituationData);
+						situationData.AddValues(tagWeight.Tag, metadatas, GenSituationData);
 
 						break;
 					}

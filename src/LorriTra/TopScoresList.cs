@@ -94,8 +94,7 @@ namespace LorriTra
 
 			if (m_TotalText)
 			{
-				string formattedScoreString = string.Format(m_TotalFormat, totalSum);
-				m_TotalText.text = formattedScoreString;
+				m_TotalText.text = string.Format(m_TotalFormat, totalSum);
 			}
         }
     }
