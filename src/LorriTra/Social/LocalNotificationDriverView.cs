@@ -25,16 +25,16 @@ namespace LorriTra.Social
 		{
 			// An unknown or empty type name makes GetType return null, and then no event is
 			// raised.
-			Type m_DriverType = Type.GetType( this.m_DriverType );
+			Type driverType = Type.GetType( this.m_DriverType );
 			
-			if ( m_DriverType == null )
+			if ( driverType == null )
 			{
 				return;
 			}
 			
 			// The driver type needs a public parameterless constructor; without one GetConstructor
 			// returns null and Invoke throws.
-			ConstructorInfo constructorInfo = m_DriverType.GetConstructor( new Type[ 0 ] );
+			ConstructorInfo constructorInfo = driverType.GetConstructor( new Type[ 0 ] );
 			
 			object instance = constructorInfo.Invoke( new object[ 0 ] );
 			

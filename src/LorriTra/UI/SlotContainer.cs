@@ -230,20 +230,20 @@ namespace LorriTra.UI
             if (m_AddedItems.ContainsKey(id))
             {
                 // The transform may already be destroyed, so null is checked below.
-                Transform parent = m_AddedItems[id];
+                Transform removedItem = m_AddedItems[id];
                 m_AddedItems.Remove(id);
 
                 // Remove from cache
                 m_IndexCache.Remove(id);
 
-                if (parent != null)
+                if (removedItem != null)
                 {
-                    m_Layout.Remove(parent);
+                    m_Layout.Remove(removedItem);
 
                     // Restore item state
-                    parent.gameObject.SetActive(false);
-                    parent.SetParent(null, false);
-                    parent.localPosition = Vector3.zero;
+                    removedItem.gameObject.SetActive(false);
+                    removedItem.SetParent(null, false);
+                    removedItem.localPosition = Vector3.zero;
                 }
 
                 // Try to re-add items
@@ -252,7 +252,7 @@ namespace LorriTra.UI
                 // Save missing item index to storage
                 UnitySchedulerServiceView.Service.ScheduleOnceNextUpdateOnMainThread(ProcessSaveCacheIndexesToDisk);
 
-                return parent;
+                return removedItem;
             }
             return null;
         }

@@ -17,7 +17,7 @@ namespace LorriTra.UI
     public class TextureDownloader : ITextureDownloader
     {
         /// <summary>
-        /// md5 hash of The UnityEngine2 Error Image (for windows, it's included in the editor installation folder).
+        /// md5 hash of the Unity Error Image (for windows, it's included in the editor installation folder).
         /// Update this value if the source.gif file has changed
         /// </summary>
         private const string UnityErrorImageHash = "IH7jT43vT9XcMg+DgmF0rQ==";

@@ -144,9 +144,9 @@ namespace LorriTra.CameraControl.Internal {
             to.Enabled = true;
 
             while (Clock.time < endTime) {
-                var neoWeight = (endTime - Clock.time) / (duration * .001f);
-                from.Weight = neoWeight;
-                to.Weight = 1 - neoWeight;
+                var fromWeight = (endTime - Clock.time) / (duration * .001f);
+                from.Weight = fromWeight;
+                to.Weight = 1 - fromWeight;
 
                 yield return new WaitForEndOfFrame();
             }

@@ -292,9 +292,8 @@ namespace LorriTra.Routing.Internal
             if (m_IsLocked)
                 return;
 
-            var value = url;
             var req = new RouteRequest(url, parameters);
-            m_MessageBusChannel_Navigation_StringChannelBus.Publish(value);
+            m_MessageBusChannel_Navigation_StringChannelBus.Publish(url);
             foreach (var i in m_RouteHandlers)
             {
                 i.OnRequest(req);

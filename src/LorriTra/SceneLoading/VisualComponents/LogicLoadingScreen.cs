@@ -61,7 +61,7 @@ namespace LorriTra.SceneLoading.VisualComponents
                 for(int i = 0; i < Mapping.ProgressDisplays.Length; ++i)
                 {
                     Mapping.ProgressDisplays[i].value = progress;
-                    ((IDisplayLogic)Mapping.ProgressDisplays[i]).UpdateDisplay();
+                    Mapping.ProgressDisplays[i].UpdateDisplay();
                 }
             }
         }

@@ -38,10 +38,10 @@ namespace LorriTra._DocumentDB.Internal
 			Promise promise = new Promise();
 
 			// save its version
-			string serializedScoreProgress = JsonConvert.SerializeObject(value);
+			string serializedValue = JsonConvert.SerializeObject(value);
 			// The value is set but PlayerPrefs.Save is not called here, so it is written when
 			// Unity flushes prefs.
-			PlayerPrefs.SetString(key, serializedScoreProgress);
+			PlayerPrefs.SetString(key, serializedValue);
 
 			//
 			promise.Resolve();
