@@ -20,7 +20,7 @@ namespace LorriTra
 			public Action callback;
 		}
 
-		private MonoBehaviourO m_CoroutineHandler;
+		private CoroutineHandler m_CoroutineHandler;
 
 		private List<Action> m_NextUpdateOnMainThreadQueue = new List<Action>();
 		private Action[] m_Callbacks = new Action[0];
@@ -221,12 +221,12 @@ namespace LorriTra
 			{
 				GameObject coroutineHandlerGO = new GameObject("CoroutineHandler");
 				GameObject.DontDestroyOnLoad(coroutineHandlerGO);
-				m_CoroutineHandler = coroutineHandlerGO.AddComponent<MonoBehaviourO>();
+				m_CoroutineHandler = coroutineHandlerGO.AddComponent<CoroutineHandler>();
 			}
 		}
 	}
 }
 
-public class MonoBehaviourO : MonoBehaviour
+public class CoroutineHandler : MonoBehaviour
 {
 }

@@ -17,9 +17,9 @@ namespace LorriTra.Social
 		private string m_DriverType = null;
 		
 		[Serializable]
-		public class IILocalNotificationDriverEvent : UnityEvent<ILocalNotificationDriver> { }
+		public class LocalNotificationDriverEvent : UnityEvent<ILocalNotificationDriver> { }
 		
-		public IILocalNotificationDriverEvent onDriverReady = new IILocalNotificationDriverEvent();
+		public LocalNotificationDriverEvent onDriverReady = new LocalNotificationDriverEvent();
 		
 		private void OnEnable()
 		{
