@@ -29,14 +29,8 @@ namespace Game.Tests
         [Fact]
         public void SwipeAcrossTheBallShoots()
         {
-            GameObject root = NewRoot();
-            Rig rig = BuildRig(root);
-            root.SetActive(true);
-            ContextOver(root);
             int shots = 0;
-            rig.Shooter.onShoot.AddListener(() => ++shots);
-            rig.Shooter.SetupSituation();
-            rig.Shooter.UpdateInputRect();
+            Rig rig = ReadyToShoot(() => ++shots);
 
             Swipe(rig, new Vector2(300f, 0f));
             Assert.Equal(0, shots);
@@ -51,14 +45,8 @@ namespace Game.Tests
         [Fact]
         public void ATouchSwipeThatHoldsStillForAFrameStillShoots()
         {
-            GameObject root = NewRoot();
-            Rig rig = BuildRig(root);
-            root.SetActive(true);
-            ContextOver(root);
             int shots = 0;
-            rig.Shooter.onShoot.AddListener(() => ++shots);
-            rig.Shooter.SetupSituation();
-            rig.Shooter.UpdateInputRect();
+            Rig rig = ReadyToShoot(() => ++shots);
 
             Vector2 ball = rig.Camera.WorldToScreenPoint(rig.Ball.position);
             Vector2 start = ball - new Vector2(0f, 150f);
@@ -556,6 +544,19 @@ namespace Game.Tests
                 Entry(typeof(UnityCameraControllerView), "_Behaviour", ("name", "Shake"), ("behaviour", shakeView))
             }));
             rig.Camera = cameraObject.GetComponent<Camera>();
+            return rig;
+        }
+
+        // The rig woken in its context, its shooter set up for a swipe.
+        private static Rig ReadyToShoot(Action onShoot)
+        {
+            GameObject root = NewRoot();
+            Rig rig = BuildRig(root);
+            root.SetActive(true);
+            ContextOver(root);
+            rig.Shooter.onShoot.AddListener(() => onShoot());
+            rig.Shooter.SetupSituation();
+            rig.Shooter.UpdateInputRect();
             return rig;
         }
 
