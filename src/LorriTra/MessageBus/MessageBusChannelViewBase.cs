@@ -30,18 +30,9 @@ namespace LorriTra.MessageBus {
 		
 		public void PublishValue(object value)
 		{
-			// Values that cannot be converted are published as default(TType) instead of throwing.
-			TType typedValue = default(TType);
-			
-			try
-			{
-				typedValue = value is TType ? (TType) value : (TType) Convert.ChangeType(value, typeof(TType));
-			}
-			catch (Exception)
-			{
-			}
-			
-			this.PublishValue(typedValue);
+			// The channel converts the value; one that cannot be converted is published as
+			// default(TType) instead of throwing.
+			this.m_Channel.Publish(value);
 		}
 		
 		public void Trigger()
