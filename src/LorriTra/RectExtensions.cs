@@ -30,12 +30,11 @@ namespace LorriTra
             float alphaNumerator = b.y * c.x - b.x * c.y;
             float commonDenominator = a.y * b.x - a.x * b.y;
             float betaNumerator = a.x * c.y - a.y * c.x;
-            float betaDenominator = commonDenominator;
             bool doIntersect = true;
 
             // A zero denominator means parallel or collinear segments, which are reported as not
             // intersecting even when they overlap.
-            if (commonDenominator == 0 || betaDenominator == 0)
+            if (commonDenominator == 0)
             {
                 doIntersect = false;
             }
@@ -55,14 +54,14 @@ namespace LorriTra
                     doIntersect = false;
                 }
 
-                if (doIntersect && betaDenominator > 0)
+                if (doIntersect && commonDenominator > 0)
                 {
-                    if (betaNumerator < 0 || betaNumerator > betaDenominator)
+                    if (betaNumerator < 0 || betaNumerator > commonDenominator)
                     {
                         doIntersect = false;
                     }
                 }
-                else if (betaNumerator > 0 || betaNumerator < betaDenominator)
+                else if (betaNumerator > 0 || betaNumerator < commonDenominator)
                 {
                     doIntersect = false;
                 }
