@@ -84,14 +84,18 @@ namespace LorriTra
 		/// <param name="callback">Callback to unschedule.</param>
 		public void UnscheduleInSecondsOnMainThread(Action callback)
 		{
-			foreach(var delayedCallback in m_DelayedCallbacks)
-			{
-				if(delayedCallback.callback == callback)
+			// Deferred as the schedule is, so a callback scheduled before this call is listed by
+			// then, and is removed before the delayed callbacks run.
+			ScheduleOnceNextUpdateOnMainThread(() => {
+				foreach(var delayedCallback in m_DelayedCallbacks)
 				{
-					m_DelayedCallbacks.Remove(delayedCallback);
-					break;
+					if(delayedCallback.callback == callback)
+					{
+						m_DelayedCallbacks.Remove(delayedCallback);
+						break;
+					}
 				}
-			}
+			});
 		}
 		#endregion
 

@@ -87,6 +87,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ContextServiceView_ASceneViewLeavesThePersistentServiceItFoundRegistered()
+        {
+            GameObject services = Services(typeof(RouterDefinition));
+            LoadScene("Boot", () => ContextView(services, Guid.NewGuid().ToString()));
+            IRouter router = ContextService.Default.ResolveFirst<IRouter>();
+
+            LoadScene("Menu", () => ContextView(services));
+            LoadScene("Game", () => { });
+
+            Assert.Same(router, ContextService.Default.ResolveFirst<IRouter>());
+        }
+
+        [Fact]
+        public void Context_AnAutoInjectedInstanceGetsADependencyRegisteredAfterThePass()
+        {
+            LoadScene("Main", () => new GameObject("Scheduler").AddComponent<UnitySchedulerServiceView>());
+            var context = new Context("Late") { Scheduler = UnitySchedulerServiceView.Service };
+            var fan = new Fan();
+
+            context.AutoInject(fan);
+            Host.Step(2);
+            context.Register("Default", new Profile { Name = "Kim" });
+            Host.Step(2);
+
+            Assert.Equal("Kim", fan.Profile?.Name);
+        }
+
+        [Fact]
         public void SchedulerRunsADelayedTaskOnTheMainThreadAfterItsDelay()
         {
             LoadScene("Main", () => new GameObject("Scheduler").AddComponent<UnitySchedulerServiceView>());
@@ -99,10 +127,16 @@ namespace Game.Tests
                 ranAt = Time.realtimeSinceStartup;
                 thread = Environment.CurrentManagedThreadId;
             }, 0.5f);
+            // A callback unscheduled before the next frame does not run.
+            bool unscheduledRan = false;
+            Action unscheduled = () => unscheduledRan = true;
+            UnitySchedulerServiceView.Service.ScheduleInSecondsOnMainThread(unscheduled, 0.1f);
+            UnitySchedulerServiceView.Service.UnscheduleInSecondsOnMainThread(unscheduled);
 
             Assert.True(Host.RunUntil(() => ranAt >= 0f, 120));
             Assert.InRange(ranAt - start, 0.5f, 0.6f);
             Assert.Equal(Environment.CurrentManagedThreadId, thread);
+            Assert.False(unscheduledRan);
         }
 
         [Fact]
@@ -211,6 +245,8 @@ namespace Game.Tests
             Assert.Equal(new DateTime(2024, 3, 15, 0, 0, 0), CronTimeFormat.NextDateTime(now, "* * 15 * * *"));
             // Past a fixed hour and minute, the carry goes to the day, the nearest '*' field above them.
             Assert.Equal(new DateTime(2025, 7, 21, 14, 30, 0), CronTimeFormat.NextDateTime(new DateTime(2025, 7, 20, 14, 45, 30, DateTimeKind.Utc), "* * * 14 30 00"));
+            // A time span's parts and totals fill the placeholders: 90 minutes gives 30 and 90.
+            Assert.Equal("30/90", TimeSpan.FromMinutes(90).ToFormattedString("{2}/{6}"));
         }
 
         [Fact]
@@ -452,12 +488,14 @@ namespace Game.Tests
         public void GameState_AFullScoreListKeepsTheBestAndRanksTheNewScore()
         {
             LoadGameState(3);
-            foreach (int score in new[] { 50, 30, 20 })
+            // The best comes last, so the list is not yet sorted when it fills.
+            foreach (int score in new[] { 20, 30, 50 })
             {
                 GameState.scores.RegisterNewScore(score);
             }
 
             Assert.Equal(1, GameState.scores.RegisterNewScore(40));
+            Assert.False(GameState.scores.isLastScoreTheHighScore);
             Assert.Equal(-1, GameState.scores.RegisterNewScore(10));
             Assert.Equal(120, GameState.scores.cumulatedHighScore);
         }
@@ -574,6 +612,12 @@ namespace Game.Tests
             private void IdleStart() => ++Starts;
 
             private void IdleUpdate() => ++Updates;
+        }
+
+        public class Fan
+        {
+            [Inject]
+            public Profile Profile { get; set; }
         }
 
         public class Fixture

@@ -299,9 +299,11 @@ namespace LorriTra.Context
                 bool injectionSuccess = InjectInstance(entry);
                 if(!injectionSuccess) //Not all of the dependencies have been resolved successfully, retry in the next round.
                 {
-                    // Failed entries are requeued, but nothing schedules another pass here; a
-                    // later AutoInject triggers the retry.
                     m_InstancesToInject.Add(entry);
+                    if(Scheduler != null)
+                    {
+                        Scheduler.ScheduleOnceNextUpdateOnMainThread(InjectInstances);
+                    }
                 }
             }
         }

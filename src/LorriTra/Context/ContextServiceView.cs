@@ -174,10 +174,10 @@ namespace LorriTra.Context
 				var current = currentDefinitions[i];
 
 				// Should we unregister after the context breaks
-				if (!definition.isPersistent)
+				if (!definition.isPersistent && currentContext.Resolve(current.RegisteringType, current.ObjectName) == null)
 				{
-					// Persistent definitions are never queued for removal, so they outlive this
-					// view.
+					// Persistent definitions, and those skipped for an earlier registration, are
+					// never queued for removal, so they outlive this view.
 					m_RegistrationsToUnregister[definition.contextName].Add(current);
 				}
 

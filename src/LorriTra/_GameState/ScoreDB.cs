@@ -147,8 +147,9 @@ namespace LorriTra._GameState
 			}
 
 			m_LastEntry = new ScoreEntry(score);
-			// Taken before insertion, so a tie with the top score does not count as a new high
-			// score.
+			// Sorted and taken before insertion, so entry 0 is the best and a tie with it does not
+			// count as a new high score.
+			EnsureSort();
 			m_IsLastScoreTheHighScore = this.m_LastEntry.score > this.m_Entries[0].score;
 			int scoreIndex = GetScoreIndex(score);
 			// Example with limit 3 and scores 50, 30, 20: a 40 gets index 1, is inserted, and 20
