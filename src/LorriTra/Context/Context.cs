@@ -299,11 +299,7 @@ namespace LorriTra.Context
                 bool injectionSuccess = InjectInstance(entry);
                 if(!injectionSuccess) //Not all of the dependencies have been resolved successfully, retry in the next round.
                 {
-                    m_InstancesToInject.Add(entry);
-                    if(Scheduler != null)
-                    {
-                        Scheduler.ScheduleOnceNextUpdateOnMainThread(InjectInstances);
-                    }
+                    AutoInject(entry);
                 }
             }
         }
