@@ -172,9 +172,10 @@ namespace LorriTra.Context
 			for (int i = 0; i < currentDefinitions.Count; ++i)
 			{
 				var current = currentDefinitions[i];
+				bool isRegisteredHere = currentContext.Resolve(current.RegisteringType, current.ObjectName) == null;
 
 				// Should we unregister after the context breaks
-				if (!definition.isPersistent && currentContext.Resolve(current.RegisteringType, current.ObjectName) == null)
+				if (!definition.isPersistent && isRegisteredHere)
 				{
 					// Persistent definitions, and those skipped for an earlier registration, are
 					// never queued for removal, so they outlive this view.
@@ -182,7 +183,7 @@ namespace LorriTra.Context
 				}
 
 				//
-				if (currentContext.Resolve(current.RegisteringType, current.ObjectName) == null)
+				if (isRegisteredHere)
 				{
 					// First registration wins; a later definition with the same type and name
 					// keeps the earlier instance.
